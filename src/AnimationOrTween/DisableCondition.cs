@@ -1,0 +1,12 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// Signs match Direction: -1 after reverse, 1 after forward, 0 never.
+    /// </summary>
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable,
+        DisableAfterForward
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker base for ordinary fish behaviours.
+/// </summary>
+public abstract class FishBehaviourNormal : FishBehaviour {
+}

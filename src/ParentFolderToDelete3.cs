@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ParentFolderToDelete3 : MonoBehaviour
+{
+	void Start()
+	{
+	
+	}
+
+	void Update()
+	{
+	
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Passed with the popup to IPopupEventListener.OnPopupEvent.
+/// </summary>
+public enum PopupEventState
+{
+    ACCEPT_CLICKED,
+    DECLINE_CLICKED,
+    INITIZIALIZATION_DONE
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour with no logic.
+/// </summary>
+public class ToDelete33 : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
