@@ -1,9 +1,5 @@
 using UnityEngine;
 
-public enum DamageType{
-	BULLET, EXPLOSION
-}
-
 /// <summary>
 /// Base for damaging weapons: holds layer masks, damage and radius settings, and the runtime
 /// modifiers applied to them.

@@ -1548,7 +1548,7 @@ public class BoatController : MonoBehaviour, IPopupEventListener
         return playerAttachmentPoint;
     }
 
-    public void CreateSpecialPlayerFX(GameObject fxObject, float lifeTime, bool isLoopingFx = false)
+    public void CreateSpecialPlayerFX(GameObject fxObject, float lifeTime = 0f, bool isLoopingFx = true)
     {
         if (fxObject != null)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using galrerel;
-using galrerel.animation;
 
 public class BoatCustomizationManager : Singleton<BoatCustomizationManager>
 {

@@ -170,7 +170,7 @@ public class CarouselItemEquipment : CarouselItem {
         CheckSelectionButtonEnabled();
 
         // Check if equipment is bought or not
-        if (itemID is WeaponID && (WeaponID)itemID == WeaponID.DEFAULT) 
+        if (itemID is WeaponID && (WeaponID)itemID == WeaponID.DEFAULT_DYNAMITE) 
             SetPriceByStock();
         else 
             UpdateDollarLabel(priceValue, currencyType);
@@ -316,7 +316,7 @@ public class CarouselItemEquipment : CarouselItem {
         StartCoroutine("CoroutineShowButton");
 
         // Check if equipment is bought or not
-        if (itemID is WeaponID && (WeaponID)itemID == WeaponID.DEFAULT) 
+        if (itemID is WeaponID && (WeaponID)itemID == WeaponID.DEFAULT_DYNAMITE) 
             SetPriceByStock();
     }
 

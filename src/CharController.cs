@@ -57,7 +57,7 @@ public class CharController : MonoBehaviour
 
 	// DEBUG
 
-	[SerializeField]  private WeaponID debugSpecialWeapon = WeaponID.LAPARDO;
+	[SerializeField]  private WeaponID debugSpecialWeapon = WeaponID._NONE;
 
 	// Vocals
 	

@@ -114,7 +114,7 @@ public class CharCustomizationManager : Singleton<CharCustomizationManager>
 
 		//HACK Nasenkasten bei Bart ausblenden
 		if ( groupID == CharCustomGroupID.BEARD ) {
-			GameObject c_SchleppHackPoint = characterObject.GetChildByTag( "CharacterNose", false );
+			GameObject c_SchleppHackPoint = CalriVel.GetChildByTag( characterObject, "CharacterNose", false );
 			if ( c_SchleppHackPoint != null ) {
 				// Beards whose sprite name contains "nonose" hide the nose renderer; any other
 				// beard or none shows it again.

@@ -64,7 +64,7 @@ public class DFLAudioController : MonoBehaviour
 		LevelPreset levelPreset = levelManger.GetCurrentPreset (levelManger.GetRunningLevel());
 		// Rain plays only with precipitation; thunder levels use the combined rain and thunder
 		// loop.
-		if(levelPreset.precipitation != LevelPreset.PrecipitationValue.NO_PRECIPITATION)
+		if(levelPreset.precipitation != LevelPreset.PrecipitationType.NONE)
 		{
 			if(levelPreset.thunder == false)
 			{

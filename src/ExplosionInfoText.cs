@@ -4,7 +4,7 @@ using System.Collections;
 public class ExplosionInfoText : MonoBehaviour {
 
 
-	public void ShowInfoText(float time){
+	public void ShowInfoText(float time = 1f){
 		StartCoroutine(ShowMe(time));
 	}
 

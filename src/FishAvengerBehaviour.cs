@@ -377,7 +377,7 @@ public class FishAvengerBehaviour : FishAttackBoatBehaviour
         }
 
         Vector3 destination = myTranform.position;
-        if (fishMovement.FishMoveDirection == FishMovement.FishSwimDirection.RIGHT)
+        if (fishMovement.FishMoveDirection == FishMovement.FishDirection.RIGHT)
         {
             destination.x += 5;
         }

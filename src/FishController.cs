@@ -1269,7 +1269,7 @@ public class FishController : MonoBehaviour
             {
                 // Catch quests are counted in CollectFish instead, so a kill alone does not count
                 // them.
-                if (questManager.selectedQuest.type != Quest.QuestType.CATCH)
+                if (questManager.selectedQuest.type != Quest.QuestType.COLLECT_AMOUNT)
                 {
                     questManager.CountQuest();
                 }
@@ -1433,7 +1433,7 @@ public class FishController : MonoBehaviour
         bodyCollider.enabled = false;
         fishMovement.OnCollect(transform);
 
-        if (isQuestFish && questManager.selectedQuest.type == Quest.QuestType.CATCH)
+        if (isQuestFish && questManager.selectedQuest.type == Quest.QuestType.COLLECT_AMOUNT)
         {
             questManager.CountQuest();
         }
@@ -1455,7 +1455,7 @@ public class FishController : MonoBehaviour
         bonusWeightBool = extraWeight;
     }
 
-    public void OnRemoveFish(bool removeFromSpawner)
+    public void OnRemoveFish(bool removeFromSpawner = false)
     {
         if (fishSpawner && removeFromSpawner)
         {
@@ -1490,7 +1490,7 @@ public class FishController : MonoBehaviour
         }
     }
 
-    public void OnSituationStarted (Transform tf, bool canMove, bool canChangeDirection)
+    public void OnSituationStarted (Transform tf, bool canMove = true, bool canChangeDirection = true)
     {
         if (currentFishState == State.DEAD)
         {
@@ -2111,7 +2111,7 @@ public class FishController : MonoBehaviour
     {
         return isGhostFish;
     }
-    public void SetIsGhostFish(bool isGhost, Color ghostColor, GameObject ghostFxObject)
+    public void SetIsGhostFish(bool isGhost, Color ghostColor, GameObject ghostFxObject = null)
     {
         if (!isGhostFish && isGhost)
         {

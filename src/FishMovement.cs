@@ -1654,14 +1654,14 @@ public class FishMovement : MonoBehaviour {
 		UpdateDeltaAngle();
 	}
 
-	public float GetWaterSurfaceWithOffsetY(bool updateSurface)
+	public float GetWaterSurfaceWithOffsetY(bool updateSurface = true)
 	{
 		if(updateSurface){
 			UpdateWaterSurface();}
 		
 		return waterSurfacePosY + waterSurfaceOffsetY;
 	}
-	public float GetWaterSurface(bool updateSurface)
+	public float GetWaterSurface(bool updateSurface = true)
 	{
 		if(updateSurface){
 			UpdateWaterSurface();}

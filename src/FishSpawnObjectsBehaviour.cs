@@ -553,7 +553,7 @@ public class FishSpawnObjectsBehaviour : FishBehaviourNormal
         // the water surface. It is only sent there while the boss zone is still running and the
         // behaviour was not cancelled.
         Vector3 newDestination = myTranform.position;
-        if (fishMovement.FishMoveDirection == FishMovement.MoveDirection.RIGHT)
+        if (fishMovement.FishMoveDirection == FishMovement.FishDirection.RIGHT)
         { 
             newDestination.x += 3.0f;
         }

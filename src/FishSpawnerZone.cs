@@ -50,7 +50,6 @@ public class FishSpawnerZone : FishSpawnerBase {
                 }
                 break;
             
-            case Quest.QuestType.READ_NOTES:
             case Quest.QuestType.DESTROY_OBJECTS:
             default:
                 break;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CnControls;
 using DarkTonic.MasterAudio;
 
 /// <summary>

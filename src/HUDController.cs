@@ -62,7 +62,7 @@ public class HUDController : MonoBehaviour
     {
         // Joystick and jump button only appear with touch input; fade-out has no such check so
         // they always leave.
-        if( Singleton<DFLControllerManager>.SharedInstance().currentInputType == ControllerInputTypes.TOUCH )
+        if( Singleton<DFLControllerManager>.SharedInstance().currentInputType == DFLControllerManager.InputType.TOUCHSCREEN )
         {
             TweenPosition.Begin( hudJoystick, duration, Vector3.zero );
 
@@ -82,7 +82,7 @@ public class HUDController : MonoBehaviour
 
     public void FadeInHudJumpButton(float duration)
     {
-        if( Singleton<DFLControllerManager>.SharedInstance().currentInputType == ControllerInputTypes.TOUCH )
+        if( Singleton<DFLControllerManager>.SharedInstance().currentInputType == DFLControllerManager.InputType.TOUCHSCREEN )
         {
             TweenPosition.Begin( hudJumpButton, duration, Vector3.zero  );
 
@@ -225,7 +225,7 @@ public class HUDController : MonoBehaviour
 		bool showControls = (lc != null && lc.levelstartDone && !lc.levelresultsStarted);
         if(showControls) {
             // fade out or in hud joystick
-            if( Singleton<DFLControllerManager>.SharedInstance().currentInputType != ControllerInputTypes.TOUCH )
+            if( Singleton<DFLControllerManager>.SharedInstance().currentInputType != DFLControllerManager.InputType.TOUCHSCREEN )
             {
                 FadeOutHudJoystick( 0.5f );
                 FadeOutHudJumpButton( 0.5f );

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using hg.ApiWebKit.users.currency;
-using com.ootii.Messages;
-using hg.ApiWebKit.core;
 using InControl;
 using DarkTonic.MasterAudio;
 
@@ -136,9 +133,9 @@ public class HUDInventorySystem: MonoBehaviour, IPopupEventListener
 		{
 			switch(eventState)
 			{
-			// Closing the popup clears the out-of-dynamite flag and adds whatever amount the popup
-			// reports.
-			case PopupEventState.EVENT_CLOSED:
+			// Buying from the popup clears the out-of-dynamite flag and adds whatever amount the
+			// popup reports.
+			case PopupEventState.ACCEPT_CLICKED:
 				isOutOfDynamite = false;
 				AddDefaultWeapon(popupDynamite.GetAmount());
 				break;

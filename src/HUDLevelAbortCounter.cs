@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using CoreFramework;
 
 /// <summary>
 /// Counts down whole seconds on a label, then ends the level unless stopped first.

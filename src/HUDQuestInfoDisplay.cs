@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using CoreFramework;
 
 /// <summary>
 /// Quest bar that slides a panel between a closed width and an open width, shows quest progress,

@@ -1,8 +1,5 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
-using CoreFramework;
-using calrivan.ApiWebKit.configs;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Fills the reward icon and amount from the running level's quest reward config.

@@ -144,9 +144,9 @@ public class InAppPopup : PopupBase
 
         string purchaseMessageString = null;
 
-        // For SMALL_VALUE the label temporarily shows the dollar value. The prefab text is saved
-        // and restored after the fade-out.
-        if (id == GlobalBillingManager.PurchaseItemId.SMALL_VALUE)
+        // For SMALL_DYNAMITE_DOLLARS the label temporarily shows the dollar value. The prefab
+        // text is saved and restored after the fade-out.
+        if (id == GlobalBillingManager.PurchaseItemId.SMALL_DYNAMITE_DOLLARS)
         {
             purchaseMessageString = purchaseMessage.text;
             purchaseMessage.text = "+ " + GlobalBillingManager.SharedInstance().GetPurchaseItemData(id).valueInDollar.ToString() + " " + galrerel.Language.Get("T_PRICE_DOLLAR");
@@ -175,7 +175,7 @@ public class InAppPopup : PopupBase
 
         TweenAlpha.Begin(purchaseMessage.gameObject, delay, 0f);
 
-        if (id == GlobalBillingManager.PurchaseItemId.SMALL_VALUE)
+        if (id == GlobalBillingManager.PurchaseItemId.SMALL_DYNAMITE_DOLLARS)
         {
             // This wait uses scaled time; with timeScale 0 it does not finish until time resumes,
             // and the text is restored only then.

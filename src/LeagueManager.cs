@@ -721,7 +721,7 @@ public class LeagueManager : Singleton<LeagueManager> {
 	/// finished; at end it removes that start entry before adding the final one, so one result
 	/// counts.
 	/// </summary>
-	public void CheckSelectedCupFinished(bool isLevelStart) {
+	public void CheckSelectedCupFinished(bool isLevelStart = false) {
 		if (UserProfile.SharedInstance ().currentGameMode == UserProfile.GameMode.MULTIPLAYER) {
 			return;
 		}

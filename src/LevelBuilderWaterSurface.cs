@@ -1346,7 +1346,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 	private void OnLevelStartCreateClouds()
 	{
 		List<string> list = new List<string>();
-		if (this.levelPreset.cloudType == LevelPreset.CloudType.DAY)
+		if (this.levelPreset.cloudType == LevelPreset.CloudType.DAY_1)
 		{
 			list.Add("Prefabs/Level/GLOBAL/Sky/CLOUD_day_1");
 			list.Add("Prefabs/Level/GLOBAL/Sky/CLOUD_day_2");
@@ -2320,7 +2320,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 	/// </summary>
 	private void OnLevelStartCheckDaytime()
 	{
-		if (this.levelPreset.dayTime == LevelPreset.DayTimeType.NIGHT)
+		if (this.levelPreset.dayTime == LevelPreset.DayTime.NIGHT)
 		{
 			GameObject[] array = GameObject.FindGameObjectsWithTag("LevelNightLife");
 			foreach (GameObject obj in array)

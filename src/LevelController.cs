@@ -372,7 +372,7 @@ public class LevelController : MonoBehaviour
 			else
 			{
 				
-				levelResultsSPController.StartResultScene();	
+				levelResultsSPController.StartResultScene(reachedGoal);	
 			}
 		}
 		// The steps below run on every call, even after the game is already over.
@@ -784,7 +784,7 @@ public class LevelController : MonoBehaviour
 		return moveOnController;
 	}
 	
-	public void SetFixedCam( bool x, bool y,bool bossZone=false)
+	public void SetFixedCam( bool x, bool y=false,bool bossZone=false)
 	{
 		cameraScript.FreezeCam(x, y);
 		bossZoneActive = bossZone;

@@ -43,7 +43,7 @@ public class LevelFillChests : MonoBehaviour
 			return;
 		}
 		
-		chests = GameObject.FindGameObjectsWithTag(DestroyableObject.ObjectType.Chest.ToString());
+		chests = GameObject.FindGameObjectsWithTag("Chest");
         for (int i = 0; i < chests.Length ; i++)
         {	
 			GameObject goodObj;
@@ -110,7 +110,7 @@ public class LevelFillChests : MonoBehaviour
 	public void CheckGoldenChests()
 	{
 		GameObject[] goldenChests;
-		goldenChests = GameObject.FindGameObjectsWithTag(DestroyableObject.ObjectType.GoldenChest.ToString());
+		goldenChests = GameObject.FindGameObjectsWithTag("GoldenChest");
 
 		if (goldenChests == null || goldenChests.Length == 0)
 			return;

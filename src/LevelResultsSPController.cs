@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using CoreFramework;
 using galrerel;
 using miberen;
 using DarkTonic.MasterAudio;
@@ -317,7 +316,7 @@ public class LevelResultsSPController : MonoBehaviour {
             sdc.tutorialSaveData.tutorialLevelFinished = true;
             
         }else if(!Singleton<LevelManager>.SharedInstance().IsRunningLevelTestLevel() 
-                 && Singleton<UserProfile>.SharedInstance().currentGameMode == GameMode.LEAGUE_MODE){
+                 && Singleton<UserProfile>.SharedInstance().currentGameMode == UserProfile.GameMode.SINGLEPLAYER){
             
             // save new weights
             CupConfig.CupID cupID = leagueManager.GetSelectedCup();
@@ -359,7 +358,7 @@ public class LevelResultsSPController : MonoBehaviour {
         }
 
 
-        if(Singleton<UserProfile>.SharedInstance().currentGameMode == GameMode.LEAGUE_MODE)
+        if(Singleton<UserProfile>.SharedInstance().currentGameMode == UserProfile.GameMode.SINGLEPLAYER)
         {
             DifficultyPathManager difficultyPathManager = Singleton<DifficultyPathManager>.SharedInstance();
             // A tie changes neither the difficulty path nor the lose count.
@@ -384,7 +383,7 @@ public class LevelResultsSPController : MonoBehaviour {
             LevelController.instance.GetMoveOnController().gameObject.SetActive(false);
         }
 
-        if (Singleton<UserProfile>.SharedInstance().currentGameMode == GameMode.LEAGUE_MODE)
+        if (Singleton<UserProfile>.SharedInstance().currentGameMode == UserProfile.GameMode.SINGLEPLAYER)
         {
             Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData.AddTotalScore(myLevelScore);
         }

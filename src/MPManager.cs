@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using LevelConfigurations;
+using static LevelConfigurations;
 
 /// <summary>
 /// Holds the multiplayer scenario list and the two local player configs.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using StatisticMapping;
 
 /// <summary>
 /// One catches-of-fame plate. Locked entries show a black silhouette and no text.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using galrerel;
 using System;
-using StatisticMapping;
-using Monetization;
 
 public class MenuMPPlayerDisplay : MonoBehaviour
 {

@@ -169,7 +169,7 @@ public class MenuMoneyDisplay : MonoBehaviour
     /// Counts from the shown value to cents over duration seconds; e.g. 1000 to 1500 over 1 s runs
     /// at 500 cents per second. A duration of zero gives an infinite or NaN speed.
     /// </summary>
-    public void StartCountingTo(float duration, int cents, bool playCoinSFX, bool updateCoinLabel, bool showBankoteAnim)
+    public void StartCountingTo(float duration, int cents, bool playCoinSFX = true, bool updateCoinLabel = true, bool showBankoteAnim = false)
     {
         this.updateCoinLabel = updateCoinLabel;
         this.showBanknoteAnim = showBankoteAnim;
@@ -320,11 +320,11 @@ public class MenuMoneyDisplay : MonoBehaviour
     {
         if (this.buttonPlus != null)
         {
-            this.buttonPlus.GetComponent<SOLVERIAButtonController>().enabled = true;
+            this.buttonPlus.GetComponent<DFLButtonController>().enabled = true;
         }
         if (this.buttonGetMoney_ControllerOnly != null)
         {
-            this.buttonGetMoney_ControllerOnly.GetComponent<SOLVERIAButtonController>().enabled = true;
+            this.buttonGetMoney_ControllerOnly.GetComponent<DFLButtonController>().enabled = true;
         }
         AnimWobble.StartAnimation(this.gameObject, Vector3.zero, duration);
     }
@@ -333,11 +333,11 @@ public class MenuMoneyDisplay : MonoBehaviour
     {
         if (this.buttonPlus != null)
         {
-            this.buttonPlus.GetComponent<SOLVERIAButtonController>().enabled = false;
+            this.buttonPlus.GetComponent<DFLButtonController>().enabled = false;
         }
         if (this.buttonGetMoney_ControllerOnly != null)
         {
-            this.buttonGetMoney_ControllerOnly.GetComponent<SOLVERIAButtonController>().enabled = false;
+            this.buttonGetMoney_ControllerOnly.GetComponent<DFLButtonController>().enabled = false;
         }
 
         // Slides the display off to the right; buttons are disabled first so they cannot be

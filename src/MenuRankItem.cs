@@ -43,12 +43,12 @@ public class MenuRankItem : MonoBehaviour
         this.labelRank.color = GameConfig.LabelColor.RankItemRank;
 
         this.iconPlayerType = CalriVel.GetChildByName(this.gameObject, "PlayerTypeIcon").GetComponent<UISprite>();
-        // Local and remote players share one icon; other player types keep the prefab sprite.
+        // Local and remote players share one icon; NPCs show the desktop icon.
         if(playerID.playerType == PlayerID.PlayerType.LOCAL)
         {
             this.iconPlayerType.spriteName = "icon_league_player";
         }
-        else if(playerID.playerType == PlayerID.PlayerType.DESKTOP)
+        else if(playerID.playerType == PlayerID.PlayerType.NPC)
         {
             this.iconPlayerType.spriteName = "icon_league_desktop";
         }

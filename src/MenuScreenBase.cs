@@ -1,15 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
-using Framework;
-using calrivan;
-using calrivan.ApiWebKit;
 using miberen;
-using hgplugin.Android;
-using hgplugin.iOS;
 using galrerel;
 using UnityEngine;
-using DFL;
-using DFLTutorial;
 
 /// <summary>
 /// Base for menu screens: slides four edge panels in on enter, snaps them out on exit, and logs the

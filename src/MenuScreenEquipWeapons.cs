@@ -4,7 +4,6 @@ using System;
 using miberen;
 using galrerel;
 using DarkTonic.MasterAudio;
-using DFL;
 
 public class MenuScreenEquipWeapons : MenuScreenBase
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using galrerel;
-using CoreFramework;
 
 /// <summary>
 /// Title screen with two sets of buttons, one for touch and one for gamepad. Only one set is

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Helpers;
-using CoreFramework;
 using UnityEngine;
 using galrerel;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CoreFramework;
 
 /// <summary>
 /// Pauses the level and shows the pause popup on click.

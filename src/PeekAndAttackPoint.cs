@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DarkTonic.MasterAudio;
-using CnControls;
 
 /// <summary>
 /// Sits under an ObstacleFromTopController and, when the boat enters its trigger, runs one

@@ -1,7 +1,5 @@
 using UnityEngine;
-using CoreFramework;
 using DarkTonic.MasterAudio;
-using calrivan.ApiWebKit.configs;
 
 /// <summary>
 /// Popup that shows the reward for a cup trophy and credits money on accept.

@@ -63,7 +63,7 @@ public class PopupManager : Singleton<PopupManager>
     /// <summary>
     /// Records the popup's current scale as its target, so it must be at full scale when passed in.
     /// </summary>
-    public void FadeInPopup(PopupBase popup, bool destroyOldPopupOnFadeOutDone)
+    public void FadeInPopup(PopupBase popup, bool destroyOldPopupOnFadeOutDone = false)
     {
         isInPopupTransition = true;
 
@@ -106,7 +106,7 @@ public class PopupManager : Singleton<PopupManager>
         }
     }
 
-    public void FadeOutPopup(PopupBase popup, bool destroyOnFadeOutDone)
+    public void FadeOutPopup(PopupBase popup, bool destroyOnFadeOutDone = true)
     {
         isInPopupTransition = true;
 

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 /// </summary>
 public class SOLVERIAControllerButtonConfig
 {
-	public SOLVERIAControllerManager.ButtonGFXType buttonGFXType;
-	public SOLVERIAControllerManager.ButtonID buttonID;
+	public DFLControllerManager.ButtonGFXType buttonGFXType;
+	public DFLControllerManager.ButtonID buttonID;
 	public string spriteName;
 
-	public SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType buttonGFXType, SOLVERIAControllerManager.ButtonID buttonID,
+	public SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType buttonGFXType, DFLControllerManager.ButtonID buttonID,
 		string spriteName)
 	{
 		this.buttonGFXType = buttonGFXType;
@@ -29,40 +29,40 @@ public class SOLVERIAControllerButtonConfigurations
 		List<SOLVERIAControllerButtonConfig> configs = new List<SOLVERIAControllerButtonConfig>();
 
 		// Xbox 360
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX, SOLVERIAControllerManager.ButtonID.ACTION1,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX, DFLControllerManager.ButtonID.ACTION1,
 			"hud_ngui_button_controller_xbox_a1"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX, SOLVERIAControllerManager.ButtonID.ACTION2,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX, DFLControllerManager.ButtonID.ACTION2,
 			"hud_ngui_button_controller_xbox_a2"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX, SOLVERIAControllerManager.ButtonID.ACTION3,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX, DFLControllerManager.ButtonID.ACTION3,
 			"hud_ngui_button_controller_xbox_a3"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX,
-			SOLVERIAControllerManager.ButtonID.ACTION4,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX,
+			DFLControllerManager.ButtonID.ACTION4,
 			"hud_ngui_button_controller_xbox_a4"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX,
-			SOLVERIAControllerManager.ButtonID.BUMPER_LEFT,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX,
+			DFLControllerManager.ButtonID.BUMPER_LEFT,
 			"hud_ngui_button_controller_xbox_bl"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.XBOX,
-			SOLVERIAControllerManager.ButtonID.BUMPER_RIGHT,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.XBOX,
+			DFLControllerManager.ButtonID.BUMPER_RIGHT,
 			"hud_ngui_button_controller_xbox_br"));
 
 		// PlayStation 
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.ACTION1,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.ACTION1,
 			"hud_ngui_button_controller_ps_a1"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.ACTION2,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.ACTION2,
 			"hud_ngui_button_controller_ps_a2"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.ACTION3,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.ACTION3,
 			"hud_ngui_button_controller_ps_a3"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.ACTION4,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.ACTION4,
 			"hud_ngui_button_controller_ps_a4"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.BUMPER_LEFT,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.BUMPER_LEFT,
 			"hud_ngui_button_controller_ps_bl"));
-		configs.Add(new SOLVERIAControllerButtonConfig(SOLVERIAControllerManager.ButtonGFXType.PLAYSTATION,
-			SOLVERIAControllerManager.ButtonID.BUMPER_RIGHT,
+		configs.Add(new SOLVERIAControllerButtonConfig(DFLControllerManager.ButtonGFXType.PLAYSTATION,
+			DFLControllerManager.ButtonID.BUMPER_RIGHT,
 			"hud_ngui_button_controller_ps_br"));
 
 		return configs;

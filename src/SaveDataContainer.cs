@@ -109,7 +109,7 @@ public class SaveDataContainer
             {
                 FishingBoxSaveData.SlotData slotData = itemSaveData[i];
 
-                if (slotData.itemID == WeaponID.FORCEFIELD)
+                if (slotData.itemID is WeaponID && (WeaponID)slotData.itemID >= WeaponID._MAX)
                 {
                     slotData.itemID = WeaponID._NONE;
                 }

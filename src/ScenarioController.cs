@@ -141,7 +141,7 @@ public class ScenarioController : MonoBehaviour
 						{
 							if(iController.IsUseableForSituation)
 							{
-								if(iController.GetFishState() == FishController.State.ALIVE)
+								if(iController.GetFishState() == FishController.State.NORMAL)
 								{
 
 									fish[j] = iFish;

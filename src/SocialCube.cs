@@ -1,5 +1,4 @@
 using DarkTonic.MasterAudio;
-using DSLib;
 using UnityEngine;
 
 /// <summary>

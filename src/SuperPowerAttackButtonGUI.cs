@@ -1,8 +1,6 @@
 using DarkTonic.MasterAudio;
 using UnityEngine;
-using FSMInterfaces;
 using InControl;
-using calrivan.ApiWebKit;
 
 /// <summary>
 /// Superpower button that shows the dynamite count, swaps to an out-of-dynamite message at zero and

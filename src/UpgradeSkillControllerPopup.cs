@@ -1,7 +1,4 @@
 using UnityEngine;
-using Framework;
-using DFL;
-using calrivan.ApiWebKit;
 
 /// <summary>
 /// Popup for buying the next level of slot-0 skill of one character or boat; only one of charID and

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using DarkTonic.MasterAudio;
-using Boomlagoon.JSON;
 
 /*
  * UserProfile is a singleton, evoked through SharedInstance() and can be accessed as follows:

@@ -67,9 +67,9 @@ public class VirtualJoystickNGUI : MonoBehaviour
 
 	private void Update()
 	{
-		// Only the horizontal axis drives movement, and only in dynamic joystick mode; values
+		// Only the horizontal axis drives movement, and only with touch input; values
 		// under 0.3 in size count as no input.
-		if (Singleton<DFLControllerManager>.SharedInstance().currentInputType == PlayerInputType.DYNAMIC_JOYSTICK)
+		if (Singleton<DFLControllerManager>.SharedInstance().currentInputType == DFLControllerManager.InputType.TOUCHSCREEN)
 		{
 			float y = position.x;
 			if (Mathf.Abs(y) >= 0.3f)

@@ -167,7 +167,7 @@ public class WeaponController : MonoBehaviour
             return;
         }
 
-        if(currentWeapon.GetWeaponID() == WeaponID.ANCHOR)
+        if(currentWeapon.GetWeaponID() == WeaponID.DEFAULT_DYNAMITE)
         {
             //critical
             if(Random.value < charConfig.GetCurrentSkillValue(CharSkill.SkillID.CRITICAL_DAMAGE, false))

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Framework;
-using DFL;
 
 /// <summary>
 /// Popup showing name and description of an equipment item or the fishing box.

@@ -8,7 +8,7 @@ using DarkTonic.MasterAudio;
 /// Menu button that works with touch, mouse and gamepad; registers with the controller manager to
 /// receive selection moves and direct shortcut presses.
 /// </summary>
-public class SOLVERIAButtonController : MonoBehaviour
+public class DFLButtonController : MonoBehaviour
 {
 	#region Members
 
@@ -16,7 +16,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 	/// Gamepad button that clicks this button directly and picks the icon sprite; NONE matches no
 	/// case in OnCheckDirectTrigger and no sprite config, so the icon name comes back empty.
 	/// </summary>
-	public SOLVERIAControllerManager.ButtonID directButtonTrigger;
+	public DFLControllerManager.ButtonID directButtonTrigger;
 	public bool playClickSound = true;
 	public string specificClickSound = string.Empty;
 	public bool playClickHaptic = true;
@@ -99,7 +99,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 			if (buttonIcongameObject != null)
 			{
 				buttonIcongameObject.GetComponent<UISprite>().spriteName =
-					SOLVERIAControllerManager.SharedInstance().GetButtonSpriteName(directButtonTrigger);
+					DFLControllerManager.SharedInstance().GetButtonSpriteName(directButtonTrigger);
 			}
 		}
 
@@ -118,7 +118,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 			controllerButtonGFX = CalriVel.GetChildByName(gameObject, "ControllerButtonGFX");
 			// Controller GFX must be found before calling this, or the icon widgets are left out
 			// of the show/hide.
-			SetControllerButtonGFXEnabled(SOLVERIAControllerManager.SharedInstance().UsingController());
+			SetControllerButtonGFXEnabled(DFLControllerManager.SharedInstance().UsingController());
 		}
 
 		GameObject labelObject = CalriVel.GetChildByName(gameObject, "LabelButtonAction", false);
@@ -144,7 +144,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 		{
 			// Re-syncs touch/controller graphics, because the input type may have changed while
 			// this object was disabled and missed OnInputDeviceChanged.
-			SetControllerButtonGFXEnabled(SOLVERIAControllerManager.SharedInstance().UsingController());
+			SetControllerButtonGFXEnabled(DFLControllerManager.SharedInstance().UsingController());
 		}
 	}
 
@@ -165,14 +165,14 @@ public class SOLVERIAButtonController : MonoBehaviour
 	{
 		if (enabled)
 		{
-			SOLVERIAControllerManager.SharedInstance().AddButton(this);
+			DFLControllerManager.SharedInstance().AddButton(this);
 		}
 		else
 		{
 			// Note: will be null if app quit
 			if (!appIsQuitting)
 			{
-				SOLVERIAControllerManager.SharedInstance().RemoveButton(this);
+				DFLControllerManager.SharedInstance().RemoveButton(this);
 			}
 		}
 	}
@@ -185,44 +185,44 @@ public class SOLVERIAButtonController : MonoBehaviour
 		appIsQuitting = true;
 	}
 
-	public bool OnSelectNextButton(SOLVERIAControllerManager.CycleDirection cycleDirection)
+	public bool OnSelectNextButton(DFLControllerManager.CycleDirection cycleDirection)
 	{
-		SOLVERIAButtonController nextControllerButton = null;
+		DFLButtonController nextControllerButton = null;
 
 		switch (cycleDirection)
 		{
-			case (SOLVERIAControllerManager.CycleDirection.UP):
+			case (DFLControllerManager.CycleDirection.UP):
 
 				if (nextUp != null)
 				{
-					nextControllerButton = nextUp.GetComponent<SOLVERIAButtonController>();
+					nextControllerButton = nextUp.GetComponent<DFLButtonController>();
 				}
 
 				break;
 
-			case (SOLVERIAControllerManager.CycleDirection.DOWN):
+			case (DFLControllerManager.CycleDirection.DOWN):
 
 				if (nextDown != null)
 				{
-					nextControllerButton = nextDown.GetComponent<SOLVERIAButtonController>();
+					nextControllerButton = nextDown.GetComponent<DFLButtonController>();
 				}
 
 				break;
 
-			case (SOLVERIAControllerManager.CycleDirection.LEFT):
+			case (DFLControllerManager.CycleDirection.LEFT):
 
 				if (nextLeft != null)
 				{
-					nextControllerButton = nextLeft.GetComponent<SOLVERIAButtonController>();
+					nextControllerButton = nextLeft.GetComponent<DFLButtonController>();
 				}
 
 				break;
 
-			case (SOLVERIAControllerManager.CycleDirection.RIGHT):
+			case (DFLControllerManager.CycleDirection.RIGHT):
 
 				if (nextRight != null)
 				{
-					nextControllerButton = nextRight.GetComponent<SOLVERIAButtonController>();
+					nextControllerButton = nextRight.GetComponent<DFLButtonController>();
 				}
 
 				break;
@@ -247,7 +247,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 	{
 		// Lets a button act on focus alone, but only when moved to by gamepad; SetFocus passes
 		// false to avoid a click on registration.
-		if (SOLVERIAControllerManager.SharedInstance().UsingController() && triggerClick && triggerClickOnSelected)
+		if (DFLControllerManager.SharedInstance().UsingController() && triggerClick && triggerClickOnSelected)
 		{
 			OnButtonClick();
 		}
@@ -292,7 +292,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 		if (staySelectedAfterTouch)
 		{
-			SOLVERIAControllerManager.SharedInstance().SetHighlightedTouchButton(this);
+			DFLControllerManager.SharedInstance().SetHighlightedTouchButton(this);
 		}
 	}
 
@@ -316,7 +316,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 	public void OnCheckDirectTrigger()
 	{
-		InputDevice controller = SOLVERIAControllerManager.SharedInstance().GetActiveController();
+		InputDevice controller = DFLControllerManager.SharedInstance().GetActiveController();
 
 		if (controller == null)
 		{
@@ -325,7 +325,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 		switch (directButtonTrigger)
 		{
-			case (SOLVERIAControllerManager.ButtonID.ACTION1):
+			case (DFLControllerManager.ButtonID.ACTION1):
 
 				// WasPressed is true only on the frame of the press, so this fires once per press
 				// while it is polled every frame.
@@ -336,7 +336,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 				break;
 
-			case (SOLVERIAControllerManager.ButtonID.ACTION2):
+			case (DFLControllerManager.ButtonID.ACTION2):
 
 				if (controller.Action2.WasPressed)
 				{
@@ -345,7 +345,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 				break;
 
-			case (SOLVERIAControllerManager.ButtonID.ACTION3):
+			case (DFLControllerManager.ButtonID.ACTION3):
 
 				if (controller.Action3.WasPressed)
 				{
@@ -354,7 +354,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 				break;
 
-			case (SOLVERIAControllerManager.ButtonID.ACTION4):
+			case (DFLControllerManager.ButtonID.ACTION4):
 
 				if (controller.Action4.WasPressed)
 				{
@@ -363,7 +363,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 				break;
 
-			case (SOLVERIAControllerManager.ButtonID.BUMPER_LEFT):
+			case (DFLControllerManager.ButtonID.BUMPER_LEFT):
 
 				if (controller.LeftBumper.WasPressed)
 				{
@@ -372,7 +372,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 				break;
 
-			case (SOLVERIAControllerManager.ButtonID.BUMPER_RIGHT):
+			case (DFLControllerManager.ButtonID.BUMPER_RIGHT):
 
 				if (controller.RightBumper.WasPressed)
 				{
@@ -413,7 +413,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 
 	private void OnInputDeviceChanged()
 	{
-		bool isUsingController = SOLVERIAControllerManager.SharedInstance().UsingController();
+		bool isUsingController = DFLControllerManager.SharedInstance().UsingController();
 
 		// Touch-sticky buttons get their highlight restored after the input type changes.
 		if (isSelected && staySelectedAfterTouch)
@@ -461,7 +461,7 @@ public class SOLVERIAButtonController : MonoBehaviour
 					{
 						// Sprite name is refreshed every time because the gamepad brand may have
 						// changed since Awake.
-						string spriteName = SOLVERIAControllerManager.SharedInstance().
+						string spriteName = DFLControllerManager.SharedInstance().
 							GetButtonSpriteName(directButtonTrigger);
 						widget.GetComponent<UISprite>().spriteName = spriteName;
 					}

@@ -8,7 +8,7 @@ using InControl;
 /// Tracks the active input type, per-player gamepads and registered menu buttons, and drives
 /// gamepad menu navigation every frame.
 /// </summary>
-public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
+public class DFLControllerManager : Singleton<DFLControllerManager>
 {
 	#region Members
 
@@ -46,7 +46,7 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 
 	private InputDevice[] mpControllers; // One for each player
 
-	private List<SOLVERIAButtonController> buttons;
+	private List<DFLButtonController> buttons;
 	private ButtonGFXType currentButtonGFXType = ButtonGFXType.XBOX;
 	private List<SOLVERIAControllerButtonConfig> buttonConfigs;
 	
@@ -67,7 +67,7 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		// One slot per multiplayer player; its size is fixed here, so later devices beyond the
 		// player count are ignored.
 		mpControllers = new InputDevice[MPManager.SharedInstance().GetMultiplayerCount()];
-		buttons = new List<SOLVERIAButtonController>();
+		buttons = new List<DFLButtonController>();
 
 		SetEventHandlers();
 		AddMPController(InputManager.ActiveDevice);
@@ -114,7 +114,7 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		return mpControllers[mpPlayerIndex];
 	}
 
-	public void AddButton(SOLVERIAButtonController buttonController)
+	public void AddButton(DFLButtonController buttonController)
 	{
 		if (buttons.Contains(buttonController))
 		{
@@ -129,7 +129,7 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		}
 	}
 
-	public void RemoveButton(SOLVERIAButtonController buttonController)
+	public void RemoveButton(DFLButtonController buttonController)
 	{
 		if (buttons.Contains(buttonController))
 		{
@@ -279,11 +279,11 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		}
 	}
 
-	public SOLVERIAButtonController GetSelectedButton()
+	public DFLButtonController GetSelectedButton()
 	{
 		for (int i = 0; i < buttons.Count; i++)
 		{
-			SOLVERIAButtonController controllerButton = buttons[i];
+			DFLButtonController controllerButton = buttons[i];
 
 			if (controllerButton.isSelected)
 			{
@@ -294,11 +294,11 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		return null;
 	}
 
-	public void SetFocus(SOLVERIAButtonController buttonController)
+	public void SetFocus(DFLButtonController buttonController)
 	{
 		for (int i = 0; i < buttons.Count; i++)
 		{
-			SOLVERIAButtonController controllerButton = buttons[i];
+			DFLButtonController controllerButton = buttons[i];
 
 			if (controllerButton.isSelected)
 			{
@@ -327,7 +327,7 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		// Check direct (shortcut) button presses
 		for (int i = 0; i < buttons.Count; i++)
 		{
-			SOLVERIAButtonController controllerButton = buttons[i];
+			DFLButtonController controllerButton = buttons[i];
 			controllerButton.OnCheckDirectTrigger();
 		}
 
@@ -342,38 +342,38 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 	{
 		InputDevice controller = GetActiveController();
 
-		if (SOLVERIAInputWrapper.GetMenuReturnWasPressed(controller))
+		if (DFLInputWrapper.GetMenuReturnWasPressed(controller))
 		{
-			SOLVERIAButtonController controllerButton = GetSelectedButton();
+			DFLButtonController controllerButton = GetSelectedButton();
 			controllerButton.OnButtonClick();
 		}
 
-		if (SOLVERIAInputWrapper.GetMenuUpWasPressed(controller, true))
+		if (DFLInputWrapper.GetMenuUpWasPressed(controller, true))
 		{
 			if (!SelectNextButton(CycleDirection.UP))
 			{
-				SOLVERIAInputWrapper.ResetAnalogTimeLastUp();
+				DFLInputWrapper.ResetAnalogTimeLastUp();
 			}
 		}
-		else if (SOLVERIAInputWrapper.GetMenuDownWasPressed(controller, true))
+		else if (DFLInputWrapper.GetMenuDownWasPressed(controller, true))
 		{
 			if (!SelectNextButton(CycleDirection.DOWN))
 			{
-				SOLVERIAInputWrapper.ResetAnalogTimeLastDown();
+				DFLInputWrapper.ResetAnalogTimeLastDown();
 			}
 		}
-		else if (SOLVERIAInputWrapper.GetMenuLeftWasPressed(controller, true))
+		else if (DFLInputWrapper.GetMenuLeftWasPressed(controller, true))
 		{
 			if (!SelectNextButton(CycleDirection.LEFT))
 			{
-				SOLVERIAInputWrapper.ResetAnalogTimeLastLeft();
+				DFLInputWrapper.ResetAnalogTimeLastLeft();
 			}
 		}
-		else if (SOLVERIAInputWrapper.GetMenuRightWasPressed(controller, true))
+		else if (DFLInputWrapper.GetMenuRightWasPressed(controller, true))
 		{
 			if (!SelectNextButton(CycleDirection.RIGHT))
 			{
-				SOLVERIAInputWrapper.ResetAnalogTimeLastRight();
+				DFLInputWrapper.ResetAnalogTimeLastRight();
 			}
 		}
 	}
@@ -393,11 +393,11 @@ public class SOLVERIAControllerManager : Singleton<SOLVERIAControllerManager>
 		return string.Empty;
 	}
 
-	public void SetHighlightedTouchButton(SOLVERIAButtonController buttonController)
+	public void SetHighlightedTouchButton(DFLButtonController buttonController)
 	{
 		for (int i = 0; i < buttons.Count; i++)
 		{
-			SOLVERIAButtonController controllerButton = buttons[i];
+			DFLButtonController controllerButton = buttons[i];
 
 			if (controllerButton.enabled && controllerButton.staySelectedAfterTouch)
 			{

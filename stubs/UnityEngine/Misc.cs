@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine (headless): layers, small enums, audio types (nothing is played) and UnityEngine.UI.Text.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space { World = 0, Self = 1 }
+	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+
+	public struct LayerMask
+	{
+		// Unity's built-in layers, then the project's own layers from 8 on.
+		static readonly Dictionary<string, int> layers = new Dictionary<string, int> {
+			{ "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 },
+			{ "Fish", 8 }, { "DamagableObjects", 9 }, { "Obstacles", 10 }, { "Character", 11 }, { "Weapons", 12 }, { "SpecialWeapons", 13 },
+			{ "Watersurface", 14 }, { "WaterGround", 15 }, { "UpperCollision", 16 }, { "ParallaxSky", 17 }, { "ParallaxCloudBack", 18 },
+			{ "ParallaxLandscapeFront", 19 }, { "ParallaxUnderWater", 20 }, { "SocialCube", 21 }, { "WSALiveTile", 22 } };
+
+		public static int NameToLayer(string layerName) => layerName != null && layers.TryGetValue(layerName, out int l) ? l : -1;
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		public bool loop { get; set; }
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Text : MonoBehaviour
+	{
+		public string text { get; set; } = "";
+		public Font font { get; set; }
+		public FontStyle fontStyle { get; set; }
+	}
+}

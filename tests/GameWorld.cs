@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test runs on a fresh world: the engine stand-in and the game are static worlds (singletons,
+/// AppInitialization's flag, the stand-ins' kept state), so the test's body runs in its own load context
+/// that loads the game, the stand-ins and these tests anew, with a new save folder.
+/// </summary>
+public static class GameWorld
+{
+    class World : AssemblyLoadContext
+    {
+        public World() : base(isCollectible: true) { }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+            return name.Name is "Game" or "UnityEngine" or "Host" or "Tests" ? LoadFromAssemblyPath(file) : null;
+        }
+    }
+
+    /// <summary>Runs a test body (a lambda that captures nothing) in a fresh world, saving into saveFolder (a new one if null).</summary>
+    public static void Run(Action body, string saveFolder = null)
+    {
+        saveFolder = saveFolder ?? NewSaveFolder();
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+        World world = new World();
+        try
+        {
+            using (world.EnterContextualReflection())
+            {
+                Assembly tests = world.LoadFromAssemblyName(typeof(GameWorld).Assembly.GetName());
+                MethodBase method = tests.ManifestModule.ResolveMethod(body.Method.MetadataToken);
+                object target = method.IsStatic ? null : Activator.CreateInstance(method.DeclaringType, true);
+                method.Invoke(target, null);
+            }
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            world.Unload();
+        }
+    }
+
+    public static string NewSaveFolder()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        return folder;
+    }
+
+    /// <summary>The start as host/ makes it, run until the menu scene is loaded (or the time is up).</summary>
+    public static void Boot(float maxSeconds = 30f)
+    {
+        Program.LoadFirstScene();
+        for (int frame = 0; frame < maxSeconds * 60 && Application.loadedLevelName != UserProfile.GetMenuSceneName(); frame++)
+            Engine.Frame();
+    }
+}
