@@ -56,6 +56,7 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
     /// </summary>
     public void OnExpansionFileAvailable(string moduleIdentifier)
     {
+        Debug.Log("ApploadingController: expansion files available");
         ShowMoregames();
     }
 
@@ -72,6 +73,7 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
 	/// </summary>
 	public void OnPlayButtonClicked(string moduleIdentifier)
 	{
+		Debug.Log("ApploadingController: play pressed, splash starts");
 		StartCoroutine(CoroutineSplashScreenSequence());
 	}
 	
@@ -96,6 +98,7 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
 	    }
 
 	    // load and animate HG logo
+	    Debug.Log("ApploadingController: splash logo 1");
 	    hgLogo.SetActive(true);
         SRAnimAlpha alphaAnimation = SRAnimAlpha.StartAnimation(hgLogo, 0.7f, 0f, 1f); // fade in
 		// Waits 2.3 s after starting a 0.7 s fade-in, so the logo stays fully visible for about
@@ -107,6 +110,7 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
 		yield return new WaitForSeconds(1.2f);
 
 	    // load and animate Unity logo
+        Debug.Log("ApploadingController: splash logo 2");
         unityLogo.SetActive(true);
         alphaAnimation = SRAnimAlpha.StartAnimation(unityLogo, 0.7f, 0f, 1f); // fade in
         yield return new WaitForSeconds(2.3f);
@@ -121,7 +125,9 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
 
 	    // App initialization runs after the splash, then the settings-dependent part; the online
 	    // settings download was started in Awake to have time to finish.
+	    Debug.Log("ApploadingController: AppInitialization.Init");
 	    AppInitialization.Init();
+        Debug.Log("ApploadingController: social gaming, interstitials, virtual currency and dialogs");
         AppInitialization.InitOnlineAppSettingsDependentStuff();
 		// Started by name, so renaming the load method silently breaks this call.
 		StartCoroutine("load");
@@ -144,6 +150,7 @@ public class ApploadingController : MonoBehaviour, galrerel.ExpansionFileManager
 		
 		// The menu scene name comes from the user profile, so a different menu scene can be chosen
 		// per profile.
+		Debug.Log("ApploadingController: loading the menu scene");
 		Application.LoadLevel(UserProfile.GetMenuSceneName());
 	}
 }

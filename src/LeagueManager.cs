@@ -111,12 +111,12 @@ public class LeagueManager : Singleton<LeagueManager> {
 
 		if (!leagueSaveData.firstCupInitializationDone) {
 			// Cup IDs are assumed to run from 0 to 4. The first run builds all five rosters; later
-			// runs only rebuild cups whose players are missing.
+			// runs only rebuild cups whose players are missing. The flag is set first, so the save
+			// at the end of each roster keeps it.
+			leagueSaveData.firstCupInitializationDone = true;
 			for(int cupID=0; cupID<5; cupID++) {
 				CreateNewCupPlayers((CupConfig.CupID)cupID);
 			}
-
-			leagueSaveData.firstCupInitializationDone = true;
 		}
 		else {
 			for(int cupID=0; cupID<5; cupID++) {

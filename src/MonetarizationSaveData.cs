@@ -10,9 +10,9 @@ public class MonetarizationSaveData
 {
 	
 	/// <summary>
-	/// Defaults to false, so ads stay off until this is set true.
+	/// Set false once remove-ads is bought, which turns every ad off for good.
 	/// </summary>
-	public bool adsEnabled = false; // disables all ads 
+	public bool adsEnabled = true; // disables all ads 
 	
 	[System.Serializable]
 	public class PurchaseSaveData

@@ -313,6 +313,7 @@ public class QuestManager : MonoBehaviour
 		hardQuests.Clear();
 
 		isNewQuestSelected = false;
+		selectedQuestGo = null;
 		// Destroys only the Quest component, not its instance under this object.
 		Destroy(selectedQuest);
 		ItemManager.EventOnItemUnlocked -= HandleEventOnItemUnlocked;

@@ -91,8 +91,8 @@ public class RankDisplayPopup : PopupBase
 	}
 
 	/// <summary>
-	/// Clears the finished cup so the popup shows once, and renews the roster; CreateNewCupPlayers
-	/// saves both. Without a trophy the captain comments on the lost cup.
+	/// Clears the finished cup so the popup shows once, renews the roster and the reward pools' per-cup
+	/// counts; CreateNewCupPlayers saves both. Without a trophy the captain comments on the lost cup.
 	/// </summary>
 	private void CloseFinishedCup()
 	{
@@ -102,6 +102,7 @@ public class RankDisplayPopup : PopupBase
 
 		leagueSaveData.finishedCupID = CupConfig.CupID._UNKOWN;
 		leagueManager.CreateNewCupPlayers(cupID);
+		Singleton<ItemManager>.SharedInstance().ResetPoolAfterLeaguePromotion();
 
 		if (trophy != LeagueManager.Trophy.NONE)
 		{

@@ -40,6 +40,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 
                     singleton.name = typeof(T).ToString();
                     AddSingletonToParent(singleton);
+                    Debug.Log("Singleton: " + singleton.name + " created");
                 }
             }
             return instance;

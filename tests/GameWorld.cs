@@ -21,7 +21,8 @@ public static class GameWorld
         protected override Assembly Load(AssemblyName name)
         {
             string file = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-            return name.Name is "Game" or "UnityEngine" or "Host" or "Tests" ? LoadFromAssemblyPath(file) : null;
+            // BinaryFormatter keeps the types it resolved by name in a static cache: each world loads its own.
+            return name.Name is "Game" or "UnityEngine" or "Host" or "Tests" or "System.Runtime.Serialization.Formatters" ? LoadFromAssemblyPath(file) : null;
         }
     }
 

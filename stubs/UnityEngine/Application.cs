@@ -13,7 +13,7 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
         public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Data"); } }
-        public static string persistentDataPath { get { return persistentPath; } }
+        public static string persistentDataPath { get { return persistentPath ?? (persistentPath = PersistentPathFromEnvironment()); } }
         public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
 
@@ -33,13 +33,19 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            persistentPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-            if (string.IsNullOrEmpty(persistentPath))
-                persistentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".unity-standin", "persistent");
-            Directory.CreateDirectory(persistentPath);
+            persistentPath = PersistentPathFromEnvironment();
             pendingLevel = null;
             loadedLevelName = "";
             targetFrameRate = -1;
+        }
+
+        static string PersistentPathFromEnvironment()
+        {
+            string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+            if (string.IsNullOrEmpty(path))
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".unity-standin", "persistent");
+            Directory.CreateDirectory(path);
+            return path;
         }
     }
 

@@ -38,6 +38,7 @@ namespace UnityEngine
             Resources.Reset();
             Time.Reset();
             Application.Reset();
+            PlayerPrefs.Reset();
             Input.Reset();
             Physics2D.Reset();
         }

@@ -17,7 +17,7 @@ namespace UnityEngine
 		static string nextInputString = "";
 
 		public static Vector3 mousePosition { get; private set; }
-		public static int touchCount => 0;
+		public static int touchCount { get; private set; }
 		public static string inputString { get; private set; } = "";
 
 		public static bool GetKey(KeyCode key) => held.Contains((int)key);
@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 		public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 		public static void SetInputString(string typed) => nextInputString = typed ?? "";
+		public static void SetTouchCount(int count) => touchCount = count;
 
 		static void Set(int id, bool pressed)
 		{
@@ -51,7 +52,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			held.Clear(); down.Clear(); up.Clear(); nextDown.Clear(); nextUp.Clear(); axes.Clear();
-			mousePosition = Vector3.zero; inputString = nextInputString = "";
+			mousePosition = Vector3.zero; touchCount = 0; inputString = nextInputString = "";
 		}
 	}
 

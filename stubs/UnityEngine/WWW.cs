@@ -18,6 +18,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             string target = Map(url);
+            Debug.Log("WWW: " + url + (target == null ? " (offline)" : " -> " + target));
             if (target == null) { error = "offline"; done = true; return; }
             Task.Run(async () =>
             {

@@ -1,0 +1,414 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class EconomyTests
+{
+    /// <summary>What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.</summary>
+    static void MenuSceneTop()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        GameObject top = new GameObject("NGUI_TopPanel");
+        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
+        GameObject overlay = new GameObject("SceneTransitionOverlay");
+        overlay.AddComponent<UISprite>();
+        overlay.transform.parent = top.transform;
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
+        PopupManager.SharedInstance().Reset();
+    }
+
+    static void Click(GameObject button) => button.SendMessage("OnClick");
+
+    static GameObject Child(Component c, string name) => CalriVel.GetChildByName(c.gameObject, name);
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+    static PlayerSaveData Player => UserProfile.SharedInstance().GetSaveData().playerSaveData;
+
+    // ---- money ----
+
+    [Fact]
+    public void MoneyDisplayCountsToTheSavedMoney() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        MenuMoneyDisplay display = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay")).GetComponent<MenuMoneyDisplay>();
+        Engine.Frame();
+        UILabel dollars = Child(display, "LabelDollars").GetComponent<UILabel>(), cents = Child(display, "LabelCents").GetComponent<UILabel>();
+        Assert.Equal(("25", "0"), (dollars.text, cents.text));
+
+        Player.money.AddMoney(1234);
+        display.StartCountingTo(0.5f, Player.money.GetAllInCents());
+        Engine.RunFrames(15);
+        Assert.InRange(int.Parse(dollars.text), 26, 36);            // half way after a quarter of a second
+        Engine.RunFrames(25);
+        Assert.Equal(("37", "34"), (dollars.text, cents.text));
+
+        Player.money.RemoveMoney(3700);
+        display.StartCountingTo(0.5f, Player.money.GetAllInCents(), false, false);
+        Engine.RunFrames(40);
+        Assert.Equal(("0", "34"), (dollars.text, cents.text));
+    });
+
+    [Fact]
+    public void MoneyIsKeptInCentsAndRemovalStopsAtZero()
+    {
+        MoneySaveData money = new MoneySaveData();
+        money.AddMoney(1005);
+        Assert.Equal(35, money.GetDollars());
+        Assert.Equal(5, money.GetCents());
+        Assert.Equal("$35.05", money.GetMoneyString(money.GetAllInCents()));
+        money.RemoveMoney(10000);
+        Assert.Equal(0, money.GetAllInCents());
+        money.SetMoney(-5);
+        Assert.Equal(0, money.GetAllInCents());
+    }
+
+    // ---- items ----
+
+    [Fact]
+    public void AWonRewardIsUnlockedMarkedNewAndCoolsItsPoolDown() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        ItemManager items = ItemManager.SharedInstance();
+        ItemSaveData saved = UserProfile.SharedInstance().GetSaveData().itemSaveData;
+        List<ItemConfig> unlocked = new List<ItemConfig>();
+        ItemManager.EventOnItemUnlocked += unlocked.Add;
+
+        // the customisation pools of a quest start cooling down for 2 matches: only dollars come out
+        for (int i = 0; i < 10; i++)
+            Assert.IsType<ItemConfigurations.DollarPackage>(items.AssembleReward(ItemConfigurations.RewardState.QUEST).itemID);
+        Assert.Empty(unlocked);
+
+        items.DecreasePoolLastItemWonCount();
+        items.DecreasePoolLastItemWonCount();
+        ItemConfig won = null;
+        for (int i = 0; i < 50 && won == null; i++)
+        {
+            ItemConfig reward = items.AssembleReward(ItemConfigurations.RewardState.QUEST);
+            if (!(reward.itemID is ItemConfigurations.DollarPackage))
+                won = reward;
+        }
+        Assert.NotNull(won);
+        Assert.Equal(ItemConfigurations.RewardState.QUEST, won.mainUnlockRewardState);
+        Assert.Equal(new[] { won }, unlocked);
+        Assert.True(items.GetItemUnlocked(won.itemID));
+        Assert.True(saved.GetIsItemNew(won.itemID));
+
+        // its pool is cooling down again, and a unique item once unlocked is never offered again
+        for (int i = 0; i < 20; i++)
+        {
+            ItemConfig reward = items.AssembleReward(ItemConfigurations.RewardState.QUEST);
+            Assert.NotEqual(won.pool, reward.pool);
+        }
+        items.SendEventNewItemDisabled(won);
+        Assert.False(saved.GetIsItemNew(won.itemID));
+        ItemManager.EventOnItemUnlocked -= unlocked.Add;
+    });
+
+    [Fact]
+    public void WhenEveryUniqueItemIsUnlockedTheRewardFallsBackToDollars() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        ItemManager items = ItemManager.SharedInstance();
+        foreach (ItemConfig config in items.GetAllItemConfigs().Values.Where(c => c.unique))
+            items.SendMessageItemUnlocked(config);
+
+        // silver cup: only its dollar pool (exactly $15) is left
+        for (int i = 0; i < 20; i++)
+            Assert.Equal(ItemConfigurations.DollarPackage.DOLLAR_15, items.AssembleReward(ItemConfigurations.RewardState.CUP_TROPHY_SILVER).itemID);
+        // daily reward has no pools at all: the fallback is $1, and it counts against no pool
+        Assert.Equal(ItemConfigurations.DollarPackage.DOLLAR_1, items.AssembleReward(ItemConfigurations.RewardState.DAILY_REWARD).itemID);
+    });
+
+    [Fact]
+    public void APoolIsCappedPerCupCoolsDownAndIsFreedByTheLeagueReset()
+    {
+        ItemPool pool = ItemPool.CreatItemPool(ItemConfigurations.ItemPoolID.DOLLAR_PACKAGE, 1, 2, 500, 100, 30f, 5f, 10f);
+        Assert.False(pool.CanAddToList());          // starts cooling down
+        pool.DecreaseLastItemWonCount();
+        Assert.True(pool.CanAddToList());
+        pool.OnItemWon();
+        Assert.Equal(20f, pool.GetCurrentWinChance());
+        pool.DecreaseLastItemWonCount();
+        pool.OnItemWon();
+        pool.DecreaseLastItemWonCount();
+        pool.DecreaseLastItemWonCount();              // never below zero
+        Assert.Equal(0, pool.lastItemWonCount);
+        Assert.False(pool.CanAddToList());          // 2 per cup reached
+        pool.OnItemWon();
+        Assert.Equal(5f, pool.GetCurrentWinChance()); // no lower than the min chance
+        pool.currentItemCountPerCup = 0;              // what ResetPoolAfterLeaguePromotion does to each pool
+        pool.DecreaseLastItemWonCount();
+        Assert.True(pool.CanAddToList());
+
+        Assert.True(pool.CheckPoolPrice(100) && pool.CheckPoolPrice(500));
+        Assert.False(pool.CheckPoolPrice(99) || pool.CheckPoolPrice(501));
+        Assert.True(ItemPool.CreatItemPool(ItemConfigurations.ItemPoolID.COIN_PACKAGE, 0, 0, 0, 50, 1f, 1f, 0f).CheckPoolPrice(int.MaxValue));
+    }
+
+    [Fact]
+    public void TheFishingBoxFillsItsSlotsAndGrowsToTheLastBox() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        FishingBoxManager boxes = FishingBoxManager.SharedInstance();
+        FishingBoxSaveData box = Player.fishingBox;
+        Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_1, box.currentBoxID);
+        int slots = boxes.GetBoxConfig(box.currentBoxID).slotsMax;
+        for (int i = 0; i < slots; i++)
+            Assert.True(boxes.SetNextFreeSlot(WeaponID.NUKE));
+        Assert.Equal(-1, boxes.GetNextFreeSlotIndex());
+        Assert.False(boxes.SetNextFreeSlot(WeaponID.CAT));        // a full box takes nothing
+        Assert.DoesNotContain(box.slotDataList, s => WeaponID.CAT.Equals(s.itemID));
+
+        Assert.True(boxes.GetNextBoxConfig(out FishingBoxConfig next));
+        Assert.True(next.slotsMax > slots);
+        boxes.IncrementCurrentBoxID();
+        Assert.Equal(slots, boxes.GetNextFreeSlotIndex());
+        Assert.True(boxes.SetNextFreeSlot(WeaponID.CAT));
+        Assert.Equal(WeaponID.CAT, box.GetSlotData(slots));
+        box.SetSlotData(0, WeaponID._NONE);                        // a sold slot is free again
+        Assert.Equal(0, boxes.GetNextFreeSlotIndex());
+
+        for (int i = 0; i < 10; i++)
+            boxes.IncrementCurrentBoxID();
+        Assert.True(boxes.GetIsLastFishingBox());
+        Assert.False(boxes.GetNextBoxConfig(out FishingBoxConfig last));
+        Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_7, last.boxID);
+
+        GameObject loot = boxes.CreateSlotItem(WeaponID.NUKE);
+        Assert.Equal(WeaponID.NUKE, loot.GetComponent<SpecialWeaponLoot>().weaponID);
+
+        // the info popup of a weapon and of the box
+        WeaponInfoPopup info = WeaponInfoPopup.Create(WeaponID.NUKE);
+        PopupManager.SharedInstance().FadeInPopup(info);
+        Engine.RunFrames(30);
+        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_NUKE"), Child(info, "LabelTitle").GetComponent<UILabel>().text);
+        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_NUKE_DESC"), Child(info, "LabelDescription").GetComponent<UILabel>().text);
+        Assert.Equal(galrerel.Language.Get("T_NAME_EQUIPMENT_FISHINGBOX"), Child(WeaponInfoPopup.Create(FishingBoxManager.FishingBoxID.LEVEL_2), "LabelTitle").GetComponent<UILabel>().text);
+        Engine.RunFrames(60);
+        Click(Child(info, "ButtonBack"));
+        Engine.RunFrames(60);
+        Assert.True(info == null);
+        Assert.Equal(0, PopupManager.SharedInstance().GetPopupsActiveCount());
+    });
+
+    // ---- upgrades ----
+
+    [Fact]
+    public void ABoatSkillUpgradeIsPaidForAndKept()
+    {
+        string folder = GameWorld.NewSaveFolder();
+        GameWorld.Run(() =>
+        {
+            GameWorld.Boot();
+            MenuSceneTop();
+            BoatConfig.BoatID boat = BoatConfig.BoatID.GHOSTSHIP;
+            BoatSkill.SkillID skill = BoatCollection.GetBoatConfig(boat).GetBoatSkill(0).skillID;
+            string valueBefore = BoatSkill.GetValue(skill, boat, false), valueNext = BoatSkill.GetValue(skill, boat, true);
+            int price = BoatSkill.GetPriceInCents(1);
+
+            UpgradeSkillControllerPopup popup = UpgradeSkillControllerPopup.Create(boat);
+            PopupManager.SharedInstance().FadeInPopup(popup);
+            Engine.RunFrames(60);
+            Assert.Equal((price / 100).ToString(), Child(popup, "LabelPrice").GetComponent<UILabel>().text);
+            Assert.Equal(valueBefore, Child(popup, "LabelValue").GetComponent<UILabel>().text);
+
+            // not enough money: refused, nothing changes
+            Player.money.SetMoney(price - 1);
+            popup.OnClickUpgrade(null);
+            Assert.Equal(price - 1, Player.money.GetAllInCents());
+            Assert.Equal(0, UserProfile.SharedInstance().GetSaveData().boatSaveData.GetSkillLevel(boat, 0));
+
+            Player.money.SetMoney(price + 100);
+            Click(Child(popup, "ButtonUpgrade"));
+            Assert.Equal(100, Player.money.GetAllInCents());
+            Assert.Equal(1, UserProfile.SharedInstance().GetSaveData().boatSaveData.GetSkillLevel(boat, 0));
+            Assert.Equal(valueNext, BoatSkill.GetValue(skill, boat, false));
+        }, folder);
+        GameWorld.Run(() =>
+        {
+            GameWorld.Boot();
+            Assert.Equal(1, UserProfile.SharedInstance().GetSaveData().boatSaveData.GetSkillLevel(BoatConfig.BoatID.GHOSTSHIP, 0));
+            Assert.Equal(100, Player.money.GetAllInCents());
+        }, folder);
+    }
+
+    // ---- customisation ----
+
+    [Fact]
+    public void SavedCustomisationsArePutOnTheBoatAndCharacterPoints() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        SaveDataContainer data = UserProfile.SharedInstance().GetSaveData();
+        ItemManager items = ItemManager.SharedInstance();
+
+        GameObject boat = new GameObject("Boat");
+        boat.AddComponent<BoatConfig>();
+        var boatPoints = new Dictionary<BoatCustomizationManager.BoatCustomGroupID, BoatCustomizationPoint>();
+        foreach (BoatCustomizationManager.BoatCustomGroupID group in new[] { BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD, BoatCustomizationManager.BoatCustomGroupID.STARBOARD, BoatCustomizationManager.BoatCustomGroupID.STERN })
+        {
+            GameObject point = new GameObject(group.ToString());
+            point.transform.parent = boat.transform;
+            boatPoints[group] = point.AddComponent<BoatCustomizationPoint>();
+            boatPoints[group].groupID = group;
+        }
+        data.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD, ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK);
+        data.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.STERN_PARROT);
+        BoatCustomizationManager boatCustom = BoatCustomizationManager.SharedInstance();
+        foreach (var pair in boatPoints)
+            boatCustom.SetBoatCustomization(boat, pair.Key, data.boatSaveData.GetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, pair.Key));
+        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK).iconSprite, boatPoints[BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD].spriteRenderer.sprite);
+        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.STERN_PARROT).iconSprite, boatPoints[BoatCustomizationManager.BoatCustomGroupID.STERN].spriteRenderer.sprite);
+        Assert.Null(boatPoints[BoatCustomizationManager.BoatCustomGroupID.STARBOARD].spriteRenderer.sprite);
+        Assert.Equal(BoatCustomizationManager.BoatCustomGroupID.STERN, boatCustom.GetGroupID(ItemConfigurations.BoatCustomization.STERN_PARROT));
+        Assert.Equal(BoatCustomizationManager.BoatCustomGroupID._UNKOWN, boatCustom.GetGroupID(ItemConfigurations.BoatCustomization.STERN_MAX));
+        boatCustom.SetBoatCustomization(boat, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.UNKOWN);
+        Assert.Null(boatPoints[BoatCustomizationManager.BoatCustomGroupID.STERN].spriteRenderer.sprite);
+
+        GameObject character = new GameObject("Character");
+        character.AddComponent<CharacterConfig>();
+        GameObject hat = new GameObject("Hat");
+        hat.transform.parent = character.transform;
+        hat.AddComponent<CharCustomizationPoint>().groupID = CharCustomizationManager.CharCustomGroupID.HAT;
+        data.characterSaveData.SetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
+        CharCustomizationManager charCustom = CharCustomizationManager.SharedInstance();
+        charCustom.SetCharacterCustomization(character, CharCustomizationManager.CharCustomGroupID.HAT, data.characterSaveData.GetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT));
+        Engine.Frame();
+        Assert.Same(items.GetItemConfig(ItemConfigurations.CharacterCustomization.HAT_3).iconSprite, hat.GetComponent<SpriteRenderer>().sprite);
+        charCustom.SetCharacterCustomization(character, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.UNKOWN);
+        Engine.Frame();
+        Assert.Null(hat.GetComponent<SpriteRenderer>());
+        Assert.Equal(CharCustomizationManager.CharCustomGroupID.BEARD, charCustom.GetGroupID(ItemConfigurations.CharacterCustomization.BEARD_16));
+    });
+
+    // ---- slot machine ----
+
+    [Fact]
+    public void TheSlotMachineSpinsStopsAndItsRewardIsPaidOnAccept() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        // what the results scene holds: the stop buttons, and the machine with one reel (the star count of a level gives the reels)
+        new GameObject("ButtonStopSlotMachine_ControllerOnly");
+        GameObject results = new GameObject("SlotMachineResults");
+        GameObject stop = new GameObject("ButtonStopSlotmachine");
+        stop.transform.parent = results.transform;
+        stop.AddComponent<BoxCollider>();
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = stop.transform;
+        UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
+        var rewardTypes = (SlotMachineController.RewardType[])Enum.GetValues(typeof(SlotMachineController.RewardType));
+        Sprite[] icons = rewardTypes.Select(t => new Sprite { name = "slot_" + t }).ToArray();
+        atlas.spriteList.AddRange(icons.Select(i => new UISpriteData { name = i.name, width = 80, height = 80 }));
+        GameObject iconTemplate = new GameObject("Icon");
+        iconTemplate.AddComponent<UISprite>().atlas = atlas;
+        iconTemplate.AddComponent<TweenScale>().enabled = false;
+
+        GameObject machine = new GameObject("SlotMachine");
+        machine.SetActive(false);
+        machine.transform.parent = results.transform;
+        SlotMachineController slots = machine.AddComponent<SlotMachineController>();
+        GameObject reelGO = new GameObject("Reel");
+        reelGO.transform.parent = machine.transform;
+        SlotMachineSpinningReel reel = reelGO.AddComponent<SlotMachineSpinningReel>();
+        reel.numberOfIcons = icons.Length;
+        Set(reel, "iconPrefab", iconTemplate);
+        Set(reel, "deactiveLayer", new GameObject("Deactive").AddComponent<UISprite>());
+        Set(reel, "particlesStopReel1", new GameObject("P1").AddComponent<ParticleSystem>());
+        Set(reel, "particlesStopReel2", new GameObject("P2").AddComponent<ParticleSystem>());
+        GameObject shine = new GameObject("Shine");
+        shine.AddComponent<UISprite>();
+        Set(reel, "shineFX", shine.AddComponent<SlotMachineShineFX>());
+        slots.reels = new[] { reel };
+        slots.availableReels = 1;
+        slots.reelIcons = icons;
+        slots.rewardTypes = rewardTypes;
+        Set(slots, "stopButtonCarrier", stop.AddComponent<TweenPosition>());
+        Set(slots, "smBase", new GameObject("Base"));
+        Set(slots, "arrowLeft", new GameObject("ArrowLeft"));
+        Set(slots, "arrowRight", new GameObject("ArrowRight"));
+        Set(slots, "presets", new[] { new Vector3(2, 2, 2) });
+        machine.SetActive(true);
+
+        // no star in the league yet: the coin pool pays, decided before the reels spin
+        Engine.Frame();
+        Assert.Equal(ItemConfigurations.CoinPackage.COIN_50, slots.rewardConfig.itemID);
+        Assert.Equal(SlotMachineController.RewardType.CENT, slots.rewardType);
+        for (int i = 0; i < 60 * 6 && !stop.activeSelf; i++)
+            Engine.Frame();
+        Assert.True(stop.activeSelf);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PopupSlotmachine>());
+        Click(stop);
+        Assert.False(stop.GetComponent<BoxCollider>().enabled);
+
+        PopupSlotmachine popup = null;
+        for (int i = 0; i < 60 * 5 && popup == null; i++)
+        {
+            Engine.Frame();
+            popup = UnityEngine.Object.FindObjectOfType<PopupSlotmachine>();
+        }
+        Assert.NotNull(popup);
+        Assert.Equal(2, reel.GetResult());
+        Assert.True(Child(popup, "MoneyLabel").activeSelf);           // a money prize is shown in the number font
+        Assert.Equal(string.Empty, popup.resultTextType.text);
+
+        int before = Player.money.GetAllInCents();
+        Engine.RunFrames(60);
+        Click(popup.transform.Find("PopupBackground/ButtonAccept").gameObject);
+        Assert.Equal(before + 50, Player.money.GetAllInCents());
+        Engine.RunFrames(60);
+        Assert.Equal(0, PopupManager.SharedInstance().GetPopupsActiveCount());
+    });
+
+    // ---- dynamite refill ----
+
+    [Fact]
+    public void TheFirstStartSchedulesTheLunchBoxNotificationAndThePopupSellsDynamite() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        var note = Assert.Single(galrerel.Framework.Notifications);
+        Assert.InRange(note.delaySeconds, 3599, 3600);
+        Assert.InRange(MenuRefillDynamiteDisplay.GetSecondsRemaining(), 3599, 3600);
+
+        MenuSceneTop();
+        Player.money.SetMoney(49);
+        PopupDynamite popup = PopupDynamite.Create();
+        PopupManager.SharedInstance().FadeInPopup(popup);
+        Engine.RunFrames(90);
+        Assert.Equal(50, popup.GetAmount());
+        Click(popup.transform.Find("PopupBackground/ButtonAccept").gameObject);
+        Assert.Equal(49, Player.money.GetAllInCents());           // refused: the special offer is shown instead
+        Assert.Equal(2, PopupManager.SharedInstance().GetPopupsActiveCount());
+        Player.money.SetMoney(120);
+        Click(popup.transform.Find("PopupBackground/ButtonAccept").gameObject);
+        Assert.Equal(70, Player.money.GetAllInCents());
+        Engine.RunFrames(60);
+        Assert.True(popup == null);
+    });
+
+    [Fact]
+    public void TheRefillTimerCountsDownFromTheSavedTimeAndStopsAtZero() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        Player.lunchBoxTime = DateTime.Now.AddSeconds(-3599.5).ToBinary();
+        Assert.Equal(1, MenuRefillDynamiteDisplay.GetSecondsRemaining());
+        Player.lunchBoxTime = DateTime.Now.AddSeconds(-3601).ToBinary();
+        Assert.Equal(0, MenuRefillDynamiteDisplay.GetSecondsRemaining());
+        Player.lunchBoxTime = DateTime.Now.AddDays(-3).ToBinary();
+        Assert.Equal(0, MenuRefillDynamiteDisplay.GetSecondsRemaining());
+        // after the first box the wait is four hours
+        Player.lunchBoxUsed = true;
+        Player.lunchBoxTime = DateTime.Now.AddSeconds(-3601).ToBinary();
+        Assert.InRange(MenuRefillDynamiteDisplay.GetSecondsRemaining(), 10798, 10799);
+        MenuRefillDynamiteDisplay.SetSystemNotification(MenuRefillDynamiteDisplay.GetLunchBoxTimeInSeconds());
+        Assert.Equal(14400, Assert.Single(galrerel.Framework.Notifications).delaySeconds);
+    });
+}
