@@ -26,13 +26,11 @@ public class MonetizationTests
     }
 
     /// <summary>The in-app shop as the money display opens it, faded in.</summary>
-    static InAppPopup OpenShop()
+    static void OpenShop()
     {
         MakePopupLayer();
-        InAppPopup shop = InAppPopup.Create();
-        Singleton<PopupManager>.SharedInstance().FadeInPopup(shop, false);
+        Singleton<PopupManager>.SharedInstance().FadeInPopup(InAppPopup.Create(), false);
         Engine.Run(1f);
-        return shop;
     }
 
     /// <summary>The shop's row that shows this icon, as the player picks it by sight.</summary>
