@@ -435,12 +435,12 @@ public class DestroyableObject : DestroyableByPlayer
     }
 
     /// <summary>
-    /// Only the first loot item is kept; later calls are ignored. A special weapon child reserves
-    /// one extra slot in the weapon pool.
+    /// Only the first loot item is kept unless replace is set (lucky loot replacing a bad item). A
+    /// special weapon child reserves one extra slot in the weapon pool.
     /// </summary>
-    public void SetLootItem(GameObject item)
+    public void SetLootItem(GameObject item, bool replace = false)
     {
-        if (lootObject == null)
+        if (lootObject == null || replace)
         {
             lootObject = item;
             Transform t = lootObject.transform;

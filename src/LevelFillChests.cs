@@ -98,7 +98,7 @@ public class LevelFillChests : MonoBehaviour
 				
 				Debug.Log(goodObj.name);
 				
-				destroyable.SetLootItem(goodObj);
+				destroyable.SetLootItem(goodObj, true);
 			}
 		}
 	}

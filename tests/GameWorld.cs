@@ -59,11 +59,15 @@ public static class GameWorld
         return folder;
     }
 
-    /// <summary>The start as host/ makes it, run until the menu scene is loaded (or the time is up).</summary>
+    /// <summary>
+    /// The start as host/ makes it, run until the menu scene is loaded (or the time is up). The game seeds its
+    /// random numbers from the clock; after the start they are seeded anew, so a test repeats exactly.
+    /// </summary>
     public static void Boot(float maxSeconds = 30f)
     {
         Program.LoadFirstScene();
         for (int frame = 0; frame < maxSeconds * 60 && Application.loadedLevelName != UserProfile.GetMenuSceneName(); frame++)
             Engine.Frame();
+        UnityEngine.Random.seed = 1;
     }
 }

@@ -60,6 +60,33 @@ public class QuestTests
         target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
+    /// <summary>
+    /// The select-level screen's quest box as the menu scene holds it: the children that MenuQuestDisplay
+    /// looks up by name.
+    /// </summary>
+    static MenuQuestDisplay LoadMenuQuestDisplay()
+    {
+        GameObject box = new GameObject("MenuQuestDisplay");
+        Child(box, "QuestIcon").AddComponent<UISprite>();
+        foreach (string label in new[] { "LabelAmount", "LabelDescription", "LabelReward" })
+            Child(box, label).AddComponent<UILabel>();
+        Child(box, "RewardIcon").AddComponent<UI2DSprite>();
+        GameObject head = Child(box, "CustomHead");
+        foreach (string anchor in new[] { "AnchorFace", "AnchorGlasses", "AnchorHat" })
+            Child(head, anchor);
+        return box.AddComponent<MenuQuestDisplay>();
+    }
+
+    /// <summary>The carousel item of the selected level, made bare: the quest box reads only its level.</summary>
+    static CarouselItemLevel SelectedLevelItem(LevelConfigurations.LevelID id)
+    {
+        CarouselItemLevel item = new GameObject("CarouselItemLevel").AddComponent<CarouselItemLevel>();
+        item.itemID = id;
+        return item;
+    }
+
+    static string Label(Component display, string name) => display.transform.Find(name).GetComponent<UILabel>().text;
+
     /// <summary>A level start as the game makes it: LevelController's Awake and Start, then the level start's countdown.</summary>
     static QuestManager StartLevel(LevelConfigurations.LevelID id)
     {
@@ -208,5 +235,70 @@ public class QuestTests
 
         Assert.Contains(Engine.Log, line => line.Contains("QuestSystem::GetQuestManger() QuestManager not available! id JUNGLE_LEVEL_01"));
         Assert.Null(Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData.GetQuestData(jungle));
+    });
+
+    [Fact]
+    public void TheSelectLevelScreenShowsTheLevelsStoredQuestAndANewOneOnceItIsAchieved() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        PlayerSaveData player = Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData;
+        ItemManager items = Singleton<ItemManager>.SharedInstance();
+        QuestSystem questSystem = Singleton<QuestSystem>.SharedInstance();
+        QuestManager questManager = questSystem.GetQuestManger(Canyon01);
+        // two levels played before: the customisation pools' cooldown is over, a quest pays a locked item
+        items.DecreasePoolLastItemWonCount();
+        items.DecreasePoolLastItemWonCount();
+
+        // the level selected in the carousel (MenuScreenSelectScenario.OnCarouselItemSelected)
+        MenuQuestDisplay display = LoadMenuQuestDisplay();
+        display.SetQuest(SelectedLevelItem(Canyon01));
+        Quest quest = questManager.selectedQuest;
+        ItemConfig reward = questManager.rewardItemConfig;
+        PlayerSaveData.QuestData stored = player.GetQuestData(Canyon01);
+        Assert.True(stored.active);
+        Assert.Equal(quest.name, stored.prefabName + "(Clone)");
+        Assert.Equal(reward.itemID, stored.itemID);
+        Assert.False(items.GetItemUnlocked(reward.itemID));
+        Assert.Equal(quest.desc, Label(display, "LabelDescription"));
+        Assert.Equal(quest.maxAmount.ToString(), Label(display, "LabelAmount"));
+        Assert.Same(reward.iconSprite, display.transform.Find("RewardIcon").GetComponent<UI2DSprite>().sprite2D);
+        Assert.Equal("", Label(display, "LabelReward")); // only money shows an amount
+
+        // the level is left before its quest starts: back in the menu, the stored quest and reward are shown again
+        Object.Destroy(display.gameObject);
+        LoadLevelParts(Canyon01);
+        questSystem.OnLevelStart(Canyon01);
+        Engine.Frame();
+        questSystem.OnLevelEnd(Canyon01);
+        display = LoadMenuQuestDisplay();
+        display.SetQuest(SelectedLevelItem(Canyon01));
+        Assert.NotSame(quest, questManager.selectedQuest);
+        Assert.Equal(quest.name, questManager.selectedQuest.name);
+        Assert.Equal(reward.itemID, questManager.rewardItemConfig.itemID);
+        Assert.Equal(quest.desc, Label(display, "LabelDescription"));
+
+        // the quest is played to its goal: back in the menu, a new quest and reward are picked, stored and shown
+        Object.Destroy(display.gameObject);
+        quest = StartLevel(Canyon01).selectedQuest;
+        questManager.AchieveQuest();
+        Assert.True(items.GetItemUnlocked(reward.itemID));
+        questSystem.OnLevelEnd(Canyon01);
+        display = LoadMenuQuestDisplay();
+        display.SetQuest(SelectedLevelItem(Canyon01));
+        Quest next = questManager.selectedQuest;
+        Assert.NotSame(quest, next);
+        Assert.False(next.questAchieved);
+        Assert.NotEqual(reward.itemID, questManager.rewardItemConfig.itemID);
+        Assert.True(player.GetQuestData(Canyon01).active);
+        Assert.Equal(next.name, player.GetQuestData(Canyon01).prefabName + "(Clone)");
+        Assert.Equal(next.desc, Label(display, "LabelDescription"));
+        Assert.Equal(next.maxAmount.ToString(), Label(display, "LabelAmount"));
+        Assert.Same(questManager.rewardItemConfig.iconSprite, display.transform.Find("RewardIcon").GetComponent<UI2DSprite>().sprite2D);
+
+        // a level whose quest manager has quests turned off shows no quest box
+        questManager.useQuests = false;
+        display.SetQuest(SelectedLevelItem(Canyon01));
+        Engine.Frame();
+        Assert.True(display == null);
     });
 }

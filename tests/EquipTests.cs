@@ -1,0 +1,292 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class EquipTests
+{
+    /// <summary>What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.</summary>
+    static void MenuSceneTop()
+    {
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        GameObject top = new GameObject("NGUI_TopPanel");
+        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
+        GameObject overlay = new GameObject("SceneTransitionOverlay");
+        overlay.AddComponent<UISprite>();
+        overlay.transform.parent = top.transform;
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
+        PopupManager.SharedInstance().Reset();
+    }
+
+    /// <summary>The object at path under parent (made where missing), with the given components.</summary>
+    static GameObject Add(GameObject parent, string path, params Type[] components)
+    {
+        GameObject go = parent;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = go == null ? null : go.transform.Find(name);
+            GameObject next = child != null ? child.gameObject : new GameObject(name);
+            if (go != null)
+                next.transform.parent = go.transform;
+            go = next;
+        }
+        foreach (Type type in components)
+            go.AddComponent(type);
+        return go;
+    }
+
+    /// <summary>
+    /// The part of the menu scene that the equip screen and its base class look up by name and type: the UI root with the
+    /// global header objects, and the screen with its panels, buttons, carousel, inventory parents and lunch box display.
+    /// The screen's inventory prefab is the HUD inventory.
+    /// </summary>
+    static MenuScreenEquipWeapons EquipScreen()
+    {
+        GameObject root = Add(null, "NGUI_UI_Root", typeof(UIRoot));
+        GameObject global = Add(root, "GlobalObjects");
+        Add(global, "ButtonForward", typeof(MenuForwardButton), typeof(BoxCollider));
+        Add(global, "ButtonForward/Icon", typeof(UISprite));
+        Add(global, "ButtonBack", typeof(MenuBackButton), typeof(BoxCollider));
+        Add(global, "LabelScreenTitle", typeof(UILabel));
+        foreach (string name in new[] { "MenuPlayerDisplay", "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
+            Add(global, name);
+        GameObject money = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay"));
+        money.name = "MenuMoneyDisplay";
+        money.transform.parent = global.transform;
+
+        GameObject screenGO = Add(root, "MenuScreenEquipWeapons");
+        screenGO.SetActive(false);
+        GameObject objects = Add(screenGO, "ObjectsParent");
+        foreach (string panel in new[] { "ScreenTop", "ScreenBottomLeft", "ScreenBottomRight", "ScreenBottom" })
+            Add(objects, panel + "/AutoTransitionContainer", typeof(UIWidget));
+        GameObject overview = Add(objects, "ScreenBottom/AutoTransitionContainer/InventoryOverview", typeof(TweenPosition));
+        Add(overview, "Inventory", typeof(UIWidget), typeof(TweenAlpha));
+        Add(overview, "InventoryPreview", typeof(UIWidget), typeof(TweenAlpha));
+        Add(objects, "ScreenCenter/CarouselWidgetParent", typeof(TweenPosition));
+        Add(objects, "ScreenCenter/CarouselWidgetParent/CarouselWidget", typeof(CarouselController));
+        Add(objects, "ScreenCenter/CarouselWidgetParent/CarouselWidget/ItemParent");
+        GameObject buttons = Add(objects, "ScreenBottomRight/AutoTransitionContainer");
+        foreach (string name in new[] { "ButtonStartLevel", "ButtonEnterBuyScreen", "ButtonEnterSellScreen", "ButtonItemInfo", "ButtonRevertSell", "ButtonConfirmPurchase_ControllerOnly", "ButtonConfirmSell_ControllerOnly" })
+            Add(buttons, name, typeof(UISprite), typeof(BoxCollider));
+        GameObject lunchBox = Add(objects, "ScreenBottomLeft/AutoTransitionContainer/RefillDynamiteDisplay", typeof(MenuRefillDynamiteDisplay));
+        Add(lunchBox, "ButtonGetLunchBox", typeof(UISprite), typeof(BoxCollider));
+        Add(lunchBox, "LunchBoxLocked", typeof(UISprite));
+        Add(lunchBox, "LabelTimer", typeof(UILabel));
+        Add(objects, "SellScreenBG", typeof(UIWidget), typeof(TweenAlpha));
+        Add(objects, "CenterWarning", typeof(UILabel));
+
+        MenuScreenEquipWeapons screen = screenGO.AddComponent<MenuScreenEquipWeapons>();
+        screen.menuScreenID = DFLMenuManager.MenuScreenID.EQUIP_WEAPONS;
+        Set(screen, "inventoryPrefab", Resources.Load<GameObject>("Prefabs/GUI/NGUI/Inventory/HUD_Inventory"));
+        screenGO.SetActive(true);
+        Engine.Frame();
+        return screen;
+    }
+
+    static void Click(GameObject button) => button.SendMessage("OnClick");
+
+    /// <summary>The object of that name under c, active or not.</summary>
+    static GameObject Child(Component c, string name) => c.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+
+    static PlayerSaveData Player => UserProfile.SharedInstance().GetSaveData().playerSaveData;
+
+    static string Warning(MenuScreenEquipWeapons screen) => Child(screen, "CenterWarning").GetComponent<UILabel>().text;
+
+    static (string, string) MoneyShown()
+    {
+        Transform display = GameObject.Find("MenuMoneyDisplay").transform;
+        return (Child(display, "LabelDollars").GetComponent<UILabel>().text, Child(display, "LabelCents").GetComponent<UILabel>().text);
+    }
+
+    static void AssertNoErrorsSince(int logStart) => Assert.DoesNotContain(Engine.Log.Skip(logStart), l => l.Contains("Exception") || l.Contains("Error"));
+
+    [Fact]
+    public void TheEquipScreenBuysDynamiteWeaponsAndTheBagAndSellsWeaponsBack() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        int logStart = Engine.Log.Count;
+        // the bag's carousel graphic, which the box configurations do not name yet (their defaultCarouselItemPrefab)
+        foreach (FishingBoxConfig config in FishingBoxManager.SharedInstance().GetComponentInChildren<FishingBoxConfigurations>().boxConfigs)
+            config.carouselItemPrefab = Resources.Load<GameObject>("Prefabs/Menu/ShopWeapons/SHOPITEM_FishingBox");
+        MenuScreenEquipWeapons screen = EquipScreen();
+        CarouselController carousel = Child(screen, "CarouselWidget").GetComponent<CarouselController>();
+        FishingBoxSaveData box = Player.fishingBox;
+        HUDInventorySystem inventory = screen.inventorySystem;
+        UILabel dynamiteCount = Child(inventory, "WeaponCount").GetComponent<UILabel>();
+        Assert.Equal(WeaponID.DEFAULT_DYNAMITE, carousel.GetSelectedItem().itemID);
+        Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_2, carousel.GetItem(FishingBoxManager.FishingBoxID.LEVEL_2).itemID);
+
+        // the info button tells of the selected item
+        Click(Child(screen, "ButtonItemInfo"));
+        WeaponInfoPopup info = UnityEngine.Object.FindObjectOfType<WeaponInfoPopup>();
+        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_DYNAMITE"), Child(info, "LabelTitle").GetComponent<UILabel>().text);
+        Engine.RunFrames(60);
+        Click(Child(info, "ButtonBack"));
+        Engine.RunFrames(60);
+
+        // a click on a carousel item buys it: the dynamite pack is cut to the room left, at a cent a stick
+        Player.money.SetMoney(1000);
+        box.currentDynamite = 120;
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.DEFAULT_DYNAMITE));
+        Assert.Equal((150, 970), (box.currentDynamite, Player.money.GetAllInCents()));
+        Assert.Equal("150", dynamiteCount.text);
+        Engine.RunFrames(40);
+        Assert.Equal(("9", "70"), MoneyShown());
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.DEFAULT_DYNAMITE));
+        Assert.Equal(970, Player.money.GetAllInCents());
+        Assert.Equal(galrerel.Language.Get("T_FULL"), Warning(screen));
+
+        // a weapon takes the one free slot; a second finds none and costs nothing
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.NUKE));
+        Assert.Equal(WeaponID.NUKE, box.GetSlotData(0));
+        Assert.Equal(920, Player.money.GetAllInCents());
+        Assert.Equal("icon_weapon_nuke", Child(inventory, "NGUI_INVENTORY_Slot1").transform.Find("ItemSprite").GetComponent<UISprite>().spriteName);
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.CAT));
+        Assert.Equal(920, Player.money.GetAllInCents());
+        Assert.Null(box.GetSlotData(1));
+        Assert.Equal(galrerel.Language.Get("T_NOSLOTS"), Warning(screen));
+
+        // the bag: the next box, one more slot, and the carousel now offers the box after it
+        CarouselItem bag = carousel.GetItem(FishingBoxManager.FishingBoxID.LEVEL_2);
+        carousel.delegateItemClicked(bag);
+        Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_2, box.currentBoxID);
+        Assert.Equal(420, Player.money.GetAllInCents());
+        Assert.Equal((2, 200), (inventory.GetMaxSlots(), inventory.GetWeaponMaxCount()));
+        Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_3, bag.itemID);
+        Assert.Equal(500, UserProfile.SharedInstance().GetSaveData().monetarizationSaveData.spentMoneyForFishingBoxes);
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.CAT));
+        Assert.Equal((WeaponID.NUKE, WeaponID.CAT), (box.GetSlotData(0), box.GetSlotData(1)));
+        Assert.Equal(380, Player.money.GetAllInCents());
+
+        // selling: half the price back, the items behind move up, and the sale can be undone
+        screen.OnClickEnterSellScreen(null);
+        Assert.Equal(HUDInventorySystem.State.MENU_WEAPON_SALE, inventory.inventoryState);
+        Assert.False(Child(screen, "ButtonRevertSell").activeSelf);
+        Click(Child(inventory, "NGUI_INVENTORY_SellWeaponContainer1").transform.Find("SellButton").gameObject);
+        Assert.Equal(405, Player.money.GetAllInCents());
+        Assert.Equal((WeaponID.CAT, (object)null), (box.GetSlotData(0), box.GetSlotData(1)));
+        Assert.True(Child(screen, "ButtonRevertSell").activeSelf);
+        Engine.RunFrames(40);
+        Assert.Equal(("4", "5"), MoneyShown());
+        Click(Child(screen, "ButtonRevertSell"));
+        Assert.Equal(380, Player.money.GetAllInCents());
+        Assert.Equal((WeaponID.CAT, WeaponID.NUKE), (box.GetSlotData(0), box.GetSlotData(1)));
+        Assert.False(Child(screen, "ButtonRevertSell").activeSelf);
+
+        // back to buying: the sales so far can no longer be undone
+        Engine.RunFrames(40);
+        Click(Child(inventory, "NGUI_INVENTORY_SellWeaponContainer2").transform.Find("SellButton").gameObject);
+        Assert.Equal(405, Player.money.GetAllInCents());
+        screen.OnClickEnterBuyScreen(null);
+        Assert.Equal(HUDInventorySystem.State.MENU_WEAPON_SHOP, inventory.inventoryState);
+        Assert.False(inventory.GetCanRevertSell());
+        Assert.Equal(WeaponID.CAT, box.GetSlotData(0));
+        Assert.Null(box.GetSlotData(1));
+        Engine.RunFrames(120);
+        AssertNoErrorsSince(logStart);
+    });
+
+    [Fact]
+    public void ABuyShortOfMoneyShowsTheOfferAndASellClickIsBlockedForHalfASecond() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        int logStart = Engine.Log.Count;
+        FishingBoxSaveData box = Player.fishingBox;
+        box.currentBoxID = FishingBoxManager.FishingBoxID.LEVEL_2;
+        box.SetSlotData(0, WeaponID.NUKE);
+        box.SetSlotData(1, WeaponID.SQUIRREL);
+        Player.money.SetMoney(49);
+        MenuScreenEquipWeapons screen = EquipScreen();
+        CarouselController carousel = Child(screen, "CarouselWidget").GetComponent<CarouselController>();
+
+        // short of money: the special offer is shown instead, before any look at the slots
+        carousel.delegateItemClicked(carousel.GetItem(WeaponID.NUKE));
+        Assert.Equal(49, Player.money.GetAllInCents());
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<SpecialOfferPopup>());
+        Assert.Equal(1, PopupManager.SharedInstance().GetPopupsActiveCount());
+        Assert.Equal(string.Empty, Warning(screen));
+
+        // the sell button is blocked for half a second after a sale
+        screen.OnClickEnterSellScreen(null);
+        GameObject sell = Child(screen.inventorySystem, "NGUI_INVENTORY_SellWeaponContainer1").transform.Find("SellButton").gameObject;
+        Click(sell);
+        Click(sell);
+        Assert.Equal(49 + 25, Player.money.GetAllInCents());
+        Assert.Equal(WeaponID.SQUIRREL, box.GetSlotData(0));
+        Engine.RunFrames(31);
+        Click(sell);
+        Assert.Equal(49 + 25 + 12, Player.money.GetAllInCents());     // 25 cents at half price: 12.5 rounds to even
+        Assert.Null(box.GetSlotData(0));
+        AssertNoErrorsSince(logStart);
+    });
+
+    [Fact]
+    public void TheLunchBoxIsTakenWhenDueAndFillsDynamiteAndMaybeASlot() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        MenuSceneTop();
+        int logStart = Engine.Log.Count;
+        MenuScreenEquipWeapons screen = EquipScreen();
+        MenuRefillDynamiteDisplay display = screen.GetComponentInChildren<MenuRefillDynamiteDisplay>();
+        GameObject button = Child(display, "ButtonGetLunchBox"), locked = Child(display, "LunchBoxLocked");
+        UILabel timer = Child(display, "LabelTimer").GetComponent<UILabel>();
+        FishingBoxSaveData box = Player.fishingBox;
+        HUDInventorySystem inventory = screen.inventorySystem;
+
+        // the first box is due an hour after the first start
+        Assert.False(button.activeSelf);
+        Assert.True(locked.activeSelf);
+        Assert.Equal("59:59", timer.text);
+
+        Player.lunchBoxTime = DateTime.Now.AddSeconds(-3600).ToBinary();
+        box.currentDynamite = 20;
+        Player.lunchBoxCurrentSpecialWeaponChance = 1f;                // the roll always wins a weapon
+        Engine.RunFrames(61);
+        Assert.True(button.activeSelf);
+        Assert.False(locked.activeSelf);
+        Assert.Equal(galrerel.Language.Get("T_LUNCHBOX_GETIT"), timer.text);
+
+        Click(button);
+        Assert.Contains(box.currentDynamite, new[] { 45, 70, 95 });
+        Assert.Equal(box.currentDynamite.ToString(), Child(inventory, "WeaponCount").GetComponent<UILabel>().text);
+        WeaponID won = Assert.IsType<WeaponID>(box.GetSlotData(0));
+        Assert.InRange((int)won, 1, 12);
+        Assert.Equal(ItemManager.SharedInstance().GetItemConfig(won).iconSpriteName, Child(inventory, "NGUI_INVENTORY_Slot1").transform.Find("ItemSprite").GetComponent<UISprite>().spriteName);
+        Assert.Equal(0f, Player.lunchBoxCurrentSpecialWeaponChance);
+        Assert.True(Player.lunchBoxUsed);
+        // the next box waits four hours, and the reminder is set for then
+        Assert.InRange(MenuRefillDynamiteDisplay.GetSecondsRemaining(), 14399, 14400);
+        Assert.Equal(14400, Assert.Single(galrerel.Framework.Notifications).delaySeconds);
+        Assert.False(button.activeSelf);
+        Assert.True(locked.activeSelf);
+        Assert.StartsWith("3:59:", timer.text);
+        Engine.RunFrames(180);
+        Assert.DoesNotContain(display.transform.Cast<Transform>(), t => t.name.StartsWith("MenuItemRewardAnim"));
+
+        // a miss raises the weapon chance by 0.05; dynamite stops at the box's maximum
+        Player.lunchBoxTime = DateTime.Now.AddHours(-4).ToBinary();
+        box.currentDynamite = 140;
+        Engine.RunFrames(61);
+        Click(button);
+        Assert.Equal(150, box.currentDynamite);
+        Assert.Equal(0.05f, Player.lunchBoxCurrentSpecialWeaponChance, 4);
+
+        // a win with no free slot gives nothing and keeps the chance
+        Player.lunchBoxTime = DateTime.Now.AddHours(-4).ToBinary();
+        Player.lunchBoxCurrentSpecialWeaponChance = 1f;
+        Engine.RunFrames(61);
+        Click(button);
+        Assert.Equal(won, box.GetSlotData(0));
+        Assert.Equal(1f, Player.lunchBoxCurrentSpecialWeaponChance);
+        Engine.RunFrames(180);
+        AssertNoErrorsSince(logStart);
+    });
+}
