@@ -184,6 +184,46 @@ public class BoatsTests
         Assert.Equal(0f, config.GetCurrentSkillValue(skill, true));
         Engine.RunFrames(60);
 
+        // the character selection screen: every card wears its saved parts; its upgrade (its own code and the popup's character branch) is paid and raises the character's skill
+        CharacterConfig.CharacterID character = Save.playerSaveData.selectedCharacterID;
+        Save.characterSaveData.SetCustomizationItem(character, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
+        MenuScreenSelectCharacter charScreen = SelectionScreen<MenuScreenSelectCharacter>("CarouselWidgetCharSel",
+            new[] { "CarouselWidgetCharCustomHat", "CarouselWidgetCharCustomGlasses", "CarouselWidgetCharCustomBeard" }, "ButtonEnterCharCustom",
+            new[] { "ButtonCustomGroupHat", "ButtonCustomGroupGlasses", "ButtonCustomGroupBeard" }, "CharSkillDisplay", "ButtonUnlockCharCustomItem_ControllerOnly");
+        Engine.RunFrames(5);
+        CarouselController chars = Child(charScreen, "CarouselWidgetCharSel").GetComponent<CarouselController>();
+        CarouselItemCharacter card = (CarouselItemCharacter)chars.GetSelectedItem();
+        Assert.Equal(character, (CharacterConfig.CharacterID)card.itemID);
+        Assert.False(card.locked);
+        Assert.Same(ItemManager.SharedInstance().GetItemConfig(ItemConfigurations.CharacterCustomization.HAT_3).iconSprite,
+            CharCustomizationManager.SharedInstance().GetCustomizationPoint(card.characterObject, CharCustomizationManager.CharCustomGroupID.HAT).GetComponent<SpriteRenderer>().sprite);
+        MenuSkillDisplay charSkills = Child(charScreen, "CharSkillDisplay").GetComponent<MenuSkillDisplay>();
+        CharacterConfig charConfig = CharacterCollection.GetCharacterConfig(character);
+        CharSkill.SkillID charSkill = charConfig.GetCharSkill(0).skillID;
+        float charStep = (charConfig.GetCharSkill(0).maxValue - charConfig.GetBaseSkillValue(charSkill)) / 10f;
+        Assert.Equal(0, DotsShown(charSkills));
+        Assert.Equal(charConfig.GetBaseSkillValue(charSkill), charConfig.GetCurrentSkillValue(charSkill));
+
+        Save.playerSaveData.money.SetMoney(CharSkill.GetPriceInCents(1) + CharSkill.GetPriceInCents(2) + 3);
+        Click(Child(charScreen, "ButtonUpgradeSkill_ControllerOnly"));
+        Engine.RunFrames(60);
+        popup = UnityEngine.Object.FindObjectOfType<UpgradeSkillControllerPopup>();
+        Click(Child(popup, "ButtonUpgrade"));
+        Assert.Equal(CharSkill.GetPriceInCents(2) + 3, Save.playerSaveData.money.GetAllInCents());
+        Assert.Equal(1, Save.characterSaveData.GetSkillLevel(character, 0));
+        Assert.Equal(1, DotsShown(charSkills));
+        Assert.Equal(charConfig.GetBaseSkillValue(charSkill) + charStep, charConfig.GetCurrentSkillValue(charSkill), 4);
+        Engine.RunFrames(60);
+        Assert.True(popup == null);
+        Click(Child(charScreen, "ButtonUpgradeSkillTouch"));
+        Assert.Equal(3, Save.playerSaveData.money.GetAllInCents());
+        Assert.Equal(2, Save.characterSaveData.GetSkillLevel(character, 0));
+        Assert.Equal(2, DotsShown(charSkills));
+        Assert.Equal((CharSkill.GetPriceInCents(3) / 100).ToString(), Child(charSkills, "LabelUpgradePrice").GetComponent<UILabel>().text);
+        Assert.Equal(charConfig.GetBaseSkillValue(charSkill) + 2 * charStep, charConfig.GetCurrentSkillValue(charSkill), 4);
+        Assert.Equal(CharSkill.GetPriceInCents(1) + CharSkill.GetPriceInCents(2), Save.monetarizationSaveData.spentMoneyForCharSkills);
+        Engine.RunFrames(60);
+
         Assert.Equal(faultsBefore, Faults().Length);
     });
 

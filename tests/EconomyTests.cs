@@ -274,13 +274,10 @@ public class EconomyTests
         boatCustom.SetBoatCustomization(boat, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.UNKOWN);
         Assert.Null(boatPoints[BoatCustomizationManager.BoatCustomGroupID.STERN].spriteRenderer.sprite);
 
-        GameObject character = new GameObject("Character");
-        character.AddComponent<CharacterConfig>();
-        GameObject hat = new GameObject("Hat");
-        hat.transform.parent = character.transform;
-        hat.AddComponent<CharCustomizationPoint>().groupID = CharCustomizationManager.CharCustomGroupID.HAT;
+        GameObject character = CharacterCollection.CreateMenuCharacter(CharacterConfig.CharacterID.REDNECK);
         data.characterSaveData.SetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
         CharCustomizationManager charCustom = CharCustomizationManager.SharedInstance();
+        GameObject hat = charCustom.GetCustomizationPoint(character, CharCustomizationManager.CharCustomGroupID.HAT).gameObject;
         charCustom.SetCharacterCustomization(character, CharCustomizationManager.CharCustomGroupID.HAT, data.characterSaveData.GetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT));
         Engine.Frame();
         Assert.Same(items.GetItemConfig(ItemConfigurations.CharacterCustomization.HAT_3).iconSprite, hat.GetComponent<SpriteRenderer>().sprite);

@@ -112,9 +112,6 @@ public class EquipTests
         GameWorld.Boot();
         MenuSceneTop();
         int logStart = Engine.Log.Count;
-        // the bag's carousel graphic, which the box configurations do not name yet (their defaultCarouselItemPrefab)
-        foreach (FishingBoxConfig config in FishingBoxManager.SharedInstance().GetComponentInChildren<FishingBoxConfigurations>().boxConfigs)
-            config.carouselItemPrefab = Resources.Load<GameObject>("Prefabs/Menu/ShopWeapons/SHOPITEM_FishingBox");
         MenuScreenEquipWeapons screen = EquipScreen();
         CarouselController carousel = Child(screen, "CarouselWidget").GetComponent<CarouselController>();
         FishingBoxSaveData box = Player.fishingBox;

@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     static class Cloner
     {
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldSpace)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -28,7 +28,6 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, c.GetType(), map, 0);
             root.name = source.name + "(Clone)";
-            if (parent != null) root.transform.SetParent(parent, worldSpace);
             if (position.HasValue) { root.transform.position = position.Value; root.transform.rotation = rotation.Value; }
             foreach (GameObject go in map.Values.OfType<GameObject>())
             {

@@ -37,8 +37,5 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal sealed class Invocation { internal MonoBehaviour owner; internal string method; internal double at; internal float repeat; }
         sealed class Message { internal MethodInfo method; internal bool takesArg; }
 
         internal static readonly List<GameObject> scene = new List<GameObject>();
@@ -18,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Object obj, double at)> timedDestroys = new List<(Object, double)>();
         internal static readonly List<Object> pendingDestroys = new List<Object>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly Dictionary<(Type, string, bool), Message> messages = new Dictionary<(Type, string, bool), Message>();
         static readonly List<string> levels = new List<string>();
         static int fixedSteps;
@@ -31,7 +29,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in scene) Kill(go);
-            scene.Clear(); behaviours.Clear(); coroutines.Clear(); timedDestroys.Clear(); pendingDestroys.Clear(); invokes.Clear(); Log.Clear();
+            scene.Clear(); behaviours.Clear(); coroutines.Clear(); timedDestroys.Clear(); pendingDestroys.Clear(); Log.Clear();
             levels.Clear(); levels.Add("");
             fixedSteps = 0;
             QuitRequested = false;
@@ -77,7 +75,6 @@ namespace UnityEngine
             }
             SendToStarted("Update");
             Resume(0);
-            RunInvokes();
             SendToStarted("LateUpdate");
             Renderer.RenderFrame();
             Resume(2);
@@ -119,7 +116,6 @@ namespace UnityEngine
             scene.RemoveAll(go => go.destroyed);
             behaviours.RemoveAll(mb => mb.destroyed);
             coroutines.RemoveAll(c => c.done);
-            invokes.RemoveAll(i => i.owner.destroyed);
         }
 
         // ---- messages ----
@@ -162,7 +158,7 @@ namespace UnityEngine
             if (Call(mb, name, arg, withArg) is IEnumerator routine) StartRoutine(mb, routine, null);
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator routine, string name)
         {
@@ -212,16 +208,6 @@ namespace UnityEngine
             if (wait is Coroutine inner) return inner.done;
             if (wait is WWW www) return www.isDone;
             return Time.frameCount > c.frame && (!(wait is WaitForSeconds) || Time.gameTime >= c.until - 1e-9);
-        }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invokes.ToArray())
-            {
-                if (!invokes.Contains(i) || i.owner.destroyed || Time.gameTime < i.at - 1e-9 || !i.owner.gameObject.activeInHierarchy) continue;
-                if (i.repeat > 0f) i.at += i.repeat; else invokes.Remove(i);
-                Send(i.owner, i.method);
-            }
         }
 
         // ---- destroy ----

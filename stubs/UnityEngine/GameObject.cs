@@ -101,21 +101,11 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) any |= DeliverTo(mb, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         internal bool Deliver(string methodName, object value)
@@ -123,14 +113,12 @@ namespace UnityEngine
             bool any = false;
             if (activeInHierarchy)
                 foreach (Component c in components.ToArray())
-                    if (c is MonoBehaviour mb) any |= DeliverTo(mb, methodName, value);
+                    if (c is MonoBehaviour mb && Alive(mb) && Engine.Find(mb.GetType(), methodName, value != null) != null)
+                    {
+                        Engine.Send(mb, methodName, value, value != null);
+                        any = true;
+                    }
             return any;
-        }
-        static bool DeliverTo(MonoBehaviour mb, string methodName, object value)
-        {
-            if (!Alive(mb) || Engine.Find(mb.GetType(), methodName, value != null) == null) return false;
-            Engine.Send(mb, methodName, value, value != null);
-            return true;
         }
 
         public static GameObject Find(string name)

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Return = 13, Escape = 27, A = 97, D = 100, W = 119,
+		Return = 13, Escape = 27, A = 97, D = 100, W = 119,
 		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
 	}
 

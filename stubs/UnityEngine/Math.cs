@@ -52,9 +52,6 @@ namespace UnityEngine
 			return -maxDelta < d && d < maxDelta ? target : MoveTowards(current, current + d, maxDelta);
 		}
 
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) =>
-			SmoothDamp(current, target, ref currentVelocity, smoothTime, float.PositiveInfinity, Time.deltaTime);
-
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed) =>
 			SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
 
@@ -145,8 +142,6 @@ namespace UnityEngine
 
 		public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
 
-		internal Vector3 origin => m_origin;
-		internal Vector3 direction => m_direction;
 		public Vector3 GetPoint(float distance) => m_origin + m_direction * distance;
 	}
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum Space { World = 0, Self = 1 }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
+	public enum FontStyle { Normal = 0, Bold = 1 }
 
 	public struct LayerMask
 	{

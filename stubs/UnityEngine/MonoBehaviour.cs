@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (headless): MonoBehaviour, the base of the scripts. Its messages (Awake,
-// Start, Update...) are called by name by the player loop in Engine; coroutines and Invoke run there too.
+// Start, Update...) are called by name by the player loop in Engine; coroutines run there too.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -41,14 +41,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { routines.FindAll(c => c.methodName == methodName).ForEach(c => c.Stop()); }
-        public void StopCoroutine(IEnumerator routine) { routines.FindAll(c => c.routine == routine).ForEach(c => c.Stop()); }
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
         public void StopAllCoroutines() { foreach (Coroutine c in routines.ToArray()) c.Stop(); }
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.current + time, repeat = repeatRate }); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName); }
     }
 }

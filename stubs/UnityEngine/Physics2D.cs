@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode2D { Force = 0, Impulse = 1 }
-	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1, Extrapolate = 2 }
+	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1 }
 
 	public static class Physics
 	{
@@ -214,14 +214,14 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask = DefaultRaycastLayers)
+		public static int OverlapCircleNonAlloc(Vector2 point, float radius, Collider2D[] results, int layerMask)
 		{
 			int n = 0;
 			foreach (Collider2D c in Colliders(layerMask)) if (n < results.Length && CircleHits(c, point, radius)) results[n++] = c;
 			return n;
 		}
 
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers)
+		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
 		{
 			Vector2 c = (pointA + pointB) * 0.5f, h = new Vector2(Math.Abs(pointA.x - pointB.x), Math.Abs(pointA.y - pointB.y)) * 0.5f;
 			List<Collider2D> hits = new List<Collider2D>();
@@ -233,7 +233,7 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			Vector2 d = direction.normalized;
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();

@@ -176,8 +176,6 @@ namespace UnityEngine
 		internal int width, height;
 	}
 
-	public class Texture2D : Texture { }
-
 	public class RenderTexture : Texture
 	{
 		bool created;

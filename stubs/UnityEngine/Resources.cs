@@ -33,7 +33,6 @@ namespace UnityEngine
             return asset;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
         public static T[] LoadAll<T>(string path) where T : Object { return (T[])LoadAll(path, typeof(T)); }
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {

@@ -13,23 +13,20 @@ namespace UnityEngine
         static readonly HttpClient http = new HttpClient();
         volatile bool done;
         byte[] data = new byte[0];
-        internal string error;
 
         public WWW(string url)
         {
             string target = Map(url);
             Debug.Log("WWW: " + url + (target == null ? " (offline)" : " -> " + target));
-            if (target == null) { error = "offline"; done = true; return; }
+            if (target == null) { done = true; return; }
             Task.Run(async () =>
             {
                 try
                 {
                     using HttpResponseMessage response = await http.GetAsync(target);
                     if (response.IsSuccessStatusCode) data = await response.Content.ReadAsByteArrayAsync();
-                    else error = (int)response.StatusCode + " " + response.ReasonPhrase;
                 }
-                catch (Exception e) { error = e.Message; }
-                done = true;
+                finally { done = true; }
             });
         }
 

@@ -10,21 +10,14 @@ public class UIProgressBar : MonoBehaviour
 
 	[SerializeField] float mValue = 1f;
 
-	public float value
-	{
-		get { return mValue; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (mValue == v) return;
-			mValue = v;
-			Notify();
-		}
-	}
+	public float value { get { return mValue; } set { Set(ref mValue, value); } }
 
-	// onChange runs while the bar is active, and not again from inside itself.
-	protected void Notify ()
+	// A change (clamped to 0..1) runs onChange while the bar is active, and not again from inside itself.
+	protected void Set (ref float field, float value)
 	{
+		float v = Mathf.Clamp01(value);
+		if (field == v) return;
+		field = v;
 		if (current != null || !isActiveAndEnabled) return;
 		current = this;
 		try { EventDelegate.Execute(onChange); }
@@ -41,17 +34,7 @@ public class UIScrollBar : UISlider
 {
 	[SerializeField] float mSize = 1f;
 
-	public float barSize
-	{
-		get { return mSize; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (mSize == v) return;
-			mSize = v;
-			Notify();
-		}
-	}
+	public float barSize { get { return mSize; } set { Set(ref mSize, value); } }
 }
 
 public class UIPopupList : MonoBehaviour

@@ -48,7 +48,7 @@ public class UIWidget : UIRect
 
 public abstract class UIBasicSprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
+	public enum Type { Simple, Sliced, Filled }
 
 	[SerializeField] Type mType = Type.Simple;
 	[SerializeField] float mFillAmount = 1f;
@@ -96,8 +96,8 @@ public class UI2DSprite : UIBasicSprite
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline, Outline8 }
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+	public enum Effect { None, Outline }
+	public enum Overflow { ShrinkContent, ResizeHeight }
 
 	[SerializeField] string mText = "";
 	[SerializeField] int mFontSize = 16;
