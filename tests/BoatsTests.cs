@@ -7,21 +7,6 @@ using Xunit;
 
 public class BoatsTests
 {
-    /// <summary>What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.</summary>
-    static void MenuSceneTop()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        GameObject top = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = top.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
-        PopupManager.SharedInstance().Reset();
-    }
-
     static void Click(GameObject button) => button.SendMessage("OnClick");
 
     static GameObject Child(Component c, string name) => CalriVel.GetChildByName(c.gameObject, name);
@@ -50,7 +35,7 @@ public class BoatsTests
     public void EveryBoatBecomesAStillMenuBoatWearingItsSavedParts() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         Save.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.YACHT, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.STERN_PARROT);
         int faultsBefore = Faults().Length;
 
@@ -133,7 +118,7 @@ public class BoatsTests
     public void ASkillUpgradeFromTheSelectionScreensIsPaidKeptAndShown() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         int faultsBefore = Faults().Length;
         MenuScreenSelectBoat boatScreen = SelectionScreen<MenuScreenSelectBoat>("CarouselWidgetBoatSel",
             new[] { "CarouselWidgetBoatCustomFigH", "CarouselWidgetBoatCustomStarB", "CarouselWidgetBoatCustomStern" }, "ButtonEnterBoatCustom",
@@ -233,7 +218,7 @@ public class BoatsTests
     public void LuckyLootTakesABadChestsPlaceAndBurstsIntoAnItemAtTheTopOfItsFlight() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         int faultsBefore = Faults().Length;
         // what the level's objects look up: LevelController.instance's container for spawned objects, and the chests
         GameObject level = new GameObject("Level");

@@ -8,21 +8,6 @@ using Xunit;
 
 public class EconomyTests
 {
-    /// <summary>What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.</summary>
-    static void MenuSceneTop()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        GameObject top = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = top.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
-        PopupManager.SharedInstance().Reset();
-    }
-
     static void Click(GameObject button) => button.SendMessage("OnClick");
 
     static GameObject Child(Component c, string name) => CalriVel.GetChildByName(c.gameObject, name);
@@ -38,7 +23,7 @@ public class EconomyTests
     public void MoneyDisplayCountsToTheSavedMoney() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         MenuMoneyDisplay display = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay")).GetComponent<MenuMoneyDisplay>();
         Engine.Frame();
         UILabel dollars = Child(display, "LabelDollars").GetComponent<UILabel>(), cents = Child(display, "LabelCents").GetComponent<UILabel>();
@@ -158,7 +143,7 @@ public class EconomyTests
     public void TheFishingBoxFillsItsSlotsAndGrowsToTheLastBox() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         FishingBoxManager boxes = FishingBoxManager.SharedInstance();
         FishingBoxSaveData box = Player.fishingBox;
         Assert.Equal(FishingBoxManager.FishingBoxID.LEVEL_1, box.currentBoxID);
@@ -210,7 +195,7 @@ public class EconomyTests
         GameWorld.Run(() =>
         {
             GameWorld.Boot();
-            MenuSceneTop();
+            GameWorld.MenuScene();
             BoatConfig.BoatID boat = BoatConfig.BoatID.GHOSTSHIP;
             BoatSkill.SkillID skill = BoatCollection.GetBoatConfig(boat).GetBoatSkill(0).skillID;
             string valueBefore = BoatSkill.GetValue(skill, boat, false), valueNext = BoatSkill.GetValue(skill, boat, true);
@@ -293,7 +278,7 @@ public class EconomyTests
     public void TheSlotMachineSpinsStopsAndItsRewardIsPaidOnAccept() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         // what the results scene holds: the stop buttons, and the machine with one reel (the star count of a level gives the reels)
         new GameObject("ButtonStopSlotMachine_ControllerOnly");
         GameObject results = new GameObject("SlotMachineResults");
@@ -375,7 +360,7 @@ public class EconomyTests
         Assert.InRange(note.delaySeconds, 3599, 3600);
         Assert.InRange(MenuRefillDynamiteDisplay.GetSecondsRemaining(), 3599, 3600);
 
-        MenuSceneTop();
+        GameWorld.MenuScene();
         Player.money.SetMoney(49);
         PopupDynamite popup = PopupDynamite.Create();
         PopupManager.SharedInstance().FadeInPopup(popup);

@@ -6,21 +6,6 @@ using Xunit;
 
 public class EquipTests
 {
-    /// <summary>What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.</summary>
-    static void MenuSceneTop()
-    {
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        GameObject top = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = top.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
-        PopupManager.SharedInstance().Reset();
-    }
-
     /// <summary>The object at path under parent (made where missing), with the given components.</summary>
     static GameObject Add(GameObject parent, string path, params Type[] components)
     {
@@ -110,7 +95,7 @@ public class EquipTests
     public void TheEquipScreenBuysDynamiteWeaponsAndTheBagAndSellsWeaponsBack() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         int logStart = Engine.Log.Count;
         MenuScreenEquipWeapons screen = EquipScreen();
         CarouselController carousel = Child(screen, "CarouselWidget").GetComponent<CarouselController>();
@@ -194,7 +179,7 @@ public class EquipTests
     public void ABuyShortOfMoneyShowsTheOfferAndASellClickIsBlockedForHalfASecond() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         int logStart = Engine.Log.Count;
         FishingBoxSaveData box = Player.fishingBox;
         box.currentBoxID = FishingBoxManager.FishingBoxID.LEVEL_2;
@@ -229,7 +214,7 @@ public class EquipTests
     public void TheLunchBoxIsTakenWhenDueAndFillsDynamiteAndMaybeASlot() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuSceneTop();
+        GameWorld.MenuScene();
         int logStart = Engine.Log.Count;
         MenuScreenEquipWeapons screen = EquipScreen();
         MenuRefillDynamiteDisplay display = screen.GetComponentInChildren<MenuRefillDynamiteDisplay>();

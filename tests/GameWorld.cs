@@ -70,4 +70,22 @@ public static class GameWorld
             Engine.Frame();
         UnityEngine.Random.seed = 1;
     }
+
+    /// <summary>
+    /// What the menu scene holds for popups and sounds (scenes are not written): the main camera and
+    /// NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.
+    /// </summary>
+    public static void MenuScene()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        GameObject top = new GameObject("NGUI_TopPanel");
+        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
+        GameObject overlay = new GameObject("SceneTransitionOverlay");
+        overlay.AddComponent<UISprite>();
+        overlay.transform.parent = top.transform;
+        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
+        Singleton<PopupManager>.SharedInstance().Reset();
+    }
 }

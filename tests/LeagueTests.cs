@@ -57,23 +57,10 @@ public class LeagueTests
         return PlayLevel(cupID, Singleton<LevelManager>.SharedInstance().GetCurrentCupLevel(cupID), myScore, opScore, playerReachedFinish);
     }
 
-    /// <summary>The menu scene's parts that the popups use: the main camera and the popup layer that PopupManager looks up by name.</summary>
-    static void MakePopupLayer()
-    {
-        new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-        GameObject topPanel = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = topPanel.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = topPanel.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
-        Singleton<PopupManager>.SharedInstance().Reset();
-    }
-
     /// <summary>The cup-finished ranking as MenuScreenSelectScenario shows it, closed with its back button.</summary>
     static void CloseFinishedCup(CupConfig.CupID cupID)
     {
-        MakePopupLayer();
+        GameWorld.MenuScene();
         Singleton<PopupManager>.SharedInstance().FadeInPopup(RankDisplayPopup.Create(cupID, RankDisplayPopup.RankDisplayType.CUP_FINISHED, null), true);
         Engine.Run(1f);
         GameObject.Find("ButtonBack").SendMessage("OnClick");

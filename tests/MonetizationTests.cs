@@ -12,23 +12,10 @@ using ItemId = GlobalBillingManager.PurchaseItemId;
 
 public class MonetizationTests
 {
-    /// <summary>The menu scene's parts that the popups use: the main camera and the popup layer that PopupManager looks up by name.</summary>
-    static void MakePopupLayer()
-    {
-        new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
-        GameObject topPanel = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = topPanel.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = topPanel.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
-        Singleton<PopupManager>.SharedInstance().Reset();
-    }
-
     /// <summary>The in-app shop as the money display opens it, faded in.</summary>
     static void OpenShop()
     {
-        MakePopupLayer();
+        GameWorld.MenuScene();
         Singleton<PopupManager>.SharedInstance().FadeInPopup(InAppPopup.Create(), false);
         Engine.Run(1f);
     }
@@ -115,7 +102,7 @@ public class MonetizationTests
         GameWorld.Run(() =>
         {
             GameWorld.Boot();
-            MakePopupLayer();
+            GameWorld.MenuScene();
             GlobalBillingManager billing = Singleton<GlobalBillingManager>.SharedInstance();
             MonetarizationSaveData monetarization = SaveData.monetarizationSaveData;
 
@@ -142,7 +129,7 @@ public class MonetizationTests
         GameWorld.Run(() =>
         {
             GameWorld.Boot();
-            MakePopupLayer();
+            GameWorld.MenuScene();
             GlobalBillingManager billing = Singleton<GlobalBillingManager>.SharedInstance();
             Assert.True(Singleton<ItemManager>.SharedInstance().GetItemUnlocked(BoatConfig.BoatID.ZEPPELIN_STEAMPUNK));
             Assert.False(billing.GetPurchaseItemIdAvailable(ItemId.SPECIAL_BOAT_2));
@@ -204,7 +191,7 @@ public class MonetizationTests
     static string[][] AnswerAndPlay(string button)
     {
         GameWorld.Boot();
-        MakePopupLayer();
+        GameWorld.MenuScene();
         MonetarizationSaveData monetarization = SaveData.monetarizationSaveData;
         monetarization.playTimeInSeconds = 35 * 60;
         GlobalAnalyticsManager.CheckPlayTimeCategories();
@@ -262,7 +249,7 @@ public class MonetizationTests
     public void InterstitialsWaitTheirDelayAndTheExtraTimeOfferEndsInARequestOrADecline() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MakePopupLayer();
+        GameWorld.MenuScene();
         GlobalInterstitialManager interstitials = Singleton<GlobalInterstitialManager>.SharedInstance();
         Assert.True(interstitials.CheckInterstitialTimer());
         interstitials.ResetInterstitialTimer();

@@ -6,20 +6,6 @@ using Xunit;
 
 public class SettingsTests
 {
-    // The menu scene's objects that PopupManager and the buttons look up (scenes are not written).
-    static void MenuScene()
-    {
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-        GameObject top = new GameObject("NGUI_TopPanel");
-        Child(top, "DarkeningLayer").AddComponent<UISprite>();
-        GameObject overlay = Child(top, "SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        Child(overlay, "Label").AddComponent<UILabel>();
-        Singleton<PopupManager>.SharedInstance().Reset();
-    }
-
     static GameObject Child(GameObject parent, string name)
     {
         GameObject child = new GameObject(name);
@@ -131,7 +117,7 @@ public class SettingsTests
         GameWorld.Run(() =>
         {
             GameWorld.Boot();
-            MenuScene();
+            GameWorld.MenuScene();
             OptionsPopupTouch popup = Open(OptionsPopupTouch.Create());
             UISlider sfx = CalriVel.GetChildByName(popup.gameObject, "SliderSFX").GetComponent<UISlider>();
             UISlider music = CalriVel.GetChildByName(popup.gameObject, "SliderMusic").GetComponent<UISlider>();
@@ -165,7 +151,7 @@ public class SettingsTests
     public void AGamepadSwapsTheOptionsAndMovesTheVolumeUntilTheScreenIsTouchedAgain() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuScene();
+        GameWorld.MenuScene();
         OptionsPopupTouch touch = Open(OptionsPopupTouch.Create());
         InputDevice pad = new InputDevice("Xbox Controller");
         InputManager.AttachDevice(pad);
@@ -210,7 +196,7 @@ public class SettingsTests
     public void ThePlayerNameIsTypedCappedAndSavedButNeverEmpty() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuScene();
+        GameWorld.MenuScene();
         ChangePlayernamePopup popup = Open(ChangePlayernamePopup.Create());
         UILabel label = CalriVel.GetChildByName(popup.gameObject, "LabelPlayername").GetComponent<UILabel>();
         Assert.StartsWith("YOU", label.text);
@@ -250,7 +236,7 @@ public class SettingsTests
     public void ExitAsksFirstAndOkQuits() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuScene();
+        GameWorld.MenuScene();
         ExitGamePopup popup = Open(ExitGamePopup.Create());
         Click(popup, "ButtonCancel");
         Assert.True(popup == null);
@@ -265,7 +251,7 @@ public class SettingsTests
     public void ATutorialPopupShowsOnceWhenTheBoatEntersItsTrigger() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuScene();
+        GameWorld.MenuScene();
         GameObject prefab = Resources.Load<GameObject>("Prefabs/Menu/Popups/POPUP_Tutorial");
         prefab.GetComponent<TutorialHintPopup>().hintID = TutorialHint.HintID.POPUP_WEAPON_THROW;
         GameObject trigger = new GameObject("TutorialTrigger");
@@ -328,7 +314,7 @@ public class SettingsTests
     public void TheGamepadMovesTheFocusAlongTheButtonsAndClicksTheFocusedOne() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        MenuScene();
+        GameWorld.MenuScene();
         DFLControllerManager manager = Singleton<DFLControllerManager>.SharedInstance();
         Assert.Equal(DFLControllerManager.InputType.TOUCHSCREEN, manager.currentInputType);
 
