@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -87,5 +91,50 @@ public static class GameWorld
         overlay.transform.parent = top.transform;
         new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
         Singleton<PopupManager>.SharedInstance().Reset();
+    }
+
+    /// <summary>
+    /// A server on 127.0.0.1 that answers every request with body, as a plain HTTP server; the host that the
+    /// code names is pointed at it through UNITY_WWW_HOST_MAP until it is disposed.
+    /// </summary>
+    public sealed class Server : IDisposable
+    {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        public readonly ManualResetEventSlim Answered = new ManualResetEventSlim();
+
+        public Server(string host, string body)
+        {
+            listener.Start();
+            new Thread(() => Serve(Encoding.UTF8.GetBytes(body))) { IsBackground = true }.Start();
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", host + "=http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", null);
+            listener.Stop();
+        }
+
+        void Serve(byte[] body)
+        {
+            try
+            {
+                while (true)
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    using (NetworkStream stream = client.GetStream())
+                    {
+                        byte[] buffer = new byte[8192];
+                        string request = "";
+                        while (!request.Contains("\r\n\r\n"))
+                            request += Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
+                        byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/xml\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                        stream.Write(head, 0, head.Length);
+                        stream.Write(body, 0, body.Length);
+                        Answered.Set();
+                    }
+            }
+            catch (SocketException) { }
+            catch (ObjectDisposedException) { }
+        }
     }
 }

@@ -1,10 +1,6 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using galrerel;
 using UnityEngine;
 using Xunit;
@@ -282,35 +278,17 @@ public class MonetizationTests
     [Fact]
     public void TheOnlineSettingsSetTheRateMeTimeoutsAndTheAdWeights() => GameWorld.Run(() =>
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        using HttpListener server = new HttpListener();
-        server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        server.Start();
-        Task served = server.GetContextAsync().ContinueWith(t =>
-        {
-            byte[] xml = Encoding.UTF8.GetBytes("<OnlineAppSettings><ratemeTimeout0>600</ratemeTimeout0><ratemeTimeout1>7200</ratemeTimeout1><ratemeTimeout2>90000</ratemeTimeout2>"
-                + "<interstitialDelay>120</interstitialDelay><interstitialWeightChartboost>0</interstitialWeightChartboost><interstitialWeightAdmob>7</interstitialWeightAdmob>"
-                + "<interstitialWeightAdColony>3</interstitialWeightAdColony><rewardedInterstitialWeightAdColony>1</rewardedInterstitialWeightAdColony>"
-                + "<offerwallWeightSupersonic>0</offerwallWeightSupersonic><offerwallWeightSponsorpay>5</offerwallWeightSponsorpay></OnlineAppSettings>");
-            t.Result.Response.OutputStream.Write(xml, 0, xml.Length);
-            t.Result.Response.Close();
-        });
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", "play.gamestudio.example=http://127.0.0.1:" + port);
-        try
+        using (GameWorld.Server server = new GameWorld.Server("play.gamestudio.example", "<OnlineAppSettings><ratemeTimeout0>600</ratemeTimeout0><ratemeTimeout1>7200</ratemeTimeout1><ratemeTimeout2>90000</ratemeTimeout2>"
+            + "<interstitialDelay>120</interstitialDelay><interstitialWeightChartboost>0</interstitialWeightChartboost><interstitialWeightAdmob>7</interstitialWeightAdmob>"
+            + "<interstitialWeightAdColony>3</interstitialWeightAdColony><rewardedInterstitialWeightAdColony>1</rewardedInterstitialWeightAdColony>"
+            + "<offerwallWeightSupersonic>0</offerwallWeightSupersonic><offerwallWeightSponsorpay>5</offerwallWeightSponsorpay></OnlineAppSettings>"))
         {
             // The download starts with the first scene and has the splash's time to finish.
             Program.LoadFirstScene();
-            Assert.True(served.Wait(5000));
+            Assert.True(server.Answered.Wait(5000));
             Thread.Sleep(100);
             for (int frame = 0; frame < 30 * 60 && Application.loadedLevelName != UserProfile.GetMenuSceneName(); frame++)
                 Engine.Frame();
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", null);
         }
 
         var rateMe = DialogManager.Instance.Modules["mnDialogRateMe0"].BackendData;

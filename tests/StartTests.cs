@@ -2,9 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -54,13 +51,7 @@ public class StartTests
     [Fact]
     public void TheOnlineSettingsLandInTheSaveData()
     {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        Thread server = new Thread(() => Serve(listener, Encoding.UTF8.GetBytes(Settings))) { IsBackground = true };
-        server.Start();
-        Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", "play.gamestudio.example=http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-        try
-        {
+        using (new GameWorld.Server("play.gamestudio.example", Settings))
             GameWorld.Run(() =>
             {
                 GameWorld.Boot();
@@ -73,12 +64,6 @@ public class StartTests
                     msd.rewardedInterstitialWeightAdColony, msd.offerwallWeightSupersonic, msd.offerwallWeightSponsorpay });
                 Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
             });
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_WWW_HOST_MAP", null);
-            listener.Stop();
-        }
     }
 
     /// <summary>An online settings file, in the form OnlineAppSettingsParser reads (test data).</summary>
@@ -99,26 +84,4 @@ public class StartTests
     /// <summary>The league roster drawn at the first start: each cup player's id.</summary>
     static string CupRoster() => string.Concat(Singleton<UserProfile>.SharedInstance().GetSaveData().leagueSaveData.playerList
         .Select(p => p.cupID + ":" + p.playerID.GetString() + ";"));
-
-    /// <summary>Answers every request on the listener with the file, as a plain HTTP server.</summary>
-    static void Serve(TcpListener listener, byte[] body)
-    {
-        try
-        {
-            while (true)
-                using (TcpClient client = listener.AcceptTcpClient())
-                using (NetworkStream stream = client.GetStream())
-                {
-                    byte[] buffer = new byte[8192];
-                    string request = "";
-                    while (!request.Contains("\r\n\r\n"))
-                        request += Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
-                    byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/xml\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(head, 0, head.Length);
-                    stream.Write(body, 0, body.Length);
-                }
-        }
-        catch (SocketException) { }
-        catch (ObjectDisposedException) { }
-    }
 }
