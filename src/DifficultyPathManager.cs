@@ -19,7 +19,7 @@ public class DifficultyPathManager : Singleton<DifficultyPathManager>
 	private const float DIFFICULTY_START		= 0.3f;	// value at step 0
 	private const int DIFFICULTY_STEPS_MAX		= 14;	// the step that reaches 1
 	private const float ARCH_ENEMY_BONUS		= 0.15f;
-	private const float MIN_SCORE_MODIFIER		= 0.5f;	// an opponent reaches at least half of the level's score
+	private const float MIN_SCORE_MODIFIER		= 0.4f;	// an opponent reaches at least 40 % of the level's score
 	private const int LOSSES_PER_STEP_BACK		= 2;
 
 	private const float MEDIUM_FROM				= 0.45f;

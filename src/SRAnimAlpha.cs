@@ -49,12 +49,9 @@ public class SRAnimAlpha : MonoBehaviour
 	{
 		for (int i = 0; i < spriteRenderers.Length; i++)
 		{
-			if (spriteRenderers[i] != null)
-			{
-				Color color = spriteRenderers[i].color;
-				color.a = alpha;
-				spriteRenderers[i].color = color;
-			}
+			Color color = spriteRenderers[i].color;
+			color.a = alpha;
+			spriteRenderers[i].color = color;
 		}
 	}
 }

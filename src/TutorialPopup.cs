@@ -35,10 +35,7 @@ public class TutorialPopup : PopupBase
 	{
 		GameObject gameObject = Object.Instantiate(prefab);
 		TutorialPopup popup = gameObject.GetComponent<TutorialPopup>();
-		if (popup.tutorialHint != null)
-		{
-			popup.Init(popup.tutorialHint.hintID);
-		}
+		popup.Init(popup.tutorialHint.hintID);
 		return popup;
 	}
 

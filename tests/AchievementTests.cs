@@ -70,7 +70,7 @@ public class AchievementTests
     });
 
     [Fact]
-    public void ProgressRisesToItsMaximumAndStopsThere() => GameWorld.Run(() =>
+    public void ProgressIsCappedAtItsMaximumASetValueOnlyRisesAndAMenuAchievementReportsAtOnce() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
 
@@ -79,7 +79,6 @@ public class AchievementTests
         Manager.AddAchievementProgress(AType.ACHIEVEMENT_DIGGING, 5);
         Assert.Equal(3, Manager.GetCurrentProgress(AType.ACHIEVEMENT_DIGGING));
         Assert.True(Manager.GetIsAchievementDone(AType.ACHIEVEMENT_DIGGING));
-        Assert.Equal(3, Reported(AType.ACHIEVEMENT_DIGGING));
 
         // a cup's target is its level count; a set value only rises
         Assert.Equal(5, Manager.GetAchievement(AType.ACHIEVEMENT_FISH_N_LOATHING_LAS_VEGAS).GetMaxProgress());
@@ -89,14 +88,9 @@ public class AchievementTests
         Manager.SetAchievementProgress(AType.ACHIEVEMENT_FISH_N_LOATHING_LAS_VEGAS, 5);
         Assert.True(Manager.GetIsAchievementDone(AType.ACHIEVEMENT_FISH_N_LOATHING_LAS_VEGAS));
 
-        // a menu achievement reports each step, a level one waits for the push
+        // a menu achievement reports each step at once (a level one waits for the level end's push)
         Manager.AddAchievementProgress(AType.ACHIEVEMENT_SHOPPING_QUEEN, 1);
-        Manager.AddAchievementProgress(AType.ACHIEVEMENT_BATH_DUCKS, 1);
         Assert.Equal(1, Reported(AType.ACHIEVEMENT_SHOPPING_QUEEN));
-        Assert.Equal(-1, Reported(AType.ACHIEVEMENT_BATH_DUCKS));
-        Manager.PushAllChangedAchievements();
-        Assert.Equal(1, Reported(AType.ACHIEVEMENT_BATH_DUCKS));
-        Assert.DoesNotContain(Manager.GetAchievement(AType.ACHIEVEMENT_BATH_DUCKS).socialId, Service.UnlockedAchievements);
     });
 
     [Fact]

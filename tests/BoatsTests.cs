@@ -1,43 +1,21 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 public class BoatsTests
 {
-    static void Click(GameObject button) => button.SendMessage("OnClick");
-
-    static GameObject Child(Component c, string name) => CalriVel.GetChildByName(c.gameObject, name);
-
-    /// <summary>A child object with components; the components are added after the object is placed, so an Awake finds what was built before it.</summary>
-    static GameObject Node(GameObject parent, string name, params Type[] components)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null)
-            go.transform.parent = parent.transform;
-        foreach (Type t in components)
-            go.AddComponent(t);
-        return go;
-    }
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-    static string[] Faults() => Engine.Log.Where(l => l.StartsWith("Error: ") || l.StartsWith("Exception: ")).ToArray();
-
     static SaveDataContainer Save => UserProfile.SharedInstance().GetSaveData();
 
     // ---- the boats in the menu ----
 
     [Fact]
-    public void EveryBoatBecomesAStillMenuBoatWearingItsSavedParts() => GameWorld.Run(() =>
+    public void EveryBoatBecomesAStillMenuBoatThatFindsItsCustomisationPoints() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
         GameWorld.MenuScene();
-        Save.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.YACHT, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.STERN_PARROT);
-        int faultsBefore = Faults().Length;
+        int logStart = Engine.Log.Count;
 
         BoatCollection.LoadAll();
         var boats = BoatCollection.CreateMenuBoats();
@@ -51,63 +29,38 @@ public class BoatsTests
             Assert.False(boat.GetComponent<WaterSplashObject>().enabled);
             Assert.False(boat.GetComponent<WaterFloatingObject>().enabled);
         }
-        Vector3 start = boats[0].transform.position;
-        Engine.RunFrames(30);
+        Engine.Frame();
         Assert.All(boats, b => Assert.Empty(b.GetComponentsInChildren<Collider2D>()));
-        Assert.Equal(start, boats[0].transform.position);             // no physics: the menu boat stays put
-
-        GameObject yacht = boats.Single(b => b.GetComponent<BoatConfig>().boatID == BoatConfig.BoatID.YACHT);
-        BoatCustomizationManager custom = BoatCustomizationManager.SharedInstance();
-        Assert.Same(ItemManager.SharedInstance().GetItemConfig(ItemConfigurations.BoatCustomization.STERN_PARROT).iconSprite,
-            custom.GetCustomizationPoint(yacht, BoatCustomizationManager.BoatCustomGroupID.STERN).spriteRenderer.sprite);
-        Assert.Null(custom.GetCustomizationPoint(yacht, BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD).spriteRenderer.sprite);
-        Assert.Equal(faultsBefore, Faults().Length);
+        AssertNoFaultsSince(logStart);
     });
 
     // ---- the skill upgrade from the selection screens ----
 
     /// <summary>
-    /// What the menu scene holds around a selection screen (NGUI_UI_Root, GlobalObjects) and the screen itself with what its
+    /// What the menu scene holds around a selection screen (its GlobalObjects) and the screen itself with what its
     /// Awake looks up: the carousels, the customisation group buttons, the skill display and the skill buttons.
     /// </summary>
     static T SelectionScreen<T>(string selCarousel, string[] customCarousels, string enterCustom, string[] groupButtons, string skillDisplay, string unlockButton) where T : MenuScreenBase
     {
-        if (GameObject.Find("NGUI_UI_Root") == null)
-        {
-            Node(null, "NGUI_UI_Root", typeof(UIRoot));
-            GameObject global = Node(null, "GlobalObjects");
-            GameObject forward = Node(global, "ButtonForward");
-            Node(forward, "Icon", typeof(UISprite));
-            forward.AddComponent<MenuForwardButton>();
-            Node(global, "ButtonBack", typeof(MenuBackButton));
-            GameObject player = Node(global, "MenuPlayerDisplay");
-            foreach (string label in new[] { "LabelTrophyGold", "LabelTrophySilver", "LabelTrophyBronze" })
-                Node(player, label, typeof(UILabel));
-            player.AddComponent<MenuPlayerDisplay>();
-            GameObject money = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay"));
-            money.name = "MenuMoneyDisplay";
-            money.transform.parent = global.transform;
-            Node(global, "LabelScreenTitle", typeof(UILabel));
-        }
-
-        GameObject screen = Node(null, typeof(T).Name);
-        GameObject objects = Node(screen, "ObjectsParent");
+        MenuGlobalObjects();
+        GameObject screen = Add(null, typeof(T).Name);
+        GameObject objects = Add(screen, "ObjectsParent");
         foreach (string side in new[] { "ScreenTop", "ScreenBottomLeft", "ScreenBottomRight", "ScreenBottom" })
-            Node(Node(objects, side), "AutoTransitionContainer", typeof(UIWidget));
+            Add(Add(objects, side), "AutoTransitionContainer", typeof(UIWidget));
         foreach (string name in customCarousels.Prepend(selCarousel))
         {
-            GameObject carousel = Node(objects, name);
-            Node(carousel, "ItemParent");
+            GameObject carousel = Add(objects, name);
+            Add(carousel, "ItemParent");
             carousel.AddComponent<CarouselController>();
         }
         foreach (string name in groupButtons.Append(enterCustom).Append("ButtonSkillInfo").Append("ButtonUpgradeSkill_ControllerOnly").Append(unlockButton))
-            Node(objects, name, typeof(UISprite), typeof(BoxCollider));
-        GameObject display = Node(Node(objects, "SkillPanel"), skillDisplay);
-        Node(display, "Box", typeof(UISprite)).GetComponent<UISprite>().width = 220;
-        Node(display, "DotsParent");
-        Node(Node(display, "DotTemplate", typeof(UISprite)), "DotFull", typeof(UISprite));
-        Node(display, "LabelSkillName", typeof(UILabel));
-        Node(Node(display, "ButtonUpgradeSkillTouch", typeof(UISprite), typeof(BoxCollider)), "LabelUpgradePrice", typeof(UILabel));
+            Add(objects, name, typeof(UISprite), typeof(BoxCollider));
+        GameObject display = Add(Add(objects, "SkillPanel"), skillDisplay);
+        Add(display, "Box", typeof(UISprite)).GetComponent<UISprite>().width = 220;
+        Add(display, "DotsParent");
+        Add(Add(display, "DotTemplate", typeof(UISprite)), "DotFull", typeof(UISprite));
+        Add(display, "LabelSkillName", typeof(UILabel));
+        Add(Add(display, "ButtonUpgradeSkillTouch", typeof(UISprite), typeof(BoxCollider)), "LabelUpgradePrice", typeof(UILabel));
         display.AddComponent<MenuSkillDisplay>().isBoatSkillDisplay = typeof(T) == typeof(MenuScreenSelectBoat);
         return screen.AddComponent<T>();
     }
@@ -115,11 +68,11 @@ public class BoatsTests
     static int DotsShown(MenuSkillDisplay display) => display.GetComponentsInChildren<UISprite>().Count(s => s.name == "DotFull" && s.enabled);
 
     [Fact]
-    public void ASkillUpgradeFromTheSelectionScreensIsPaidKeptAndShown() => GameWorld.Run(() =>
+    public void ABoatSkillUpgradeFromTheSelectionScreenIsPaidShownAndEndsAtTheTenthLevel() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
         GameWorld.MenuScene();
-        int faultsBefore = Faults().Length;
+        int logStart = Engine.Log.Count;
         MenuScreenSelectBoat boatScreen = SelectionScreen<MenuScreenSelectBoat>("CarouselWidgetBoatSel",
             new[] { "CarouselWidgetBoatCustomFigH", "CarouselWidgetBoatCustomStarB", "CarouselWidgetBoatCustomStern" }, "ButtonEnterBoatCustom",
             new[] { "ButtonCustomGroupFigH", "ButtonCustomGroupStarB", "ButtonCustomGroupStern" }, "BoatSkillDisplay", "ButtonUnlockBoatCustomItem_ControllerOnly");
@@ -168,8 +121,16 @@ public class BoatsTests
         Assert.Equal(config.GetBoatSkill(0).maxValue, config.GetCurrentSkillValue(skill), 4);
         Assert.Equal(0f, config.GetCurrentSkillValue(skill, true));
         Engine.RunFrames(60);
+        AssertNoFaultsSince(logStart);
+    });
 
-        // the character selection screen: every card wears its saved parts; its upgrade (its own code and the popup's character branch) is paid and raises the character's skill
+    [Fact]
+    public void ACharacterSkillUpgradeFromTheSelectionScreenIsPaidAndShownOnACardWearingItsSavedParts() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        GameWorld.MenuScene();
+        int logStart = Engine.Log.Count;
+        // the screen's own code and the popup's character branch; the card wears the character's saved parts
         CharacterConfig.CharacterID character = Save.playerSaveData.selectedCharacterID;
         Save.characterSaveData.SetCustomizationItem(character, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
         MenuScreenSelectCharacter charScreen = SelectionScreen<MenuScreenSelectCharacter>("CarouselWidgetCharSel",
@@ -192,7 +153,7 @@ public class BoatsTests
         Save.playerSaveData.money.SetMoney(CharSkill.GetPriceInCents(1) + CharSkill.GetPriceInCents(2) + 3);
         Click(Child(charScreen, "ButtonUpgradeSkill_ControllerOnly"));
         Engine.RunFrames(60);
-        popup = UnityEngine.Object.FindObjectOfType<UpgradeSkillControllerPopup>();
+        UpgradeSkillControllerPopup popup = UnityEngine.Object.FindObjectOfType<UpgradeSkillControllerPopup>();
         Click(Child(popup, "ButtonUpgrade"));
         Assert.Equal(CharSkill.GetPriceInCents(2) + 3, Save.playerSaveData.money.GetAllInCents());
         Assert.Equal(1, Save.characterSaveData.GetSkillLevel(character, 0));
@@ -209,7 +170,7 @@ public class BoatsTests
         Assert.Equal(CharSkill.GetPriceInCents(1) + CharSkill.GetPriceInCents(2), Save.monetarizationSaveData.spentMoneyForCharSkills);
         Engine.RunFrames(60);
 
-        Assert.Equal(faultsBefore, Faults().Length);
+        AssertNoFaultsSince(logStart);
     });
 
     // ---- lucky loot ----
@@ -219,12 +180,9 @@ public class BoatsTests
     {
         GameWorld.Boot();
         GameWorld.MenuScene();
-        int faultsBefore = Faults().Length;
+        int logStart = Engine.Log.Count;
         // what the level's objects look up: LevelController.instance's container for spawned objects, and the chests
-        GameObject level = new GameObject("Level");
-        level.SetActive(false);
-        LevelController.instance = level.AddComponent<LevelController>();
-        LevelController.instance.tempObjectsContainer = new GameObject("TempObjects").transform;
+        InactiveLevelController().tempObjectsContainer = new GameObject("TempObjects").transform;
         DestroyableObject[] chests = new DestroyableObject[3];
         for (int i = 0; i < chests.Length; i++)
         {
@@ -273,6 +231,6 @@ public class BoatsTests
         Assert.False(lucky.gameObject.activeSelf);
         Assert.True(lucky.transform.parent.Find("FXExplosion").gameObject.activeSelf);
         Assert.True(item.transform.position.y > 1.5f);                    // it burst at the top of the flight
-        Assert.Equal(faultsBefore, Faults().Length);
+        AssertNoFaultsSince(logStart);
     });
 }

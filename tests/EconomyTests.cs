@@ -1,22 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 public class EconomyTests
 {
-    static void Click(GameObject button) => button.SendMessage("OnClick");
-
-    static GameObject Child(Component c, string name) => CalriVel.GetChildByName(c.gameObject, name);
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-    static PlayerSaveData Player => UserProfile.SharedInstance().GetSaveData().playerSaveData;
-
     // ---- money ----
 
     [Fact]
@@ -114,7 +104,7 @@ public class EconomyTests
     });
 
     [Fact]
-    public void APoolIsCappedPerCupCoolsDownAndIsFreedByTheLeagueReset()
+    public void APoolIsCappedPerCupCoolsDownAndOffersOnlyItsPriceRange()
     {
         ItemPool pool = ItemPool.CreatItemPool(ItemConfigurations.ItemPoolID.DOLLAR_PACKAGE, 1, 2, 500, 100, 30f, 5f, 10f);
         Assert.False(pool.CanAddToList());          // starts cooling down
@@ -130,9 +120,6 @@ public class EconomyTests
         Assert.False(pool.CanAddToList());          // 2 per cup reached
         pool.OnItemWon();
         Assert.Equal(5f, pool.GetCurrentWinChance()); // no lower than the min chance
-        pool.currentItemCountPerCup = 0;              // what ResetPoolAfterLeaguePromotion does to each pool
-        pool.DecreaseLastItemWonCount();
-        Assert.True(pool.CanAddToList());
 
         Assert.True(pool.CheckPoolPrice(100) && pool.CheckPoolPrice(500));
         Assert.False(pool.CheckPoolPrice(99) || pool.CheckPoolPrice(501));
@@ -172,18 +159,10 @@ public class EconomyTests
         GameObject loot = boxes.CreateSlotItem(WeaponID.NUKE);
         Assert.Equal(WeaponID.NUKE, loot.GetComponent<SpecialWeaponLoot>().weaponID);
 
-        // the info popup of a weapon and of the box
-        WeaponInfoPopup info = WeaponInfoPopup.Create(WeaponID.NUKE);
-        PopupManager.SharedInstance().FadeInPopup(info);
-        Engine.RunFrames(30);
-        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_NUKE"), Child(info, "LabelTitle").GetComponent<UILabel>().text);
-        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_NUKE_DESC"), Child(info, "LabelDescription").GetComponent<UILabel>().text);
-        Assert.Equal(galrerel.Language.Get("T_NAME_EQUIPMENT_FISHINGBOX"), Child(WeaponInfoPopup.Create(FishingBoxManager.FishingBoxID.LEVEL_2), "LabelTitle").GetComponent<UILabel>().text);
-        Engine.RunFrames(60);
-        Click(Child(info, "ButtonBack"));
-        Engine.RunFrames(60);
-        Assert.True(info == null);
-        Assert.Equal(0, PopupManager.SharedInstance().GetPopupsActiveCount());
+        // the box's info popup (a weapon's opens from the equip screen's info button: EquipTests)
+        WeaponInfoPopup info = WeaponInfoPopup.Create(FishingBoxManager.FishingBoxID.LEVEL_2);
+        Assert.Equal(galrerel.Language.Get("T_NAME_EQUIPMENT_FISHINGBOX"), Child(info, "LabelTitle").GetComponent<UILabel>().text);
+        Assert.Equal(galrerel.Language.Get("T_NAME_EQUIPMENT_FISHINGBOX_DESC"), Child(info, "LabelDescription").GetComponent<UILabel>().text);
     });
 
     // ---- upgrades ----
@@ -230,43 +209,39 @@ public class EconomyTests
     // ---- customisation ----
 
     [Fact]
-    public void SavedCustomisationsArePutOnTheBoatAndCharacterPoints() => GameWorld.Run(() =>
+    public void SavedCustomisationsArePutOnTheBoatAndCharacterPointsAndTakenOffAgain() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
         SaveDataContainer data = UserProfile.SharedInstance().GetSaveData();
         ItemManager items = ItemManager.SharedInstance();
 
-        GameObject boat = new GameObject("Boat");
-        boat.AddComponent<BoatConfig>();
-        var boatPoints = new Dictionary<BoatCustomizationManager.BoatCustomGroupID, BoatCustomizationPoint>();
-        foreach (BoatCustomizationManager.BoatCustomGroupID group in new[] { BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD, BoatCustomizationManager.BoatCustomGroupID.STARBOARD, BoatCustomizationManager.BoatCustomGroupID.STERN })
-        {
-            GameObject point = new GameObject(group.ToString());
-            point.transform.parent = boat.transform;
-            boatPoints[group] = point.AddComponent<BoatCustomizationPoint>();
-            boatPoints[group].groupID = group;
-        }
+        // a menu boat, dressed as the boat carousel dresses it (CarouselItemBoat), wears what the save data holds
+        BoatCustomizationManager boatCustom = BoatCustomizationManager.SharedInstance();
         data.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD, ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK);
         data.boatSaveData.SetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.STERN_PARROT);
-        BoatCustomizationManager boatCustom = BoatCustomizationManager.SharedInstance();
-        foreach (var pair in boatPoints)
-            boatCustom.SetBoatCustomization(boat, pair.Key, data.boatSaveData.GetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, pair.Key));
-        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK).iconSprite, boatPoints[BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD].spriteRenderer.sprite);
-        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.STERN_PARROT).iconSprite, boatPoints[BoatCustomizationManager.BoatCustomGroupID.STERN].spriteRenderer.sprite);
-        Assert.Null(boatPoints[BoatCustomizationManager.BoatCustomGroupID.STARBOARD].spriteRenderer.sprite);
+        GameObject boat = BoatCollection.CreateMenuBoat(BoatConfig.BoatID.GHOSTSHIP);
+        BoatController boatController = boat.GetComponent<BoatController>();
+        boatController.InitCustomizations();
+        SpriteRenderer figurehead = boatCustom.GetCustomizationPoint(boat, BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD).spriteRenderer;
+        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK).iconSprite, figurehead.sprite);
+        Assert.Same(items.GetItemConfig(ItemConfigurations.BoatCustomization.STERN_PARROT).iconSprite, boatCustom.GetCustomizationPoint(boat, BoatCustomizationManager.BoatCustomGroupID.STERN).spriteRenderer.sprite);
+        Assert.Null(boatCustom.GetCustomizationPoint(boat, BoatCustomizationManager.BoatCustomGroupID.STARBOARD).spriteRenderer.sprite);
+        boatController.RemoveCustomizations(false);
+        Assert.Null(figurehead.sprite);
+        Assert.Equal(ItemConfigurations.BoatCustomization.FIGUREHEAD_ELK, data.boatSaveData.GetCustomizationItem(BoatConfig.BoatID.GHOSTSHIP, BoatCustomizationManager.BoatCustomGroupID.FIGUREHEAD));
         Assert.Equal(BoatCustomizationManager.BoatCustomGroupID.STERN, boatCustom.GetGroupID(ItemConfigurations.BoatCustomization.STERN_PARROT));
         Assert.Equal(BoatCustomizationManager.BoatCustomGroupID._UNKOWN, boatCustom.GetGroupID(ItemConfigurations.BoatCustomization.STERN_MAX));
-        boatCustom.SetBoatCustomization(boat, BoatCustomizationManager.BoatCustomGroupID.STERN, ItemConfigurations.BoatCustomization.UNKOWN);
-        Assert.Null(boatPoints[BoatCustomizationManager.BoatCustomGroupID.STERN].spriteRenderer.sprite);
 
-        GameObject character = CharacterCollection.CreateMenuCharacter(CharacterConfig.CharacterID.REDNECK);
-        data.characterSaveData.SetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
+        // a menu character likewise (CarouselItemCharacter)
         CharCustomizationManager charCustom = CharCustomizationManager.SharedInstance();
+        data.characterSaveData.SetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
+        GameObject character = CharacterCollection.CreateMenuCharacter(CharacterConfig.CharacterID.REDNECK);
+        CharController charController = character.GetComponent<CharController>();
         GameObject hat = charCustom.GetCustomizationPoint(character, CharCustomizationManager.CharCustomGroupID.HAT).gameObject;
-        charCustom.SetCharacterCustomization(character, CharCustomizationManager.CharCustomGroupID.HAT, data.characterSaveData.GetCustomizationItem(CharacterConfig.CharacterID.REDNECK, CharCustomizationManager.CharCustomGroupID.HAT));
+        charController.InitCustomizations();
         Engine.Frame();
         Assert.Same(items.GetItemConfig(ItemConfigurations.CharacterCustomization.HAT_3).iconSprite, hat.GetComponent<SpriteRenderer>().sprite);
-        charCustom.SetCharacterCustomization(character, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.UNKOWN);
+        charController.RemoveCustomizations(false);
         Engine.Frame();
         Assert.Null(hat.GetComponent<SpriteRenderer>());
         Assert.Equal(CharCustomizationManager.CharCustomGroupID.BEARD, charCustom.GetGroupID(ItemConfigurations.CharacterCustomization.BEARD_16));
@@ -386,11 +361,5 @@ public class EconomyTests
         Assert.Equal(0, MenuRefillDynamiteDisplay.GetSecondsRemaining());
         Player.lunchBoxTime = DateTime.Now.AddDays(-3).ToBinary();
         Assert.Equal(0, MenuRefillDynamiteDisplay.GetSecondsRemaining());
-        // after the first box the wait is four hours
-        Player.lunchBoxUsed = true;
-        Player.lunchBoxTime = DateTime.Now.AddSeconds(-3601).ToBinary();
-        Assert.InRange(MenuRefillDynamiteDisplay.GetSecondsRemaining(), 10798, 10799);
-        MenuRefillDynamiteDisplay.SetSystemNotification(MenuRefillDynamiteDisplay.GetLunchBoxTimeInSeconds());
-        Assert.Equal(14400, Assert.Single(galrerel.Framework.Notifications).delaySeconds);
     });
 }

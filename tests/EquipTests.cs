@@ -1,48 +1,19 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 public class EquipTests
 {
-    /// <summary>The object at path under parent (made where missing), with the given components.</summary>
-    static GameObject Add(GameObject parent, string path, params Type[] components)
-    {
-        GameObject go = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform child = go == null ? null : go.transform.Find(name);
-            GameObject next = child != null ? child.gameObject : new GameObject(name);
-            if (go != null)
-                next.transform.parent = go.transform;
-            go = next;
-        }
-        foreach (Type type in components)
-            go.AddComponent(type);
-        return go;
-    }
-
     /// <summary>
-    /// The part of the menu scene that the equip screen and its base class look up by name and type: the UI root with the
-    /// global header objects, and the screen with its panels, buttons, carousel, inventory parents and lunch box display.
+    /// The part of the menu scene that the equip screen and its base class look up by name and type: the global header
+    /// objects, and the screen with its panels, buttons, carousel, inventory parents and lunch box display.
     /// The screen's inventory prefab is the HUD inventory.
     /// </summary>
     static MenuScreenEquipWeapons EquipScreen()
     {
-        GameObject root = Add(null, "NGUI_UI_Root", typeof(UIRoot));
-        GameObject global = Add(root, "GlobalObjects");
-        Add(global, "ButtonForward", typeof(MenuForwardButton), typeof(BoxCollider));
-        Add(global, "ButtonForward/Icon", typeof(UISprite));
-        Add(global, "ButtonBack", typeof(MenuBackButton), typeof(BoxCollider));
-        Add(global, "LabelScreenTitle", typeof(UILabel));
-        foreach (string name in new[] { "MenuPlayerDisplay", "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
-            Add(global, name);
-        GameObject money = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay"));
-        money.name = "MenuMoneyDisplay";
-        money.transform.parent = global.transform;
-
-        GameObject screenGO = Add(root, "MenuScreenEquipWeapons");
+        GameObject screenGO = Add(MenuGlobalObjects().transform.parent.gameObject, "MenuScreenEquipWeapons");
         screenGO.SetActive(false);
         GameObject objects = Add(screenGO, "ObjectsParent");
         foreach (string panel in new[] { "ScreenTop", "ScreenBottomLeft", "ScreenBottomRight", "ScreenBottom" })
@@ -71,16 +42,6 @@ public class EquipTests
         return screen;
     }
 
-    static void Click(GameObject button) => button.SendMessage("OnClick");
-
-    /// <summary>The object of that name under c, active or not.</summary>
-    static GameObject Child(Component c, string name) => c.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-
-    static PlayerSaveData Player => UserProfile.SharedInstance().GetSaveData().playerSaveData;
-
     static string Warning(MenuScreenEquipWeapons screen) => Child(screen, "CenterWarning").GetComponent<UILabel>().text;
 
     static (string, string) MoneyShown()
@@ -88,8 +49,6 @@ public class EquipTests
         Transform display = GameObject.Find("MenuMoneyDisplay").transform;
         return (Child(display, "LabelDollars").GetComponent<UILabel>().text, Child(display, "LabelCents").GetComponent<UILabel>().text);
     }
-
-    static void AssertNoErrorsSince(int logStart) => Assert.DoesNotContain(Engine.Log.Skip(logStart), l => l.Contains("Exception") || l.Contains("Error"));
 
     [Fact]
     public void TheEquipScreenBuysDynamiteWeaponsAndTheBagAndSellsWeaponsBack() => GameWorld.Run(() =>
@@ -109,9 +68,11 @@ public class EquipTests
         Click(Child(screen, "ButtonItemInfo"));
         WeaponInfoPopup info = UnityEngine.Object.FindObjectOfType<WeaponInfoPopup>();
         Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_DYNAMITE"), Child(info, "LabelTitle").GetComponent<UILabel>().text);
+        Assert.Equal(galrerel.Language.Get("T_NAME_WEAPON_DYNAMITE_DESC"), Child(info, "LabelDescription").GetComponent<UILabel>().text);
         Engine.RunFrames(60);
         Click(Child(info, "ButtonBack"));
         Engine.RunFrames(60);
+        Assert.True(info == null);
 
         // a click on a carousel item buys it: the dynamite pack is cut to the room left, at a cent a stick
         Player.money.SetMoney(1000);
@@ -172,7 +133,7 @@ public class EquipTests
         Assert.Equal(WeaponID.CAT, box.GetSlotData(0));
         Assert.Null(box.GetSlotData(1));
         Engine.RunFrames(120);
-        AssertNoErrorsSince(logStart);
+        AssertNoFaultsSince(logStart);
     });
 
     [Fact]
@@ -207,7 +168,7 @@ public class EquipTests
         Click(sell);
         Assert.Equal(49 + 25 + 12, Player.money.GetAllInCents());     // 25 cents at half price: 12.5 rounds to even
         Assert.Null(box.GetSlotData(0));
-        AssertNoErrorsSince(logStart);
+        AssertNoFaultsSince(logStart);
     });
 
     [Fact]
@@ -269,6 +230,6 @@ public class EquipTests
         Assert.Equal(won, box.GetSlotData(0));
         Assert.Equal(1f, Player.lunchBoxCurrentSpecialWeaponChance);
         Engine.RunFrames(180);
-        AssertNoErrorsSince(logStart);
+        AssertNoFaultsSince(logStart);
     });
 }

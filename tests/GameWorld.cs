@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -81,9 +82,7 @@ public static class GameWorld
     /// </summary>
     public static void MenuScene()
     {
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        MainCamera();
         GameObject top = new GameObject("NGUI_TopPanel");
         new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
         GameObject overlay = new GameObject("SceneTransitionOverlay");
@@ -92,6 +91,81 @@ public static class GameWorld
         new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
         Singleton<PopupManager>.SharedInstance().Reset();
     }
+
+    /// <summary>The main camera of a scene, tagged as Camera.main finds it.</summary>
+    public static GameObject MainCamera()
+    {
+        GameObject camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        return camera;
+    }
+
+    /// <summary>
+    /// The menu scene's header that the menu screens look up: NGUI_UI_Root and its GlobalObjects (the forward and back
+    /// buttons, the player and money displays, the screen title and the HUD corners). Made once; later calls find it.
+    /// </summary>
+    public static GameObject MenuGlobalObjects()
+    {
+        if (GameObject.Find("GlobalObjects") is GameObject found)
+            return found;
+        GameObject global = Add(Add(null, "NGUI_UI_Root", typeof(UIRoot)), "GlobalObjects");
+        Add(global, "ButtonForward/Icon", typeof(UISprite));
+        Add(global, "ButtonForward", typeof(MenuForwardButton), typeof(BoxCollider));
+        Add(global, "ButtonBack", typeof(MenuBackButton), typeof(BoxCollider));
+        foreach (string label in new[] { "LabelTrophyGold", "LabelTrophySilver", "LabelTrophyBronze" })
+            Add(global, "MenuPlayerDisplay/" + label, typeof(UILabel));
+        Add(global, "MenuPlayerDisplay", typeof(MenuPlayerDisplay));
+        GameObject money = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay"));
+        money.name = "MenuMoneyDisplay";
+        money.transform.parent = global.transform;
+        Add(global, "LabelScreenTitle", typeof(UILabel));
+        foreach (string corner in new[] { "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
+            Add(global, corner);
+        return global;
+    }
+
+    /// <summary>The level scene's LevelController, inactive: its Awake, which builds the whole level, does not run.</summary>
+    public static LevelController InactiveLevelController()
+    {
+        GameObject level = new GameObject("LevelController");
+        level.SetActive(false);
+        return global::LevelController.instance = level.AddComponent<LevelController>();
+    }
+
+    /// <summary>The object at path under parent (made where missing; parent null for a root), then the given components, so that an Awake finds what was built before it.</summary>
+    public static GameObject Add(GameObject parent, string path, params Type[] components)
+    {
+        GameObject go = parent;
+        foreach (string name in path.Split('/'))
+        {
+            Transform child = go == null ? null : go.transform.Find(name);
+            GameObject next = child != null ? child.gameObject : new GameObject(name);
+            if (go != null)
+                next.transform.parent = go.transform;
+            go = next;
+        }
+        foreach (Type type in components)
+            go.AddComponent(type);
+        return go;
+    }
+
+    /// <summary>The first object of that name under c (c itself included), active or not.</summary>
+    public static GameObject Child(Component c, string name) => c.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+
+    /// <summary>The player's save data, as the game keeps it.</summary>
+    public static PlayerSaveData Player => Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData;
+
+    /// <summary>No error or exception logged since that line of the log.</summary>
+    public static void AssertNoFaultsSince(int logStart) =>
+        Xunit.Assert.DoesNotContain(Engine.Log.Skip(logStart), l => l.StartsWith("Error: ") || l.StartsWith("Exception: "));
+
+    /// <summary>A click on a button, as NGUI sends it.</summary>
+    public static void Click(GameObject button) => button.SendMessage("OnClick");
+
+    /// <summary>A field set as the scene's inspector sets it, private or not.</summary>
+    public static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
     /// <summary>
     /// A server on 127.0.0.1 that answers every request with body, as a plain HTTP server; the host that the

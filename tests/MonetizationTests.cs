@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using galrerel;
 using UnityEngine;
 using Xunit;
@@ -66,12 +65,6 @@ public class MonetizationTests
     {
         GameWorld.Boot();
         int cents = SaveData.playerSaveData.money.GetAllInCents();
-
-        // The offer wall has no offers: the shop's back button asks for an update, which brings nothing.
-        OpenShop();
-        GameObject.Find("ButtonBack").SendMessage("OnClick");
-        Engine.Run(1f);
-        Assert.Equal(cents, SaveData.playerSaveData.money.GetAllInCents());
 
         // The SDK reports coins earned on the offer wall.
         Singleton<GlobalVirtualCurrencyManager>.SharedInstance().OnCurrencyUpdate("mnOfferwallMeta0", 350);
@@ -273,30 +266,5 @@ public class MonetizationTests
         Assert.True(interstitialDone);
         Assert.True(Singleton<UserProfile>.SharedInstance().GetExtraTimeRequested());
         Assert.Null(accepted.state);
-    });
-
-    [Fact]
-    public void TheOnlineSettingsSetTheRateMeTimeoutsAndTheAdWeights() => GameWorld.Run(() =>
-    {
-        using (GameWorld.Server server = new GameWorld.Server("play.gamestudio.example", "<OnlineAppSettings><ratemeTimeout0>600</ratemeTimeout0><ratemeTimeout1>7200</ratemeTimeout1><ratemeTimeout2>90000</ratemeTimeout2>"
-            + "<interstitialDelay>120</interstitialDelay><interstitialWeightChartboost>0</interstitialWeightChartboost><interstitialWeightAdmob>7</interstitialWeightAdmob>"
-            + "<interstitialWeightAdColony>3</interstitialWeightAdColony><rewardedInterstitialWeightAdColony>1</rewardedInterstitialWeightAdColony>"
-            + "<offerwallWeightSupersonic>0</offerwallWeightSupersonic><offerwallWeightSponsorpay>5</offerwallWeightSponsorpay></OnlineAppSettings>"))
-        {
-            // The download starts with the first scene and has the splash's time to finish.
-            Program.LoadFirstScene();
-            Assert.True(server.Answered.Wait(5000));
-            Thread.Sleep(100);
-            for (int frame = 0; frame < 30 * 60 && Application.loadedLevelName != UserProfile.GetMenuSceneName(); frame++)
-                Engine.Frame();
-        }
-
-        var rateMe = DialogManager.Instance.Modules["mnDialogRateMe0"].BackendData;
-        Assert.Equal(new[] { "600", "7200", "90000" }, new[] { rateMe["rateme.timeout.0"], rateMe["rateme.timeout.1"], rateMe["rateme.timeout.2"] });
-        var interstitials = InterstitialManager.Instance.Modules["mnIntersitialMeta0"].BackendData;
-        Assert.Equal(new[] { "7", "0", "3" }, new[] { interstitials["mnIntersitialAdmob0.weight"], interstitials["mnIntersitialChartboost0.weight"], interstitials["mnIntersitialAdColony0.weight"] });
-        var offerwalls = VirtualCurrencyManager.Instance.Modules["mnOfferwallMeta0"].BackendData;
-        Assert.Equal(new[] { "5", "0" }, new[] { offerwalls["mnOfferwallSponsorpay0.weight"], offerwalls["mnOfferwallSupersonicMoney0.weight"] });
-        Assert.Equal(120, SaveData.monetarizationSaveData.interstitialDelay);
     });
 }

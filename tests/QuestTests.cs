@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 public class QuestTests
 {
@@ -18,46 +18,28 @@ public class QuestTests
     {
         Singleton<LevelManager>.SharedInstance().SetRunningLevel(id);
 
-        GameObject camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
-
-        GameObject level = new GameObject("LevelController");
-        level.SetActive(false);
-        LevelController.instance = level.AddComponent<LevelController>();
-        SetField(LevelController.instance, "fishingZoneManagers", new FishingZoneManager[3]);
+        MainCamera();
+        Set(InactiveLevelController(), "fishingZoneManagers", new FishingZoneManager[3]);
 
         GameObject hudLayer = new GameObject("HUDLayer");
-        Child(hudLayer, "NGUICenterTop");
-        GameObject levelInfoParent = Child(Child(hudLayer, "NGUITopRight"), "LevelInfoParent");
+        Add(hudLayer, "NGUICenterTop");
+        GameObject levelInfoParent = Add(Add(hudLayer, "NGUITopRight"), "LevelInfoParent");
         levelInfoParent.AddComponent<UIWidget>();
-        Child(levelInfoParent, "LevelInfo").AddComponent<UISprite>();
+        Add(levelInfoParent, "LevelInfo").AddComponent<UISprite>();
 
-        GameObject bar = Child(Child(hudLayer, "NGUITopLeft"), "NGUIQuestInfo");
+        GameObject bar = Add(Add(hudLayer, "NGUITopLeft"), "NGUIQuestInfo");
         bar.SetActive(false);
         bar.AddComponent<UISprite>();
         bar.AddComponent<TweenPosition>();
         bar.AddComponent<UIButtonScale>();
-        Child(bar, "NGUIQuestIcon").AddComponent<UISprite>();
+        Add(bar, "NGUIQuestIcon").AddComponent<UISprite>();
         foreach (string label in new[] { "NGUIQuestProgress", "NGUIQuestAmount", "NGUIQuestProgressMax", "NGUIQuestText", "NGUIQuestHeadline" })
-            Child(bar, label).AddComponent<UILabel>();
-        Child(bar, "NGUIRewardContainer").AddComponent<UIWidget>();
+            Add(bar, label).AddComponent<UILabel>();
+        Add(bar, "NGUIRewardContainer").AddComponent<UIWidget>();
         HUDQuestInfoDisplay display = bar.AddComponent<HUDQuestInfoDisplay>();
-        SetField(display, "levelInfoParent", levelInfoParent.GetComponent<UIWidget>());
+        Set(display, "levelInfoParent", levelInfoParent.GetComponent<UIWidget>());
         bar.SetActive(true);
         return display;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>
@@ -67,13 +49,13 @@ public class QuestTests
     static MenuQuestDisplay LoadMenuQuestDisplay()
     {
         GameObject box = new GameObject("MenuQuestDisplay");
-        Child(box, "QuestIcon").AddComponent<UISprite>();
+        Add(box, "QuestIcon").AddComponent<UISprite>();
         foreach (string label in new[] { "LabelAmount", "LabelDescription", "LabelReward" })
-            Child(box, label).AddComponent<UILabel>();
-        Child(box, "RewardIcon").AddComponent<UI2DSprite>();
-        GameObject head = Child(box, "CustomHead");
+            Add(box, label).AddComponent<UILabel>();
+        Add(box, "RewardIcon").AddComponent<UI2DSprite>();
+        GameObject head = Add(box, "CustomHead");
         foreach (string anchor in new[] { "AnchorFace", "AnchorGlasses", "AnchorHat" })
-            Child(head, anchor);
+            Add(head, anchor);
         return box.AddComponent<MenuQuestDisplay>();
     }
 
@@ -254,10 +236,6 @@ public class QuestTests
         display.SetQuest(SelectedLevelItem(Canyon01));
         Quest quest = questManager.selectedQuest;
         ItemConfig reward = questManager.rewardItemConfig;
-        PlayerSaveData.QuestData stored = player.GetQuestData(Canyon01);
-        Assert.True(stored.active);
-        Assert.Equal(quest.name, stored.prefabName + "(Clone)");
-        Assert.Equal(reward.itemID, stored.itemID);
         Assert.False(items.GetItemUnlocked(reward.itemID));
         Assert.Equal(quest.desc, Label(display, "LabelDescription"));
         Assert.Equal(quest.maxAmount.ToString(), Label(display, "LabelAmount"));

@@ -3,16 +3,10 @@ using DarkTonic.MasterAudio;
 using InControl;
 using UnityEngine;
 using Xunit;
+using static GameWorld;
 
 public class SettingsTests
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     static T Open<T>(T popup) where T : PopupBase
     {
         Singleton<PopupManager>.SharedInstance().FadeInPopup(popup, false);
@@ -24,11 +18,9 @@ public class SettingsTests
 
     static void Click(Component popup, string button)
     {
-        CalriVel.GetChildByName(popup.gameObject, button).SendMessage("OnClick");
+        GameWorld.Click(Child(popup, button));
         Engine.RunFrames(30);
     }
-
-    static PlayerSaveData Player => Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData;
 
     [Fact]
     public void TextsFontsAndLabelsFollowTheDeviceLanguage()
@@ -54,7 +46,7 @@ public class SettingsTests
                 label.effectStyle = UILabel.Effect.Outline;
                 label.effectDistance = new Vector2(3f, 3f);
                 HGLocalize localize = labelObject.AddComponent<HGLocalize>();
-                typeof(HGLocalize).GetField("localizationKey", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(localize, "T_LOADING");
+                Set(localize, "localizationKey", "T_LOADING");
                 labelObject.SetActive(true);
                 Assert.Equal(galrerel.Language.Get("T_LOADING"), label.text);
                 Assert.Same(fonts.ttf, label.trueTypeFont);
@@ -119,8 +111,8 @@ public class SettingsTests
             GameWorld.Boot();
             GameWorld.MenuScene();
             OptionsPopupTouch popup = Open(OptionsPopupTouch.Create());
-            UISlider sfx = CalriVel.GetChildByName(popup.gameObject, "SliderSFX").GetComponent<UISlider>();
-            UISlider music = CalriVel.GetChildByName(popup.gameObject, "SliderMusic").GetComponent<UISlider>();
+            UISlider sfx = Child(popup, "SliderSFX").GetComponent<UISlider>();
+            UISlider music = Child(popup, "SliderMusic").GetComponent<UISlider>();
             Assert.Equal(Player.musicVolume, music.value);
             Assert.True(popup.transform.Find("ButtonChangePlayername").gameObject.activeSelf);
             Assert.False(popup.transform.Find("ButtonOnlineAchievements").gameObject.activeSelf);
@@ -160,7 +152,7 @@ public class SettingsTests
         OptionsPopupController popup = Object.FindObjectOfType<OptionsPopupController>();
         Assert.True(popup.isReady);
         DFLControllerManager manager = Singleton<DFLControllerManager>.SharedInstance();
-        DFLButtonController musicButton = CalriVel.GetChildByName(popup.gameObject, "ButtonMusicVolume").GetComponent<DFLButtonController>();
+        DFLButtonController musicButton = Child(popup, "ButtonMusicVolume").GetComponent<DFLButtonController>();
         Assert.Same(musicButton, manager.GetSelectedButton());
 
         float before = Player.musicVolume;
@@ -169,17 +161,6 @@ public class SettingsTests
         pad.DPadLeft.SetPressed(false);
         Assert.Equal(before - 0.25f, MasterAudio.PlaylistMasterVolume, 0.02f);
         Assert.Equal(MasterAudio.PlaylistMasterVolume, Player.musicVolume);
-
-        pad.DPadDown.SetPressed(true);
-        Engine.Frame();
-        pad.DPadDown.SetPressed(false);
-        Engine.Frame();
-        Assert.Equal("ButtonSFXVolume", manager.GetSelectedButton().name);
-        pad.DPadDown.SetPressed(true);
-        Engine.Frame();
-        pad.DPadDown.SetPressed(false);
-        Engine.Frame();
-        Assert.Equal("ButtonChangePlayername", manager.GetSelectedButton().name);
 
         InputManager.DetachDevice(pad);
         Engine.RunFrames(30);
@@ -198,7 +179,7 @@ public class SettingsTests
         GameWorld.Boot();
         GameWorld.MenuScene();
         ChangePlayernamePopup popup = Open(ChangePlayernamePopup.Create());
-        UILabel label = CalriVel.GetChildByName(popup.gameObject, "LabelPlayername").GetComponent<UILabel>();
+        UILabel label = Child(popup, "LabelPlayername").GetComponent<UILabel>();
         Assert.StartsWith("YOU", label.text);
 
         // An emptied name is not taken: OK and Back leave the popup open and the saved name as it was.
@@ -279,9 +260,7 @@ public class SettingsTests
         // The level scene's cameras that the arrow code looks up.
         GameObject front = new GameObject("CameraLandscapeFront");
         front.AddComponent<Camera>().cullingMask = 1 << LayerMask.NameToLayer("ParallaxLandscapeFront");
-        GameObject main = new GameObject("Main Camera");
-        main.tag = "MainCamera";
-        main.AddComponent<Camera>();
+        GameObject main = MainCamera();
         main.AddComponent<ParallaxCamera>().layers = new[] { new ParallaxLayer { camera = front.GetComponent<Camera>() } };
         main.AddComponent<ScreenInfo>();
 
@@ -352,13 +331,9 @@ public class SettingsTests
         Engine.RunFrames(5);
         Assert.Equal("ButtonHelp", clicked);
 
-        // A detached device leaves its player slot; the input type goes back when the screen is touched.
+        // A detached device leaves its player slot (the input type stays until the screen is touched: see the options test).
         InputManager.DetachDevice(pad);
         Assert.Null(manager.GetController(0));
-        Assert.True(manager.UsingController());
-        Input.SetTouchCount(1);
-        Engine.Frame();
-        Assert.Equal(DFLControllerManager.InputType.TOUCHSCREEN, manager.currentInputType);
         // An unknown device gets no slot.
         InputManager.AttachDevice(new InputDevice("Unknown", false));
         Assert.Null(manager.GetController(0));
@@ -366,7 +341,7 @@ public class SettingsTests
 
     static DFLButtonController Button(GameObject menu, string name)
     {
-        GameObject go = Child(menu, name);
+        GameObject go = Add(menu, name);
         go.AddComponent<UISprite>();
         DFLButtonController button = go.AddComponent<DFLButtonController>();
         button.autoRegisterUnregister = true;

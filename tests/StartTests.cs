@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -14,7 +13,7 @@ public class StartTests
         GameWorld.Boot();
         Assert.Equal("MenuScene", Application.loadedLevelName);
         Assert.True(AppInitialization.GetIsInitialized());
-        Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+        GameWorld.AssertNoFaultsSince(0);
 
         Type[] managers = { typeof(UserProfile), typeof(LevelManager), typeof(LeagueManager), typeof(DFLControllerManager), typeof(ItemManager),
             typeof(LocalizeationStorage), typeof(NGUILocalization), typeof(DifficultyPathManager), typeof(LevelPoolManager), typeof(GlobalBillingManager),
@@ -49,22 +48,31 @@ public class StartTests
     }
 
     [Fact]
-    public void TheOnlineSettingsLandInTheSaveData()
+    public void TheOnlineSettingsLandInTheSaveDataAndSetTheRateMeTimeoutsAndTheAdWeights() => GameWorld.Run(() =>
     {
-        using (new GameWorld.Server("play.gamestudio.example", Settings))
-            GameWorld.Run(() =>
-            {
-                GameWorld.Boot();
-                MonetarizationSaveData msd = Singleton<UserProfile>.SharedInstance().GetSaveData().monetarizationSaveData;
-                // the download runs on a real socket: give it real time to land
-                for (Stopwatch clock = Stopwatch.StartNew(); msd.ratemeTimeout0 != 600 && clock.ElapsedMilliseconds < 5000; Thread.Sleep(10))
-                    Engine.Frame();
-                Assert.Equal(new[] { 600, 7200, 90000, 120, 3, 5, 6, 7, 8, 9 }, new[] { msd.ratemeTimeout0, msd.ratemeTimeout1, msd.ratemeTimeout2,
-                    msd.interstitialDelay, msd.interstitialWeightChartboost, msd.interstitialWeightAdmob, msd.interstitialWeightAdColony,
-                    msd.rewardedInterstitialWeightAdColony, msd.offerwallWeightSupersonic, msd.offerwallWeightSponsorpay });
-                Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
-            });
-    }
+        using (GameWorld.Server server = new GameWorld.Server("play.gamestudio.example", Settings))
+        {
+            // The download starts with the first scene and has the splash's time to finish (a real socket: real time).
+            Program.LoadFirstScene();
+            Assert.True(server.Answered.Wait(5000));
+            Thread.Sleep(100);
+            for (int frame = 0; frame < 30 * 60 && Application.loadedLevelName != UserProfile.GetMenuSceneName(); frame++)
+                Engine.Frame();
+        }
+
+        MonetarizationSaveData msd = Singleton<UserProfile>.SharedInstance().GetSaveData().monetarizationSaveData;
+        Assert.Equal(new[] { 600, 7200, 90000, 120, 3, 5, 6, 7, 8, 9 }, new[] { msd.ratemeTimeout0, msd.ratemeTimeout1, msd.ratemeTimeout2,
+            msd.interstitialDelay, msd.interstitialWeightChartboost, msd.interstitialWeightAdmob, msd.interstitialWeightAdColony,
+            msd.rewardedInterstitialWeightAdColony, msd.offerwallWeightSupersonic, msd.offerwallWeightSponsorpay });
+        // the managers set up after the download hand the values on to the SDK's dialog, interstitial and offer wall modules
+        var rateMe = galrerel.DialogManager.Instance.Modules["mnDialogRateMe0"].BackendData;
+        Assert.Equal(new[] { "600", "7200", "90000" }, new[] { rateMe["rateme.timeout.0"], rateMe["rateme.timeout.1"], rateMe["rateme.timeout.2"] });
+        var interstitials = galrerel.InterstitialManager.Instance.Modules["mnIntersitialMeta0"].BackendData;
+        Assert.Equal(new[] { "5", "3", "6" }, new[] { interstitials["mnIntersitialAdmob0.weight"], interstitials["mnIntersitialChartboost0.weight"], interstitials["mnIntersitialAdColony0.weight"] });
+        var offerwalls = galrerel.VirtualCurrencyManager.Instance.Modules["mnOfferwallMeta0"].BackendData;
+        Assert.Equal(new[] { "9", "8" }, new[] { offerwalls["mnOfferwallSponsorpay0.weight"], offerwalls["mnOfferwallSupersonicMoney0.weight"] });
+        GameWorld.AssertNoFaultsSince(0);
+    });
 
     /// <summary>An online settings file, in the form OnlineAppSettingsParser reads (test data).</summary>
     const string Settings = @"<?xml version=""1.0"" encoding=""utf-8""?>

@@ -1,39 +1,39 @@
 // Stand-in for the Unity engine (headless): PlayerPrefs, the strings that NGUI's stand-in keeps (the chosen
-// language), in a file in Application.persistentDataPath, written at each change.
+// language), in a file in Application.persistentDataPath (JSON, so any string is kept), written at each change.
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class PlayerPrefs
-    {
-        static Dictionary<string, string> values;
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
 
-        static string File { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
+		static string File { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
 
-        static Dictionary<string, string> Values
-        {
-            get
-            {
-                if (values == null)
-                    values = System.IO.File.Exists(File) ? System.IO.File.ReadAllLines(File).Select(l => l.Split('\t')).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
-                return values;
-            }
-        }
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values == null)
+					values = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File)) : new Dictionary<string, string>();
+				return values;
+			}
+		}
 
-        public static string GetString(string key, string defaultValue)
-        {
-            string value;
-            return Values.TryGetValue(key, out value) ? value : defaultValue;
-        }
+		public static string GetString(string key, string defaultValue)
+		{
+			string value;
+			return Values.TryGetValue(key, out value) ? value : defaultValue;
+		}
 
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value;
-            System.IO.File.WriteAllLines(File, Values.Select(p => p.Key + "\t" + p.Value));
-        }
+		public static void SetString(string key, string value)
+		{
+			Values[key] = value;
+			System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
+		}
 
-        internal static void Reset() { values = null; }
-    }
+		internal static void Reset() { values = null; }
+	}
 }

@@ -30,6 +30,13 @@ namespace UnityEngine
 
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
+		// A box of the object's own space placed by the transform's position and scale (rotation is left out).
+		internal Bounds ToWorld(Bounds local)
+		{
+			Vector3 s = transform.lossyScale;
+			return new Bounds(transform.TransformPoint(local.center), new Vector3(Math.Abs(local.size.x * s.x), Math.Abs(local.size.y * s.y), Math.Abs(local.size.z * s.z)));
+		}
+
 		internal static void RenderFrame()
 		{
 			Camera cam = Camera.main;
@@ -60,16 +67,7 @@ namespace UnityEngine
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 
-		public override Bounds bounds
-		{
-			get
-			{
-				if (sprite == null) return base.bounds;
-				Bounds sb = sprite.bounds;
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(sb.center), new Vector3(Math.Abs(sb.size.x * s.x), Math.Abs(sb.size.y * s.y), Math.Abs(sb.size.z * s.z)));
-			}
-		}
+		public override Bounds bounds => sprite == null ? base.bounds : ToWorld(sprite.bounds);
 	}
 
 	public class LineRenderer : Renderer
@@ -92,10 +90,7 @@ namespace UnityEngine
 			get
 			{
 				MeshFilter f = GetComponent<MeshFilter>();
-				if (f == null || f.mesh == null) return base.bounds;
-				Bounds mb = f.mesh.bounds;
-				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(mb.center), new Vector3(Math.Abs(mb.size.x * s.x), Math.Abs(mb.size.y * s.y), Math.Abs(mb.size.z * s.z)));
+				return f == null || f.mesh == null ? base.bounds : ToWorld(f.mesh.bounds);
 			}
 		}
 	}

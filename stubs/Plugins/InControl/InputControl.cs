@@ -3,18 +3,18 @@ using System.Linq;
 
 namespace InControl
 {
-    public class InputControl : OneAxisInputControl
-    {
-        readonly InputControl[] parts;
+	public class InputControl : OneAxisInputControl
+	{
+		readonly InputControl[] parts;
 
-        public InputControl(params InputControl[] parts)
-        {
-            this.parts = parts;
-        }
+		public InputControl(params InputControl[] parts)
+		{
+			this.parts = parts;
+		}
 
-        internal override bool StateAt(int frame)
-        {
-            return parts.Length > 0 ? parts.Any(p => p.StateAt(frame)) : base.StateAt(frame);
-        }
-    }
+		internal override bool StateAt(int frame)
+		{
+			return parts.Length > 0 ? parts.Any(p => p.StateAt(frame)) : base.StateAt(frame);
+		}
+	}
 }

@@ -7,41 +7,41 @@ using System.Collections.ObjectModel;
 
 namespace InControl
 {
-    public static class InputManager
-    {
-        static readonly InputDevice nullDevice = new InputDevice("None", false);
-        static readonly List<InputDevice> devices = new List<InputDevice>();
+	public static class InputManager
+	{
+		static readonly InputDevice nullDevice = new InputDevice("None", false);
+		static readonly List<InputDevice> devices = new List<InputDevice>();
 
-        public static event Action<InputDevice> OnDeviceAttached;
-        public static event Action<InputDevice> OnDeviceDetached;
-        public static event Action<InputDevice> OnActiveDeviceChanged;
+		public static event Action<InputDevice> OnDeviceAttached;
+		public static event Action<InputDevice> OnDeviceDetached;
+		public static event Action<InputDevice> OnActiveDeviceChanged;
 
-        public static ReadOnlyCollection<InputDevice> Devices { get; } = devices.AsReadOnly();
+		public static ReadOnlyCollection<InputDevice> Devices { get; } = devices.AsReadOnly();
 
-        public static InputDevice ActiveDevice { get; private set; } = nullDevice;
+		public static InputDevice ActiveDevice { get; private set; } = nullDevice;
 
-        public static void AttachDevice(InputDevice device)
-        {
-            devices.Add(device);
-            if (OnDeviceAttached != null)
-                OnDeviceAttached(device);
-            SetActiveDevice(device);
-        }
+		public static void AttachDevice(InputDevice device)
+		{
+			devices.Add(device);
+			if (OnDeviceAttached != null)
+				OnDeviceAttached(device);
+			SetActiveDevice(device);
+		}
 
-        public static void DetachDevice(InputDevice device)
-        {
-            devices.Remove(device);
-            if (OnDeviceDetached != null)
-                OnDeviceDetached(device);
-            if (ActiveDevice == device)
-                SetActiveDevice(devices.Count > 0 ? devices[devices.Count - 1] : nullDevice);
-        }
+		public static void DetachDevice(InputDevice device)
+		{
+			devices.Remove(device);
+			if (OnDeviceDetached != null)
+				OnDeviceDetached(device);
+			if (ActiveDevice == device)
+				SetActiveDevice(devices.Count > 0 ? devices[devices.Count - 1] : nullDevice);
+		}
 
-        static void SetActiveDevice(InputDevice device)
-        {
-            ActiveDevice = device;
-            if (OnActiveDeviceChanged != null)
-                OnActiveDeviceChanged(device);
-        }
-    }
+		static void SetActiveDevice(InputDevice device)
+		{
+			ActiveDevice = device;
+			if (OnActiveDeviceChanged != null)
+				OnActiveDeviceChanged(device);
+		}
+	}
 }

@@ -5,29 +5,29 @@ using UnityEngine;
 
 namespace InControl
 {
-    public class OneAxisInputControl
-    {
-        bool before, after;
-        internal int changeFrame;
+	public class OneAxisInputControl
+	{
+		bool before, after;
+		internal int changeFrame;
 
-        internal static int Frame { get { return Mathf.RoundToInt(Time.realtimeSinceStartup * 60f); } }
+		internal static int Frame { get { return Mathf.RoundToInt(Time.realtimeSinceStartup * 60f); } }
 
-        internal virtual bool StateAt(int frame)
-        {
-            return frame >= changeFrame ? after : before;
-        }
+		internal virtual bool StateAt(int frame)
+		{
+			return frame >= changeFrame ? after : before;
+		}
 
-        public bool IsPressed { get { return StateAt(Frame); } }
+		public bool IsPressed { get { return StateAt(Frame); } }
 
-        public bool HasChanged { get { return StateAt(Frame) != StateAt(Frame - 1); } }
+		public bool HasChanged { get { return StateAt(Frame) != StateAt(Frame - 1); } }
 
-        public bool WasPressed { get { return IsPressed && HasChanged; } }
+		public bool WasPressed { get { return IsPressed && HasChanged; } }
 
-        public void SetPressed(bool pressed)
-        {
-            before = StateAt(Frame);
-            after = pressed;
-            changeFrame = Frame + 1;
-        }
-    }
+		public void SetPressed(bool pressed)
+		{
+			before = StateAt(Frame);
+			after = pressed;
+			changeFrame = Frame + 1;
+		}
+	}
 }

@@ -3,8 +3,8 @@ using System;
 
 namespace DarkTonic.MasterAudio
 {
-    [Serializable]
-    public class AudioEventGroup
-    {
-    }
+	[Serializable]
+	public class AudioEventGroup
+	{
+	}
 }

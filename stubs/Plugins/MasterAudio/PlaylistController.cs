@@ -5,35 +5,35 @@ using UnityEngine;
 
 namespace DarkTonic.MasterAudio
 {
-    public class PlaylistController : MonoBehaviour
-    {
-        static readonly List<PlaylistController> instances = new List<PlaylistController>();
+	public class PlaylistController : MonoBehaviour
+	{
+		static readonly List<PlaylistController> instances = new List<PlaylistController>();
 
-        public string CurrentClipName;
-        public float PlaylistVolume = 1f;
+		public string CurrentClipName;
+		public float PlaylistVolume = 1f;
 
-        public static List<PlaylistController> Instances
-        {
-            get
-            {
-                instances.RemoveAll(p => p == null);
-                return instances;
-            }
-        }
+		public static List<PlaylistController> Instances
+		{
+			get
+			{
+				instances.RemoveAll(p => p == null);
+				return instances;
+			}
+		}
 
-        void Awake()
-        {
-            instances.Add(this);
-        }
+		void Awake()
+		{
+			instances.Add(this);
+		}
 
-        void OnDestroy()
-        {
-            instances.Remove(this);
-        }
+		void OnDestroy()
+		{
+			instances.Remove(this);
+		}
 
-        public void StopPlaylist()
-        {
-            CurrentClipName = null;
-        }
-    }
+		public void StopPlaylist()
+		{
+			CurrentClipName = null;
+		}
+	}
 }

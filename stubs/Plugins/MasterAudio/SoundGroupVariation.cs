@@ -7,58 +7,58 @@ using UnityEngine;
 
 namespace DarkTonic.MasterAudio
 {
-    public class SoundGroupVariation : MonoBehaviour
-    {
-        public event Action SoundFinished;
+	public class SoundGroupVariation : MonoBehaviour
+	{
+		public event Action SoundFinished;
 
-        float length, remaining, lastTime;
-        bool finishPending;
+		float length, remaining, lastTime;
+		bool finishPending;
 
-        public bool IsPlaying { get { return finishPending && remaining > 0f; } }
+		public bool IsPlaying { get { return finishPending && remaining > 0f; } }
 
-        internal void Play(float delay, float clipLength)
-        {
-            length = clipLength;
-            remaining = clipLength > 0f ? delay + clipLength : 0f;
-            lastTime = Time.realtimeSinceStartup;
-            finishPending = true;
-        }
+		internal void Play(float delay, float clipLength)
+		{
+			length = clipLength;
+			remaining = clipLength > 0f ? delay + clipLength : 0f;
+			lastTime = Time.realtimeSinceStartup;
+			finishPending = true;
+		}
 
-        void Update()
-        {
-            float now = Time.realtimeSinceStartup;
-            if (!MasterAudio.IsPaused)
-                remaining -= now - lastTime;
-            lastTime = now;
-            if (finishPending && remaining <= 0f)
-            {
-                if (length > 0f && GetComponent<AudioSource>().loop)
-                    remaining += length;
-                else
-                    Finish();
-            }
-        }
+		void Update()
+		{
+			float now = Time.realtimeSinceStartup;
+			if (!MasterAudio.IsPaused)
+				remaining -= now - lastTime;
+			lastTime = now;
+			if (finishPending && remaining <= 0f)
+			{
+				if (length > 0f && GetComponent<AudioSource>().loop)
+					remaining += length;
+				else
+					Finish();
+			}
+		}
 
-        void Finish()
-        {
-            finishPending = false;
-            remaining = 0f;
-            Action finished = SoundFinished;
-            SoundFinished = null;
-            if (finished != null)
-                finished();
-        }
+		void Finish()
+		{
+			finishPending = false;
+			remaining = 0f;
+			Action finished = SoundFinished;
+			SoundFinished = null;
+			if (finished != null)
+				finished();
+		}
 
-        public void Stop(bool stopEndDetection = false)
-        {
-            if (stopEndDetection)
-                SoundFinished = null;
-            Finish();
-        }
+		public void Stop(bool stopEndDetection = false)
+		{
+			if (stopEndDetection)
+				SoundFinished = null;
+			Finish();
+		}
 
-        public void FadeOutNow(float fadeTime = 0f)
-        {
-            Stop();
-        }
-    }
+		public void FadeOutNow(float fadeTime = 0f)
+		{
+			Stop();
+		}
+	}
 }

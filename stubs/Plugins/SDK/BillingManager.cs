@@ -1,5 +1,5 @@
 // Stand-in for the publisher SDK (headless): in-app billing. There is no store, so every purchase request fails
-// (unpaid); the item information holds the configured and requested product ids with no price.
+// (unpaid); the item information holds the configured product ids with no price. The ids the game asked to buy are kept.
 using System.Collections.Generic;
 using miberen;
 
@@ -45,16 +45,13 @@ namespace galrerel
 		{
 		}
 
-		/// <summary>The module's products: those configured as "billingmanager.*.item.N" and those the game requested.</summary>
+		/// <summary>The module's products: those configured as "billingmanager.*.item.N".</summary>
 		public Dictionary<string, PurchaseItem> GetAvailableItems(string moduleIdentifier)
 		{
 			Dictionary<string, PurchaseItem> items = new Dictionary<string, PurchaseItem>();
-			BillingConnector module = GetModule(moduleIdentifier);
-			foreach (KeyValuePair<string, string> data in module.BackendData)
+			foreach (KeyValuePair<string, string> data in GetModule(moduleIdentifier).BackendData)
 				if (data.Key.StartsWith("billingmanager.") && data.Key.Contains(".item."))
 					items[data.Value] = new PurchaseItem();
-			foreach (string item in module.RequestedItems)
-				items[item] = new PurchaseItem();
 			return items;
 		}
 
