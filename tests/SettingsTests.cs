@@ -240,7 +240,9 @@ public class SettingsTests
         trigger.AddComponent<ShowTutorialPopup>().tutorialPopupPrefab = prefab;
         Assert.False(TutorialHint.GetIsFinished(TutorialHint.HintID.POPUP_WEAPON_THROW));
 
-        new GameObject("Boat").AddComponent<BoxCollider2D>();
+        GameObject boat = new GameObject("Boat");
+        boat.AddComponent<BoxCollider2D>();
+        boat.AddComponent<Rigidbody2D>().isKinematic = true;
         Engine.RunFrames(60);
         TutorialPopup popup = Object.FindObjectOfType<TutorialPopup>();
         Assert.True(popup.isReady);

@@ -82,6 +82,31 @@ namespace UnityEngine
 						f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
 		}
 
+		/// <summary>As Unity deserializes a script: a serialized array, list or string left null comes out empty, a [Serializable] plain class
+		/// comes out made (to Unity's depth of 7).</summary>
+		internal static void FillEmpty(object target, Type type, int depth)
+		{
+			if (type.Assembly == typeof(Object).Assembly) return;
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Kept(f.FieldType)) continue;
+					Type ft = f.FieldType;
+					object value = f.GetValue(target);
+					if (value == null)
+					{
+						if (ft == typeof(string)) value = "";
+						else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
+						else if (ft.IsGenericType) value = Activator.CreateInstance(ft);
+						else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsValueType && depth < 7) value = Activator.CreateInstance(ft, true);
+						else continue;
+						f.SetValue(target, value);
+					}
+					if (!ft.IsValueType && !ft.IsArray && !ft.IsGenericType && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && depth < 7)
+						FillEmpty(value, ft, depth + 1);
+				}
+		}
+
 		/// <summary>The types Unity serializes: primitives, strings, enums, engine objects and structs, [Serializable] classes, arrays and lists of these.</summary>
 		internal static bool Kept(Type t)
 		{

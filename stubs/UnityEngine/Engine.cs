@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (headless): the player loop and the driving API a host or a test uses
-// (Reset, Frame, Run, Pause). Messages are found by name on the scripts at any access level.
+// (Reset, Frame, Run, Pause). Messages are found by name on the scripts at any access level. Scenes are not written: a test
+// registers a builder for a scene's name (SceneBuilders), which makes that scene's objects when LoadLevel loads it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +22,11 @@ namespace UnityEngine
 		static readonly List<string> levels = new List<string>();
 		static int fixedSteps;
 
+		/// <summary>What makes a scene's objects when Application.LoadLevel loads it, by scene name; a scene with none is empty.</summary>
+		public static readonly Dictionary<string, Action> SceneBuilders = new Dictionary<string, Action>();
+		/// <summary>While a builder runs, its objects do not wake (Awake, OnEnable) until the whole scene is there.</summary>
+		internal static bool loading;
+
 		/// <summary>Every line Debug.Log* wrote since Reset.</summary>
 		public static readonly List<string> Log = new List<string>();
 		public static bool QuitRequested { get; internal set; }
@@ -31,6 +37,8 @@ namespace UnityEngine
 			foreach (GameObject go in scene) Kill(go);
 			scene.Clear(); behaviours.Clear(); coroutines.Clear(); timedDestroys.Clear(); pendingDestroys.Clear(); Log.Clear();
 			levels.Clear(); levels.Add("");
+			SceneBuilders.Clear();
+			loading = false;
 			fixedSteps = 0;
 			QuitRequested = false;
 			Resources.Reset();
@@ -58,7 +66,7 @@ namespace UnityEngine
 			Time.realTime += Time.FrameSeconds;
 			Time.gameTime += Time.FrameSeconds * Time.timeScale;
 			Input.NewFrame();
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in behaviours.Where(b => !b.started).OrderBy(ScriptOrder.Of).ToArray())
 				if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
 			while (Time.fixedDeltaTime > 0f && Time.fixedTime + Time.fixedDeltaTime <= Time.gameTime + 1e-9)
 			{
@@ -75,6 +83,7 @@ namespace UnityEngine
 			}
 			SendToStarted("Update");
 			Resume(0);
+			Animator.StepAll(Time.deltaTime);
 			SendToStarted("LateUpdate");
 			Renderer.RenderFrame();
 			Resume(2);
@@ -111,11 +120,25 @@ namespace UnityEngine
 				Application.loadedLevelName = level;
 				Time.levelLoadTime = Time.gameTime;
 				if (!levels.Contains(level)) levels.Add(level);
+				if (SceneBuilders.TryGetValue(level, out Action build)) Build(build);
 				SendToAll("OnLevelWasLoaded", levels.IndexOf(level));
 			}
 			scene.RemoveAll(go => go.destroyed);
 			behaviours.RemoveAll(mb => mb.destroyed);
 			coroutines.RemoveAll(c => c.done);
+		}
+
+		/// <summary>Runs a scene's builder, then wakes its objects as Unity wakes a loaded scene: all of them present first, then Awake and
+		/// OnEnable object by object in the script execution order (ScriptOrder), their serialized arrays, lists and strings never null.</summary>
+		static void Build(Action build)
+		{
+			int known = behaviours.Count;
+			loading = true;
+			try { build(); }
+			catch (Exception e) { Debug.LogException(e); }
+			finally { loading = false; }
+			foreach (MonoBehaviour mb in behaviours.Skip(known)) Cloner.FillEmpty(mb, mb.GetType(), 0);
+			foreach (MonoBehaviour mb in behaviours.ToArray().OrderBy(ScriptOrder.Of)) mb.Sync();
 		}
 
 		// ---- messages ----

@@ -13,7 +13,7 @@ namespace UnityEngine
 		/// <summary>Brings Awake/OnEnable/OnDisable in line with the object's state (Unity's activation rules).</summary>
 		internal void Sync()
 		{
-			if (destroyed || owner == null) return;
+			if (destroyed || owner == null || Engine.loading) return;
 			bool active = owner.activeInHierarchy;
 			if (active && !awoken)
 			{

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (headless): plain 2D physics. Collider2D shapes are axis-aligned boxes and circles,
-// Rigidbody2Ds move by velocity, forces and gravity in Physics2D.Step, and trigger/collision messages are sent when shapes start, keep or stop overlapping.
+// Rigidbody2Ds move by velocity, forces and gravity in Physics2D.Step, a dynamic body stops against a non-trigger collider that it meets (no bounce,
+// friction or rotation), and trigger/collision messages are sent when shapes start, keep or stop overlapping: to each collider's object and to the
+// object of the Rigidbody2D it is attached to; a pair with no Rigidbody2D on either side sends nothing.
 using System;
 using System.Collections.Generic;
 
@@ -277,13 +279,26 @@ namespace UnityEngine
 				if (rb.simulated && rb.gameObject.activeInHierarchy) rb.Step(dt);
 
 			List<Collider2D> all = new List<Collider2D>(Colliders(~0));
+			HashSet<(Collider2D, Collider2D)> stopped = new HashSet<(Collider2D, Collider2D)>();
+			foreach (Collider2D a in all)
+			{
+				Rigidbody2D body = a.GetComponentInParent<Rigidbody2D>();
+				if (a.isTrigger || body == null || body.isKinematic || !body.simulated) continue;
+				foreach (Collider2D b in all)
+					if (!b.isTrigger && b.gameObject != a.gameObject && b.GetComponentInParent<Rigidbody2D>() != body && Collider2D.Overlap(a, b))
+					{
+						StopAgainst(body, a, b);
+						stopped.Add((a, b)); stopped.Add((b, a));
+					}
+			}
+
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider2D a = all[i], b = all[j];
-					if (a.gameObject == b.gameObject || !Collider2D.Overlap(a, b)) continue;
+					if (a.gameObject == b.gameObject || !(stopped.Contains((a, b)) || Collider2D.Overlap(a, b))) continue;
 					Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
 					if (ra != null && ra == rb) continue;
 					(Collider2D, Collider2D) key = contacts.Contains((b, a)) ? (b, a) : (a, b);
@@ -301,15 +316,39 @@ namespace UnityEngine
 			foreach ((Collider2D a, Collider2D b) in exited) Send(a, b, "OnTriggerExit2D", "OnCollisionExit2D");
 		}
 
+		/// <summary>Pushes the body's collider out of the other along the shorter way and drops its velocity into it.</summary>
+		static void StopAgainst(Rigidbody2D body, Collider2D a, Collider2D b)
+		{
+			Bounds ba = a.bounds, bb = b.bounds;
+			float dx = ba.center.x < bb.center.x ? bb.min.x - ba.max.x : bb.max.x - ba.min.x;
+			float dy = ba.center.y < bb.center.y ? bb.min.y - ba.max.y : bb.max.y - ba.min.y;
+			Vector2 v = body.velocity;
+			if (Math.Abs(dy) <= Math.Abs(dx))
+			{
+				body.position += new Vector2(0f, dy);
+				if (v.y * dy < 0f) v.y = 0f;
+			}
+			else
+			{
+				body.position += new Vector2(dx, 0f);
+				if (v.x * dx < 0f) v.x = 0f;
+			}
+			body.velocity = v;
+		}
+
 		static void Send(Collider2D a, Collider2D b, string trigger, string collision)
 		{
 			bool isTrigger = a.isTrigger || b.isTrigger;
 			if (!isTrigger && collision == null) return;
+			if (a == null || b == null || (a.GetComponentInParent<Rigidbody2D>() == null && b.GetComponentInParent<Rigidbody2D>() == null)) return;
 			foreach ((Collider2D self, Collider2D other) in new[] { (a, b), (b, a) })
 			{
 				if (self == null || other == null || !self.gameObject.activeInHierarchy) continue;
 				object arg = isTrigger ? other : new Collision2D { collider = other, otherCollider = self };
+				Rigidbody2D body = self.GetComponentInParent<Rigidbody2D>();
 				self.gameObject.SendMessage(isTrigger ? trigger : collision, arg, SendMessageOptions.DontRequireReceiver);
+				if (body != null && body.gameObject != self.gameObject && body.gameObject.activeInHierarchy)
+					body.gameObject.SendMessage(isTrigger ? trigger : collision, arg, SendMessageOptions.DontRequireReceiver);
 			}
 		}
 

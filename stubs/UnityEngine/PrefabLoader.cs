@@ -27,6 +27,8 @@ namespace UnityEngine
 				foreach (JsonProperty p in values.EnumerateObject())
 					try { Set(c, c.GetType(), p.Name, p.Value, root); }
 					catch (Exception e) { Debug.LogError("Prefab " + path + ": " + c.GetType().Name + "." + p.Name + ": " + e.Message); }
+			foreach (Component c in root.GetComponentsInChildren<Component>(true))
+				if (c is MonoBehaviour) Cloner.FillEmpty(c, c.GetType(), 0);
 			return root;
 		}
 
