@@ -90,6 +90,19 @@ public static class GameWorld
         overlay.transform.parent = top.transform;
         new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
         Singleton<PopupManager>.SharedInstance().Reset();
+        VoiceGroups("MasterAudio");
+    }
+
+    /// <summary>
+    /// The scene's MasterAudio object (named "MasterAudio" in the menu, "LEVEL_MasterAudio" in a level) with the
+    /// characters' voice groups, which VocalAudioController.Start looks up by name; the groups hold no clips.
+    /// </summary>
+    public static GameObject VoiceGroups(string name)
+    {
+        GameObject audio = GameObject.Find(name) ?? Add(null, name, typeof(DarkTonic.MasterAudio.MasterAudio));
+        foreach (string character in new[] { "HipHopper", "Metaler", "Reaper", "Redneck", "Schoolgirl" })
+            Add(audio, "GroupCharacter" + character + "SFX");
+        return audio;
     }
 
     /// <summary>The main camera of a scene, tagged as Camera.main finds it.</summary>
