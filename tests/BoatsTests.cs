@@ -36,35 +36,6 @@ public class BoatsTests
 
     // ---- the skill upgrade from the selection screens ----
 
-    /// <summary>
-    /// What the menu scene holds around a selection screen (its GlobalObjects) and the screen itself with what its
-    /// Awake looks up: the carousels, the customisation group buttons, the skill display and the skill buttons.
-    /// </summary>
-    static T SelectionScreen<T>(string selCarousel, string[] customCarousels, string enterCustom, string[] groupButtons, string skillDisplay, string unlockButton) where T : MenuScreenBase
-    {
-        MenuGlobalObjects();
-        GameObject screen = Add(null, typeof(T).Name);
-        GameObject objects = Add(screen, "ObjectsParent");
-        foreach (string side in new[] { "ScreenTop", "ScreenBottomLeft", "ScreenBottomRight", "ScreenBottom" })
-            Add(Add(objects, side), "AutoTransitionContainer", typeof(UIWidget));
-        foreach (string name in customCarousels.Prepend(selCarousel))
-        {
-            GameObject carousel = Add(objects, name);
-            Add(carousel, "ItemParent");
-            carousel.AddComponent<CarouselController>();
-        }
-        foreach (string name in groupButtons.Append(enterCustom).Append("ButtonSkillInfo").Append("ButtonUpgradeSkill_ControllerOnly").Append(unlockButton))
-            Add(objects, name, typeof(UISprite), typeof(BoxCollider));
-        GameObject display = Add(Add(objects, "SkillPanel"), skillDisplay);
-        Add(display, "Box", typeof(UISprite)).GetComponent<UISprite>().width = 220;
-        Add(display, "DotsParent");
-        Add(Add(display, "DotTemplate", typeof(UISprite)), "DotFull", typeof(UISprite));
-        Add(display, "LabelSkillName", typeof(UILabel));
-        Add(Add(display, "ButtonUpgradeSkillTouch", typeof(UISprite), typeof(BoxCollider)), "LabelUpgradePrice", typeof(UILabel));
-        display.AddComponent<MenuSkillDisplay>().isBoatSkillDisplay = typeof(T) == typeof(MenuScreenSelectBoat);
-        return screen.AddComponent<T>();
-    }
-
     static int DotsShown(MenuSkillDisplay display) => display.GetComponentsInChildren<UISprite>().Count(s => s.name == "DotFull" && s.enabled);
 
     [Fact]
@@ -73,9 +44,7 @@ public class BoatsTests
         GameWorld.Boot();
         GameWorld.MenuScene();
         int logStart = Engine.Log.Count;
-        MenuScreenSelectBoat boatScreen = SelectionScreen<MenuScreenSelectBoat>("CarouselWidgetBoatSel",
-            new[] { "CarouselWidgetBoatCustomFigH", "CarouselWidgetBoatCustomStarB", "CarouselWidgetBoatCustomStern" }, "ButtonEnterBoatCustom",
-            new[] { "ButtonCustomGroupFigH", "ButtonCustomGroupStarB", "ButtonCustomGroupStern" }, "BoatSkillDisplay", "ButtonUnlockBoatCustomItem_ControllerOnly");
+        MenuScreenSelectBoat boatScreen = MenuScenes.BoatScreen(null);
         Engine.RunFrames(5);
         MenuSkillDisplay boatSkills = Child(boatScreen, "BoatSkillDisplay").GetComponent<MenuSkillDisplay>();
         BoatConfig.BoatID boat = Save.playerSaveData.selectedBoatID;
@@ -133,9 +102,7 @@ public class BoatsTests
         // the screen's own code and the popup's character branch; the card wears the character's saved parts
         CharacterConfig.CharacterID character = Save.playerSaveData.selectedCharacterID;
         Save.characterSaveData.SetCustomizationItem(character, CharCustomizationManager.CharCustomGroupID.HAT, ItemConfigurations.CharacterCustomization.HAT_3);
-        MenuScreenSelectCharacter charScreen = SelectionScreen<MenuScreenSelectCharacter>("CarouselWidgetCharSel",
-            new[] { "CarouselWidgetCharCustomHat", "CarouselWidgetCharCustomGlasses", "CarouselWidgetCharCustomBeard" }, "ButtonEnterCharCustom",
-            new[] { "ButtonCustomGroupHat", "ButtonCustomGroupGlasses", "ButtonCustomGroupBeard" }, "CharSkillDisplay", "ButtonUnlockCharCustomItem_ControllerOnly");
+        MenuScreenSelectCharacter charScreen = MenuScenes.CharacterScreen(null);
         Engine.RunFrames(5);
         CarouselController chars = Child(charScreen, "CarouselWidgetCharSel").GetComponent<CarouselController>();
         CarouselItemCharacter card = (CarouselItemCharacter)chars.GetSelectedItem();

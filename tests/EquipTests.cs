@@ -6,38 +6,10 @@ using static GameWorld;
 
 public class EquipTests
 {
-    /// <summary>
-    /// The part of the menu scene that the equip screen and its base class look up by name and type: the global header
-    /// objects, and the screen with its panels, buttons, carousel, inventory parents and lunch box display.
-    /// The screen's inventory prefab is the HUD inventory.
-    /// </summary>
+    /// <summary>The equip screen as the menu scene holds it, outside the menu manager.</summary>
     static MenuScreenEquipWeapons EquipScreen()
     {
-        GameObject screenGO = Add(MenuGlobalObjects().transform.parent.gameObject, "MenuScreenEquipWeapons");
-        screenGO.SetActive(false);
-        GameObject objects = Add(screenGO, "ObjectsParent");
-        foreach (string panel in new[] { "ScreenTop", "ScreenBottomLeft", "ScreenBottomRight", "ScreenBottom" })
-            Add(objects, panel + "/AutoTransitionContainer", typeof(UIWidget));
-        GameObject overview = Add(objects, "ScreenBottom/AutoTransitionContainer/InventoryOverview", typeof(TweenPosition));
-        Add(overview, "Inventory", typeof(UIWidget), typeof(TweenAlpha));
-        Add(overview, "InventoryPreview", typeof(UIWidget), typeof(TweenAlpha));
-        Add(objects, "ScreenCenter/CarouselWidgetParent", typeof(TweenPosition));
-        Add(objects, "ScreenCenter/CarouselWidgetParent/CarouselWidget", typeof(CarouselController));
-        Add(objects, "ScreenCenter/CarouselWidgetParent/CarouselWidget/ItemParent");
-        GameObject buttons = Add(objects, "ScreenBottomRight/AutoTransitionContainer");
-        foreach (string name in new[] { "ButtonStartLevel", "ButtonEnterBuyScreen", "ButtonEnterSellScreen", "ButtonItemInfo", "ButtonRevertSell", "ButtonConfirmPurchase_ControllerOnly", "ButtonConfirmSell_ControllerOnly" })
-            Add(buttons, name, typeof(UISprite), typeof(BoxCollider));
-        GameObject lunchBox = Add(objects, "ScreenBottomLeft/AutoTransitionContainer/RefillDynamiteDisplay", typeof(MenuRefillDynamiteDisplay));
-        Add(lunchBox, "ButtonGetLunchBox", typeof(UISprite), typeof(BoxCollider));
-        Add(lunchBox, "LunchBoxLocked", typeof(UISprite));
-        Add(lunchBox, "LabelTimer", typeof(UILabel));
-        Add(objects, "SellScreenBG", typeof(UIWidget), typeof(TweenAlpha));
-        Add(objects, "CenterWarning", typeof(UILabel));
-
-        MenuScreenEquipWeapons screen = screenGO.AddComponent<MenuScreenEquipWeapons>();
-        screen.menuScreenID = DFLMenuManager.MenuScreenID.EQUIP_WEAPONS;
-        Set(screen, "inventoryPrefab", Resources.Load<GameObject>("Prefabs/GUI/NGUI/Inventory/HUD_Inventory"));
-        screenGO.SetActive(true);
+        MenuScreenEquipWeapons screen = MenuScenes.EquipScreen(null);
         Engine.Frame();
         return screen;
     }

@@ -77,18 +77,13 @@ public static class GameWorld
     }
 
     /// <summary>
-    /// What the menu scene holds for popups and sounds (scenes are not written): the main camera and
-    /// NGUI_TopPanel, picked up by PopupManager.Reset as DFLMenuManager does.
+    /// What the menu scene holds for popups and sounds: the main camera and NGUI_TopPanel, picked up by
+    /// PopupManager.Reset as DFLMenuManager does.
     /// </summary>
     public static void MenuScene()
     {
         MainCamera();
-        GameObject top = new GameObject("NGUI_TopPanel");
-        new GameObject("DarkeningLayer").AddComponent<UISprite>().transform.parent = top.transform;
-        GameObject overlay = new GameObject("SceneTransitionOverlay");
-        overlay.AddComponent<UISprite>();
-        overlay.transform.parent = top.transform;
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = overlay.transform;
+        MenuScenes.TopPanel();
         Singleton<PopupManager>.SharedInstance().Reset();
     }
 
@@ -99,30 +94,6 @@ public static class GameWorld
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         return camera;
-    }
-
-    /// <summary>
-    /// The menu scene's header that the menu screens look up: NGUI_UI_Root and its GlobalObjects (the forward and back
-    /// buttons, the player and money displays, the screen title and the HUD corners). Made once; later calls find it.
-    /// </summary>
-    public static GameObject MenuGlobalObjects()
-    {
-        if (GameObject.Find("GlobalObjects") is GameObject found)
-            return found;
-        GameObject global = Add(Add(null, "NGUI_UI_Root", typeof(UIRoot)), "GlobalObjects");
-        Add(global, "ButtonForward/Icon", typeof(UISprite));
-        Add(global, "ButtonForward", typeof(MenuForwardButton), typeof(BoxCollider));
-        Add(global, "ButtonBack", typeof(MenuBackButton), typeof(BoxCollider));
-        foreach (string label in new[] { "LabelTrophyGold", "LabelTrophySilver", "LabelTrophyBronze" })
-            Add(global, "MenuPlayerDisplay/" + label, typeof(UILabel));
-        Add(global, "MenuPlayerDisplay", typeof(MenuPlayerDisplay));
-        GameObject money = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Menu/MenuMoneyDisplay"));
-        money.name = "MenuMoneyDisplay";
-        money.transform.parent = global.transform;
-        Add(global, "LabelScreenTitle", typeof(UILabel));
-        foreach (string corner in new[] { "TopLeft", "TopRight", "BottomLeft", "BottomRight" })
-            Add(global, corner);
-        return global;
     }
 
     /// <summary>The level scene's LevelController, inactive: its Awake, which builds the whole level, does not run.</summary>

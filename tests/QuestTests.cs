@@ -42,30 +42,8 @@ public class QuestTests
         return display;
     }
 
-    /// <summary>
-    /// The select-level screen's quest box as the menu scene holds it: the children that MenuQuestDisplay
-    /// looks up by name.
-    /// </summary>
-    static MenuQuestDisplay LoadMenuQuestDisplay()
-    {
-        GameObject box = new GameObject("MenuQuestDisplay");
-        Add(box, "QuestIcon").AddComponent<UISprite>();
-        foreach (string label in new[] { "LabelAmount", "LabelDescription", "LabelReward" })
-            Add(box, label).AddComponent<UILabel>();
-        Add(box, "RewardIcon").AddComponent<UI2DSprite>();
-        GameObject head = Add(box, "CustomHead");
-        foreach (string anchor in new[] { "AnchorFace", "AnchorGlasses", "AnchorHat" })
-            Add(head, anchor);
-        return box.AddComponent<MenuQuestDisplay>();
-    }
-
-    /// <summary>The carousel item of the selected level, made bare: the quest box reads only its level.</summary>
-    static CarouselItemLevel SelectedLevelItem(LevelConfigurations.LevelID id)
-    {
-        CarouselItemLevel item = new GameObject("CarouselItemLevel").AddComponent<CarouselItemLevel>();
-        item.itemID = id;
-        return item;
-    }
+    /// <summary>The carousel card of the selected level, as the select-level screen makes it.</summary>
+    static CarouselItemLevel SelectedLevelItem(LevelConfigurations.LevelID id) => CarouselItemLevel.Create(CupConfig.CupID.CANYON, id, null);
 
     static string Label(Component display, string name) => display.transform.Find(name).GetComponent<UILabel>().text;
 
@@ -232,7 +210,7 @@ public class QuestTests
         items.DecreasePoolLastItemWonCount();
 
         // the level selected in the carousel (MenuScreenSelectScenario.OnCarouselItemSelected)
-        MenuQuestDisplay display = LoadMenuQuestDisplay();
+        MenuQuestDisplay display = MenuScenes.QuestDisplay(null);
         display.SetQuest(SelectedLevelItem(Canyon01));
         Quest quest = questManager.selectedQuest;
         ItemConfig reward = questManager.rewardItemConfig;
@@ -248,7 +226,7 @@ public class QuestTests
         questSystem.OnLevelStart(Canyon01);
         Engine.Frame();
         questSystem.OnLevelEnd(Canyon01);
-        display = LoadMenuQuestDisplay();
+        display = MenuScenes.QuestDisplay(null);
         display.SetQuest(SelectedLevelItem(Canyon01));
         Assert.NotSame(quest, questManager.selectedQuest);
         Assert.Equal(quest.name, questManager.selectedQuest.name);
@@ -261,7 +239,7 @@ public class QuestTests
         questManager.AchieveQuest();
         Assert.True(items.GetItemUnlocked(reward.itemID));
         questSystem.OnLevelEnd(Canyon01);
-        display = LoadMenuQuestDisplay();
+        display = MenuScenes.QuestDisplay(null);
         display.SetQuest(SelectedLevelItem(Canyon01));
         Quest next = questManager.selectedQuest;
         Assert.NotSame(quest, next);
