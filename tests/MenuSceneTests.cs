@@ -131,4 +131,110 @@ public class MenuSceneTests
         RunUntil(() => Application.loadedLevelName == canyon.levelFilename, 3f);
         AssertNoFaultsSince(logStart);
     });
+
+    [Fact]
+    public void TheHomeScreenListsTheAchievementsWithTheirSavedProgressAndTheCatchesOfFame()
+    {
+        string folder = GameWorld.NewSaveFolder();
+        GameWorld.Run(() =>
+        {
+            GameWorld.Boot();
+            GlobalSocialGamingManager.SharedInstance().SetAchievementProgress(Achievement.AchievementType.ACHIEVEMENT_FROM_HELL, 333);
+            Save.itemSaveData.SetCatchesOfFame(ItemConfigurations.WallOfFameCollection.PIRANHA, new System.DateTime(2016, 7, 9).ToBinary());
+            Save.Save();
+        }, folder);
+
+        GameWorld.Run(() =>
+        {
+            BootReturningPlayer();
+            int logStart = Engine.Log.Count;
+            RunUntil(() => !Shown("Disclaimer"));
+            ClickWhenIn("ButtonStart_Touch");
+            CloseTutorialPopup();
+            ClickWhenIn("ButtonEnterHomeScreen");
+            Assert.IsType<MenuScreenHome>(CurrentScreen);
+            CloseTutorialPopup();
+
+            // one row an achievement, each with the progress read back from the save
+            GlobalSocialGamingManager social = GlobalSocialGamingManager.SharedInstance();
+            MenuAchievementItem[] rows = Object.FindObjectOfType<MenuAchievementsDisplay>().GetComponentsInChildren<MenuAchievementItem>();
+            Assert.Equal((int)Achievement.AchievementType.MAX, rows.Length);
+            Achievement fromHell = social.GetAchievement(Achievement.AchievementType.ACHIEVEMENT_FROM_HELL);
+            GameObject row = rows.Select(r => r.gameObject).Single(r => Child(r.transform, "LabelName").GetComponent<UILabel>().text == fromHell.GetHeaderline());
+            Assert.Equal(fromHell.GetDescription(), Child(row.transform, "LabelDescription").GetComponent<UILabel>().text);
+            Assert.Equal("50%", Child(row.transform, "LabelProgress").GetComponent<UILabel>().text);
+            Assert.Equal(0.5f, Child(row.transform, "ProgressDisplay").GetComponent<UISprite>().fillAmount);
+            Assert.Equal(rows.Length - 1, rows.Count(r => Child(r.transform, "LabelProgress").GetComponent<UILabel>().text == "0%"));
+            Click(GameObject.Find("ButtonEnterOnlineAchievements"));    // signs the player in to the online service
+            Assert.NotNull(galrerel.SocialGamingManager.Instance.GetActivePlayer(null));
+
+            // the catches of fame: the one caught shows its name and date, the others are black shapes
+            ClickWhenIn("ButtonEnterCatchesOfFame");
+            CloseTutorialPopup();
+            MenuCatchesOfFameItem[] plates = Object.FindObjectOfType<MenuCatchesOfFameDisplay>().GetComponentsInChildren<MenuCatchesOfFameItem>();
+            Assert.Equal(28, plates.Length);
+            ItemConfig piranha = ItemManager.SharedInstance().GetItemConfig(ItemConfigurations.WallOfFameCollection.PIRANHA);
+            UILabel[] caught = plates.Select(p => Child(p, "LabelItemName").GetComponent<UILabel>()).Where(l => l.enabled).ToArray();
+            Assert.Equal(galrerel.Language.Get(piranha.itemNameMacro), Assert.Single(caught).text);
+            Assert.Contains(Child(caught[0].transform.parent, "LabelDate").GetComponent<UILabel>().text, new[] { "09-07-2016", "07-09-2016" });
+            Assert.Equal(27, plates.Count(p => Child(p, "Icon").GetComponent<UISprite>().color == Color.black));
+
+            // the leaderboards button offers the two boards
+            Click(GameObject.Find("ButtonEnterOnlineLeaderboard"));
+            Engine.Run(1f);
+            OnlineLeaderboardSelectionPopup boards = Object.FindObjectOfType<OnlineLeaderboardSelectionPopup>();
+            Assert.Equal(galrerel.Language.Get("T_CONTROLLER_ONLINE_LEADERBOARDS_GOOGLE"), Child(boards, "LabelTitle").GetComponent<UILabel>().text);
+            Click(Child(boards, "ButtonLeaderboardGoldTrophys"));       // sends the trophy count before it shows the board
+            Assert.True(galrerel.SocialGamingManager.Instance.Scores.ContainsKey("grp.com.hg.dfwg.leaderboard.gold.trophy.count"));
+            Click(Child(boards, "ButtonBack"));
+            Engine.Run(1f);
+            Assert.True(boards == null);
+            AssertNoFaultsSince(logStart);
+        }, folder);
+    }
+
+    [Fact]
+    public void BackFromALevelTheMenuOpensOnTheScenarioScreenAfterItsTransitionAndTurnsTheCupsCardToItsNewLevel() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        RunUntil(() => !Shown("Disclaimer"));
+        LevelManager levels = LevelManager.SharedInstance();
+        LevelConfig played = levels.GetLevelConfig(levels.GetCurrentCupLevel(CupConfig.CupID.CANYON));
+        LeagueManager.SharedInstance().SetSelectedCup(CupConfig.CupID.CANYON);      // the start popup's Start
+        levels.LoadLevel(played.levelID);
+        RunUntil(() => Application.loadedLevelName == played.levelFilename, 3f);
+        int logStart = Engine.Log.Count;
+
+        // the level's start and its results' way back to the menu (the level scene's parts)
+        LeagueManager.SharedInstance().UpdateSaveDataOnLevelStart();
+        QuestSystem.SharedInstance().OnLevelEnd(played.levelID);
+        levels.OnExitLevel();
+        Save.Save();
+        Application.LoadLevel("MenuloadingScene");
+        Engine.Frame();
+        Assert.Equal("MenuloadingScene", Application.loadedLevelName);
+        RunUntil(() => Application.loadedLevelName == "MenuScene", 2f);
+
+        // the transition overlay holds the menu for two seconds; no disclaimer this time
+        Engine.Frame();
+        Assert.False(Shown("Disclaimer"));
+        Assert.True(GameObject.Find("SceneTransitionOverlay").GetComponent<UISprite>().enabled);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.IsType<MenuScreenSelectScenario>(CurrentScreen);
+        Engine.Run(2.5f);
+        Assert.False(GameObject.Find("SceneTransitionOverlay").GetComponent<UISprite>().enabled);
+        Assert.Equal(1f, Time.timeScale);
+
+        // the cup's card is selected and turns from the level played to the next one
+        CarouselItemLevel card = ((MenuScreenSelectScenario)CurrentScreen).GetSelectedCarouselItem();
+        LevelConfig next = levels.GetLevelConfig(levels.GetCurrentCupLevel(CupConfig.CupID.CANYON));
+        Assert.Equal((CupConfig.CupID.CANYON, next.levelID), (card.cupID, card.itemID));
+        Assert.Equal(next.levelName, Child(card, "CurrentLevelParent").transform.Find("LabelLevelname").GetComponent<UILabel>().text);
+        Assert.Equal(played.levelName, Child(card, "OldLevelParent").transform.Find("LabelLevelname").GetComponent<UILabel>().text);
+        Assert.True(Child(card, "OldLevelParent").activeSelf);
+        Engine.Run(2f);
+        Assert.False(Child(card, "OldLevelParent").activeSelf);
+        Assert.False(levels.GetIsNewCupLevelAvailable());
+        AssertNoFaultsSince(logStart);
+    });
 }

@@ -18,12 +18,13 @@ namespace UnityEngine
 		public static int NameToLayer(string layerName) => layerName != null && layers.TryGetValue(layerName, out int l) ? l : -1;
 	}
 
-	// The project's script execution order (the project settings did not come with the scripts): only the classes whose Awake reads
-	// another's, lower first; every other script is at 0.
+	// The project's script execution order (the project settings did not come with the scripts): only the classes whose Awake or Start
+	// reads another's, lower first; every other script is at 0. DFLMenuManager.Start enters the first screen before the select-scenario
+	// screen's Start clears the "new level" flags that its OnEnterMenuScreen reads.
 	static class ScriptOrder
 	{
 		static readonly Dictionary<string, int> order = new Dictionary<string, int> {
-			{ "LevelController", -100 } };
+			{ "LevelController", -100 }, { "DFLMenuManager", -50 } };
 
 		internal static int Of(MonoBehaviour mb) => order.TryGetValue(mb.GetType().Name, out int o) ? o : 0;
 	}
