@@ -237,4 +237,65 @@ public class MenuSceneTests
         Assert.False(levels.GetIsNewCupLevelAvailable());
         AssertNoFaultsSince(logStart);
     });
+
+    /// <summary>A popup that the click opened, closed with its own button.</summary>
+    static void OpensPopup<T>(string button, string close) where T : PopupBase
+    {
+        Click(GameObject.Find(button));
+        Engine.Run(1f);
+        T popup = Object.FindObjectOfType<T>();
+        Assert.NotNull(popup);
+        Assert.Equal(1, PopupManager.SharedInstance().GetPopupsActiveCount());
+        Click(Child(popup, close));
+        Engine.Run(1f);
+        Assert.Equal(0, PopupManager.SharedInstance().GetPopupsActiveCount());
+    }
+
+    [Fact]
+    public void TheStartScreensButtonsOpenTheOptionsSocialAndHelpPopupsAndBackAsksToExit() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        int logStart = Engine.Log.Count;
+        RunUntil(() => !Shown("Disclaimer"));
+        Engine.Run(1f);
+        OpensPopup<OptionsPopupTouch>("ButtonOptions_Touch", "ButtonBack");
+        OpensPopup<SocialPopup>("ButtonSocial_Touch", "ButtonBack");
+        OpensPopup<TutorialPopup>("ButtonHelp_Touch", "ButtonClose");
+
+        // the device's back key: the exit question, whose cancel keeps the game running
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Engine.Run(1f);
+        ExitGamePopup exit = Object.FindObjectOfType<ExitGamePopup>();
+        Assert.NotNull(exit);
+        Click(Child(exit, "ButtonCancel"));
+        Engine.Run(1f);
+        Assert.True(exit == null);
+        Assert.False(Engine.QuitRequested);
+        Assert.IsType<MenuScreenStart>(CurrentScreen);
+        AssertNoFaultsSince(logStart);
+    });
+
+    [Fact]
+    public void AFinishedCupShowsItsRankingOnTheScenarioScreenAndItsBackPaysTheTrophy() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        Save.leagueSaveData.finishedCupID = CupConfig.CupID.CANYON;
+        Save.leagueSaveData.finishedCupRank = 1;
+        int logStart = Engine.Log.Count;
+        RunUntil(() => !Shown("Disclaimer"));
+        ClickWhenIn("ButtonStart_Touch");
+        RankDisplayPopup ranking = Object.FindObjectOfType<RankDisplayPopup>();
+        Assert.NotNull(ranking);
+        Assert.Null(Object.FindObjectOfType<TutorialPopup>());
+        Click(Child(ranking, "ButtonBack"));
+        Engine.Run(1f);
+        PopupCupReward reward = Object.FindObjectOfType<PopupCupReward>();
+        Assert.Equal("icon_big_trophy_gold", reward.transform.Find("PopupBackground/Trophy").GetComponent<UISprite>().spriteName);
+        Click(reward.transform.Find("PopupBackground/ButtonAccept").gameObject);
+        Engine.Run(1f);
+        Assert.Equal(CupConfig.CupID._UNKOWN, Save.leagueSaveData.finishedCupID);
+        AssertNoFaultsSince(logStart);
+    });
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (headless): Application. The device is an Android one; scenes are not
-// written, so LoadLevel ends the current scene at the end of the frame and the new one is empty.
+// written, so LoadLevel ends the current scene at the end of the frame and the new one holds what its builder makes.
 using System;
 using System.IO;
 
