@@ -26,6 +26,7 @@ public class MenuSceneTests
         Engine.Frame();
         Assert.Equal(galrerel.Language.Get("T_DISCLAIMER_DF_TEXT"), Text("LabelText"));
         Assert.Equal(galrerel.Language.Get("T_DISCLAIMER_DF_HEADER"), Text("LabelHeadline"));
+        Assert.Equal(3, Object.FindObjectsOfType<MenuWorldSpot>().Count(spot => spot.transform.GetChild(0).name.StartsWith("WORLD_"))); // the backdrop
 
         // the disclaimer scrolls up and ends on its own; the start screen then shows the logo and asks about analytics
         RunUntil(() => !Shown("Disclaimer"));
