@@ -255,45 +255,11 @@ public class EconomyTests
         GameWorld.Boot();
         GameWorld.MenuScene();
         // what the results scene holds: the stop buttons, and the machine with one reel (the star count of a level gives the reels)
-        new GameObject("ButtonStopSlotMachine_ControllerOnly");
         GameObject results = new GameObject("SlotMachineResults");
-        GameObject stop = new GameObject("ButtonStopSlotmachine");
-        stop.transform.parent = results.transform;
-        stop.AddComponent<BoxCollider>();
-        new GameObject("Label").AddComponent<UILabel>().transform.parent = stop.transform;
-        UIAtlas atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
-        var rewardTypes = (SlotMachineController.RewardType[])Enum.GetValues(typeof(SlotMachineController.RewardType));
-        Sprite[] icons = rewardTypes.Select(t => new Sprite { name = "slot_" + t }).ToArray();
-        atlas.spriteList.AddRange(icons.Select(i => new UISpriteData { name = i.name, width = 80, height = 80 }));
-        GameObject iconTemplate = new GameObject("Icon");
-        iconTemplate.AddComponent<UISprite>().atlas = atlas;
-        iconTemplate.AddComponent<TweenScale>().enabled = false;
-
-        GameObject machine = new GameObject("SlotMachine");
-        machine.SetActive(false);
-        machine.transform.parent = results.transform;
-        SlotMachineController slots = machine.AddComponent<SlotMachineController>();
-        GameObject reelGO = new GameObject("Reel");
-        reelGO.transform.parent = machine.transform;
-        SlotMachineSpinningReel reel = reelGO.AddComponent<SlotMachineSpinningReel>();
-        reel.numberOfIcons = icons.Length;
-        Set(reel, "iconPrefab", iconTemplate);
-        Set(reel, "deactiveLayer", new GameObject("Deactive").AddComponent<UISprite>());
-        Set(reel, "particlesStopReel1", new GameObject("P1").AddComponent<ParticleSystem>());
-        Set(reel, "particlesStopReel2", new GameObject("P2").AddComponent<ParticleSystem>());
-        GameObject shine = new GameObject("Shine");
-        shine.AddComponent<UISprite>();
-        Set(reel, "shineFX", shine.AddComponent<SlotMachineShineFX>());
-        slots.reels = new[] { reel };
-        slots.availableReels = 1;
-        slots.reelIcons = icons;
-        slots.rewardTypes = rewardTypes;
-        Set(slots, "stopButtonCarrier", stop.AddComponent<TweenPosition>());
-        Set(slots, "smBase", new GameObject("Base"));
-        Set(slots, "arrowLeft", new GameObject("ArrowLeft"));
-        Set(slots, "arrowRight", new GameObject("ArrowRight"));
-        Set(slots, "presets", new[] { new Vector3(2, 2, 2) });
-        machine.SetActive(true);
+        SlotMachineController slots = LevelScenes.SlotMachine(results, 1);
+        GameObject stop = Child(results.transform, "ButtonStopSlotmachine");
+        SlotMachineSpinningReel reel = slots.reels[0];
+        slots.gameObject.SetActive(true);
 
         // no star in the league yet: the coin pool pays, decided before the reels spin
         Engine.Frame();

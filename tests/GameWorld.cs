@@ -95,8 +95,8 @@ public static class GameWorld
     public static GameObject VoiceGroups(string name)
     {
         GameObject audio = GameObject.Find(name) ?? Add(null, name, typeof(DarkTonic.MasterAudio.MasterAudio));
-        foreach (string character in new[] { "HipHopper", "Metaler", "Reaper", "Redneck", "Schoolgirl" })
-            Add(audio, "GroupCharacter" + character + "SFX");
+        foreach (VocalAudioController vocals in Resources.LoadAll<VocalAudioController>("Prefabs/Player/Characters/"))
+            Add(audio, vocals.soundGroup);
         return audio;
     }
 

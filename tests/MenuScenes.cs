@@ -36,9 +36,7 @@ public static class MenuScenes
         captain.AddComponent<CaptainHelperController>();
 
         // The sound groups that the menu's characters play from (VocalAudioController.Start).
-        GameObject masterAudio = new GameObject("MasterAudio");
-        foreach (VocalAudioController vocals in Resources.LoadAll<VocalAudioController>("Prefabs/Player/Characters/"))
-            Add(masterAudio, vocals.soundGroup);
+        VoiceGroups("MasterAudio");
 
         StartScreen(uiRoot);
         ScenarioScreen(uiRoot);
@@ -169,15 +167,22 @@ public static class MenuScenes
 
         GameObject rank = Add(objects, "ScreenBottomRight/AutoTransitionContainer/MenuMyRankDisplay");
         Add(rank, "Box", typeof(UISprite));
-        GameObject item = Add(rank, "MyRankItem");
+        RankItem(rank, "MyRankItem");
+        rank.AddComponent<MenuMyRankDisplay>();
+        QuestDisplay(Add(objects, "ScreenTop/AutoTransitionContainer"));
+        AddScreen<MenuScreenSelectScenario>(screen, DFLMenuManager.MenuScreenID.SELECT_SCENARIO);
+    }
+
+    /// <summary>A line of a ranking: the boxes and labels that MenuRankItem looks up.</summary>
+    public static GameObject RankItem(GameObject parent, string name)
+    {
+        GameObject item = Add(parent, name);
         foreach ((string box, string label) in new[] { ("RankParent", "LabelRank"), ("PlayerNameParent", "LabelPlayerName"), ("WeightParent", "LabelWeight") })
             Add(Add(item, box, typeof(UISprite)), label, typeof(UILabel));
         Add(item, "PlayerTypeIcon", typeof(UISprite));
         Add(item, "ChangesIcon", typeof(UISprite));
         item.AddComponent<MenuRankItem>();
-        rank.AddComponent<MenuMyRankDisplay>();
-        QuestDisplay(Add(objects, "ScreenTop/AutoTransitionContainer"));
-        AddScreen<MenuScreenSelectScenario>(screen, DFLMenuManager.MenuScreenID.SELECT_SCENARIO);
+        return item;
     }
 
     /// <summary>The select-level screen's quest box: the children that MenuQuestDisplay looks up by name.</summary>

@@ -83,7 +83,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>As Unity deserializes a script: a serialized array, list or string left null comes out empty, a [Serializable] plain class
-		/// comes out made (to Unity's depth of 7).</summary>
+		/// comes out made, in the script and in the plain classes that its arrays and lists hold (to Unity's depth of 7).</summary>
 		internal static void FillEmpty(object target, Type type, int depth)
 		{
 			if (type.Assembly == typeof(Object).Assembly) return;
@@ -102,6 +102,9 @@ namespace UnityEngine
 						else continue;
 						f.SetValue(target, value);
 					}
+					if (depth < 7 && value is IList items)
+						foreach (object item in items)
+							if (item != null && !(item is Object) && !item.GetType().IsValueType && !(item is string)) FillEmpty(item, item.GetType(), depth + 1);
 					if (!ft.IsValueType && !ft.IsArray && !ft.IsGenericType && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && depth < 7)
 						FillEmpty(value, ft, depth + 1);
 				}

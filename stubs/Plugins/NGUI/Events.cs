@@ -1,4 +1,4 @@
-// Stand-in for the NGUI plug-in (headless): callback lists, click listeners and the UI camera's current-touch values; no input is read.
+// Stand-in for the NGUI plug-in (headless): callback lists, click listeners and the UI camera's current-touch values; a mouse press goes to the fall-through object.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -69,4 +69,12 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -100;
 	public static Vector2 lastTouchPosition = Vector2.zero;
 	public static GameObject fallThrough;
+
+	// Nothing is drawn, so a mouse press hits no widget: it goes to the fall-through object, as NGUI sends it there.
+	void Update ()
+	{
+		if (fallThrough == null) return;
+		if (Input.GetMouseButtonDown(0)) fallThrough.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		if (Input.GetMouseButtonUp(0)) fallThrough.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+	}
 }
