@@ -6,13 +6,38 @@ using static GameWorld;
 /// <summary>
 /// A level scene as the game's code looks it up (scenes are not written): the cameras, the LevelController object with the
 /// HUD beside it, the level start and results layers, the water, the look's containers, the fishing zones and the goal.
-/// One builder serves every level file name; the level's length follows its zones.
+/// One builder serves every level file name; the level's length follows its zones. Parts that a job's tests add to the
+/// scene (a boss zone, obstacles, chests) are made by the extra action given to Register.
 /// </summary>
-public static class LevelScenes
+public static partial class LevelScenes
 {
     /// <summary>Registers the builder for a level's scene file name (LevelConfig.levelFilename).</summary>
-    public static void Register(string levelFilename, int zones = 1, params FishController.FishID[] fish) =>
-        Engine.SceneBuilders[levelFilename] = () => Build(zones, fish.Length > 0 ? fish : new[] { FishController.FishID.LITTLE, FishController.FishID.BASS });
+    /// <summary>Registers the builder for a level's scene file name (LevelConfig.levelFilename); extra makes what a test adds to the scene.</summary>
+    public static void Register(string levelFilename, int zones = 1, Action extra = null, params FishController.FishID[] fish) =>
+        Engine.SceneBuilders[levelFilename] = () =>
+        {
+            Build(zones, fish.Length > 0 ? fish : new[] { FishController.FishID.LITTLE, FishController.FishID.BASS });
+            extra?.Invoke();
+        };
+
+    /// <summary>
+    /// A returning player's start (the menu's scenes and the level's builder registered), then the level loaded as the start popup
+    /// loads it (the cup selected, LevelManager.LoadLevel through LevelloadingScene), run until its countdown is over.
+    /// </summary>
+    public static LevelController Play(LevelConfigurations.LevelID id)
+    {
+        MenuScenes.Register();
+        LevelManager levels = Singleton<LevelManager>.SharedInstance();
+        if (!Engine.SceneBuilders.ContainsKey(levels.GetLevelConfig(id).levelFilename))
+            Register(levels.GetLevelConfig(id).levelFilename);
+        Boot();
+        Singleton<UserProfile>.SharedInstance().GetSaveData().tutorialSaveData.tutorialLevelFinished = true;
+        Singleton<LeagueManager>.SharedInstance().SetSelectedCup(levels.GetCupID(id));
+        levels.LoadLevel(id);
+        for (int frame = 0; frame < 60 * 30 && !(LevelController.instance != null && LevelController.instance.levelstartDone); frame++)
+            Engine.Frame();
+        return LevelController.instance;
+    }
 
     /// <summary>The x of the first zone's start and the distance between zones; the goal is one step past the last zone.</summary>
     public const float FirstZoneX = 16f, ZoneStep = 24f, ZoneWidth = 12f;
@@ -44,6 +69,8 @@ public static class LevelScenes
         clock.AddComponent<ZoneTimeController>();
         foreach (string parent in new[] { "PauseButtonParent", "WeaponButtonParent", "JoystickParent", "InventoryContainer", "LevelInfoParent" })
             Add(hud, parent, typeof(UIWidget));
+        Add(hud, "WeaponButtonParent/ButtonWeapon", typeof(BoxCollider), typeof(UISprite), typeof(ThrowDynamiteHandlingNGUI));
+        Add(hud, "JoystickParent/Joystick", typeof(UISprite), typeof(VirtualJoystickNGUI));
         Add(hud, "JumpButtonParent/ButtonJump", typeof(UIWidget));
         Add(hud, "SuperpowerButton", typeof(UIWidget));
         GameObject levelInfo = Add(hud, "LevelInfoParent/LevelInfo");
