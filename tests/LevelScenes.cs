@@ -201,7 +201,12 @@ public static partial class LevelScenes
             Add(money, label, typeof(UILabel));
         foreach (string icon in new[] { "DollarIcon", "CentIcon" })
             Add(money, icon, typeof(UISprite));
+        for (int i = 1; i <= 3; i++)
+            Add(money, "Banknotes/Banknote" + i, typeof(UISprite));
+        Add(money, "Banknotes", typeof(MenuBanknoteAnimation));
         money.AddComponent<LevelResultsMoneyDisplay>();
+        foreach (string label in new[] { "LabelDollars", "LabelCents" })
+            Add(results, "EarnedMoneyDisplay/" + label, typeof(UILabel));
         Add(results, "ButtonBackToMenuParent/ButtonBackToMenu", typeof(BoxCollider), typeof(UISprite));
         foreach (string side in new[] { "MyScale", "OpScale" })
         {
