@@ -134,6 +134,28 @@ public class MenuSceneTests
     });
 
     [Fact]
+    public void OnTheCharacterScreenTheArrowKeysSelectAnotherCharacterWhoseSelectionSoundsWithoutAFault() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        RunUntil(() => !Shown("Disclaimer"));
+        ClickWhenIn("ButtonStart_Touch");
+        CloseTutorialPopup();
+        ClickWhenIn("ButtonForward");
+        Assert.IsType<MenuScreenSelectCharacter>(CurrentScreen);
+        int logStart = Engine.Log.Count;
+        CarouselController carousel = CurrentScreen.GetComponentInChildren<CarouselController>();
+        object first = carousel.GetSelectedItem().itemID;
+
+        Input.SetKey(KeyCode.RightArrow, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+        Engine.Run(2f);
+        CarouselItemCharacter card = (CarouselItemCharacter)carousel.GetSelectedItem();
+        Assert.NotEqual(first, card.itemID);
+        AssertNoFaultsSince(logStart);
+    });
+
+    [Fact]
     public void TheHomeScreenListsTheAchievementsWithTheirSavedProgressAndTheCatchesOfFame()
     {
         string folder = GameWorld.NewSaveFolder();
