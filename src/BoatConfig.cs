@@ -174,8 +174,8 @@ public class BoatConfig : MonoBehaviour
             return 0f;
         }
 
-        // The result is never below 1: base 10 with current 30 gives 0.4, which is raised to 1.
-        return Mathf.Max(1f, (baseValue + currentValue) / 100f);
+        // The result is never above 1: base 10 with current 30 gives 0.4.
+        return Mathf.Min(1f, (baseValue + currentValue) / 100f);
     }
 
     public BoatSkill GetBoatSkill(int index)

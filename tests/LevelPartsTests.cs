@@ -1,0 +1,53 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static GameWorld;
+
+/// <summary>The level's parts: obstacles and the boat's damage, sinking and revive, the other ways a level ends, loot and chests.</summary>
+public class LevelPartsTests
+{
+    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right, until done says so.</summary>
+    static void Steer(float seconds, Func<bool> done = null)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
+            Engine.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+    }
+
+    static string Header => GameObject.Find("LevelResultsSPLayer/LabelHeader").GetComponent<UILabel>().text;
+
+    [Fact]
+    public void BoatHitByRocksSinksAndIsRevivedForFiveDollars() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => { LevelScenes.Rock(6f, 50f); LevelScenes.Rock(12f, 100f); LevelScenes.Shallow(); });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        BoatController boat = level.boatController;
+        Material bar = Child(boat, "Bar").GetComponent<MeshRenderer>().material;
+
+        Steer(3f, () => boat.health < 100f);
+        Assert.Equal(60f, boat.health, 3);   // 50 less the bathtub's 20 % armor
+        Assert.Equal(-0.1f, bar.mainTextureOffset.x, 3);   // the bar 60 % full
+        Assert.False(boat.isSinking);
+        Steer(3f, () => boat.isSinking);
+        Assert.Equal(0f, boat.health);
+        Assert.Equal(0f, Time.timeScale);     // the hint at half health pauses the level
+        Click(GameObject.Find("ButtonClose"));
+        Steer(10f, () => GameObject.Find("ButtonAccept") != null);
+        Assert.True(boat.isSunken);
+        Assert.True(level.isPaused);
+
+        Click(GameObject.Find("ButtonAccept"));
+        Assert.Equal(2000, Player.money.GetAllInCents());
+        Steer(8f, () => !boat.isSunken);
+        Assert.Equal(100f, boat.health);
+        Assert.Equal(-0.5f, bar.mainTextureOffset.x, 3);
+        Assert.False(level.isPaused);
+        float x = boat.transform.position.x;
+        Steer(1f);
+        Assert.True(boat.transform.position.x > x + 2f);
+        Assert.False(level.levelresultsStarted);
+        AssertNoFaultsSince(log);
+    });
+}

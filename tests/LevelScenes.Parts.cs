@@ -1,0 +1,23 @@
+using UnityEngine;
+using static GameWorld;
+
+/// <summary>
+/// The level's parts that a level places as scene data: obstacles on the water, chests, coins and loot. Each is made
+/// by a test's extra action (see Register) with what the part's code looks up.
+/// </summary>
+public static partial class LevelScenes
+{
+    /// <summary>A rock floating on the water at x that damages the boat it meets and breaks.</summary>
+    public static ObstacleSurfaceController Rock(float x, float damage)
+    {
+        GameObject rock = Add(null, "Rock", typeof(Rigidbody2D), typeof(WaterFloatingObject));
+        rock.transform.position = new Vector3(x, 6f, 0f);
+        rock.AddComponent<BoxCollider2D>().isTrigger = true;
+        ObstacleSurfaceController obstacle = rock.AddComponent<ObstacleSurfaceController>();
+        obstacle.obstacleDamage = damage;
+        return obstacle;
+    }
+
+    /// <summary>Shallow water: the ground a sinking boat comes to rest on raised close under the surface.</summary>
+    public static void Shallow() => GameObject.FindWithTag("WaterGround").transform.position = new Vector3(0f, 1f, 0f);
+}
