@@ -15,7 +15,7 @@ public class LevelPartsTests
         Input.SetKey(KeyCode.RightArrow, false);
     }
 
-    static string Header => GameObject.Find("LevelResultsSPLayer/LabelHeader").GetComponent<UILabel>().text;
+    static string Header => Child(GameObject.Find("NGUI_UI_Root").transform, "LabelHeader").GetComponent<UILabel>().text;
 
     [Fact]
     public void BoatHitByRocksSinksAndIsRevivedForFiveDollars() => Run(() =>
@@ -48,6 +48,94 @@ public class LevelPartsTests
         Steer(1f);
         Assert.True(boat.transform.position.x > x + 2f);
         Assert.False(level.levelresultsStarted);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void SunkBoatWithoutFiveDollarsDeclinesReviveAndLosesTheLevel() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => { LevelScenes.Rock(6f, 150f); LevelScenes.Shallow(); });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Player.money.RemoveMoney(Player.money.GetAllInCents());
+        Steer(3f, () => level.boatController.isSinking);
+        Click(GameObject.Find("ButtonClose"));
+        Steer(10f, () => GameObject.Find("ButtonAccept") != null);
+
+        Click(GameObject.Find("ButtonAccept"));   // too little money: the special offer shows over the revive popup
+        Steer(1f);
+        Assert.True(level.boatController.isSunken);
+        Assert.Null(GameObject.Find("ButtonDecline"));
+        Click(GameObject.Find("ButtonBack"));
+        Steer(1f);
+        Click(GameObject.Find("ButtonDecline"));
+        Steer(1f);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_GAMEOVER"), Header);
+        Assert.Equal(0, Player.money.GetAllInCents());
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void TimeRunOutWithTheOpponentFirstEndsTheLevel() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => GameObject.Find("LevelController").GetComponent<LevelController>().levelTimeMinutes = 0f);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Steer(120f, () => level.levelresultsStarted);
+        Steer(1f);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void PausePopupFromEscapeOrTheAppPausedResumesAndQuitsToTheResults() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Click(GameObject.Find("ButtonResume"));
+        Steer(1f);
+        Assert.False(level.isPaused);
+
+        Engine.Pause(true);
+        Engine.Pause(false);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Click(GameObject.Find("ButtonQuit"));
+        Steer(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_GAMEOVER"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void NoDynamiteLeftEndsTheLevelAfterTheAbortCountdown() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Player.fishingBox.currentDynamite = 0;
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Click(GameObject.Find("ButtonDecline"));
+        Steer(2f);
+        UILabel counter = GameObject.Find("HUDLevelAbortCounter").GetComponent<UILabel>();
+        Assert.Equal("8", counter.text);
+        Assert.False(level.levelresultsStarted);
+        Steer(12f, () => level.levelresultsStarted);
+        Steer(1f);
+        Assert.Equal("0", counter.text);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
         AssertNoFaultsSince(log);
     });
 }

@@ -49,6 +49,7 @@ public static partial class LevelScenes
         camera.transform.position = new Vector3(0f, 8f, -10f);
         foreach (Type t in new[] { typeof(CameraScript), typeof(ScreenInfo), typeof(CameraShake) })
             camera.AddComponent(t);
+        ParallaxCameras(camera);
         Add(null, "CameraSky", typeof(Camera)).tag = "CameraSky";
         Add(null, "TempObjects");
 
