@@ -15,6 +15,8 @@ public class LevelPartsTests
         Input.SetKey(KeyCode.RightArrow, false);
     }
 
+    static LootObjectBase[] Loot => UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
+
     static string Header => Child(GameObject.Find("NGUI_UI_Root").transform, "LabelHeader").GetComponent<UILabel>().text;
 
     [Fact]
@@ -136,6 +138,37 @@ public class LevelPartsTests
         Assert.Equal("0", counter.text);
         Assert.True(level.levelresultsStarted);
         Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void ChestsFilledAtTheStartAreBrokenByDynamiteAndTheirLootCollected() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke");
+            LevelScenes.Chest(4f, 2f);
+            LevelScenes.Chest(6f, 2f);
+            for (int i = 0; i < 4; i++)
+                LevelScenes.Chest(40f + i, 2f, "GoldenChest");
+            LevelScenes.Rock(2f, 50f);
+        });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Assert.True(GameObject.FindGameObjectsWithTag("GoldenChest").Length <= 1);
+
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 2 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
+            Engine.Frame();
+        Assert.Equal(2, Loot.Length);
+        Assert.All(GameObject.FindGameObjectsWithTag("Chest"), c => Assert.True(c.GetComponent<DestroyableObject>().GetIsDestroyed()));
+
+        Steer(4f, () => Array.TrueForAll(Loot, l => l.IsCollected));
+        Assert.Null(GameObject.Find("Rock"));                    // the boat met the rock on the way
+        Assert.Equal(100f, level.boatController.health);         // and the repair kit mended it
+        Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
+        Assert.NotNull(GameObject.Find("LootCollectedAnim(Clone)"));
         AssertNoFaultsSince(log);
     });
 }

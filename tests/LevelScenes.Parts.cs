@@ -33,4 +33,20 @@ public static partial class LevelScenes
 
     /// <summary>Shallow water: the ground a sinking boat comes to rest on raised close under the surface.</summary>
     public static void Shallow() => GameObject.FindWithTag("WaterGround").transform.position = new Vector3(0f, 1f, 0f);
+
+    /// <summary>The level's chest filler given its good loot, and a chest at (x, y) with the tag it is filled by (Chest or GoldenChest).</summary>
+    public static void FillChestsWith(params string[] loot) =>
+        Set(GameObject.Find("LevelController").GetComponent<LevelFillChests>(), "goodItems", loot.Select(l => Resources.Load<GameObject>("Prefabs/LootObjects/" + l)).ToList());
+
+    public static DestroyableObject Chest(float x, float y, string tag = "Chest")
+    {
+        GameObject chest = Add(null, tag, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(BoxCollider2D));
+        chest.tag = tag;
+        chest.layer = LayerMask.NameToLayer("DamagableObjects");
+        chest.transform.position = new Vector3(x, y, 0f);
+        chest.GetComponent<Rigidbody2D>().isKinematic = true;
+        DestroyableObject destroyable = chest.AddComponent<DestroyableObject>();
+        Set(destroyable, "isGoldenChest", tag == "GoldenChest");
+        return destroyable;
+    }
 }
