@@ -153,6 +153,7 @@ public class LevelPartsTests
             for (int i = 0; i < 4; i++)
                 LevelScenes.Chest(40f + i, 2f, "GoldenChest");
             LevelScenes.Rock(2f, 50f);
+            LevelScenes.Coin(8f);
         });
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Assert.True(GameObject.FindGameObjectsWithTag("GoldenChest").Length <= 1);
@@ -169,6 +170,9 @@ public class LevelPartsTests
         Assert.Equal(100f, level.boatController.health);         // and the repair kit mended it
         Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
         Assert.NotNull(GameObject.Find("LootCollectedAnim(Clone)"));
+        Steer(1f, () => GameObject.Find("Coin") == null);
+        Assert.Equal(2501, Player.money.GetAllInCents());
+        Assert.Equal("1", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
         AssertNoFaultsSince(log);
     });
 }

@@ -49,4 +49,15 @@ public static partial class LevelScenes
         Set(destroyable, "isGoldenChest", tag == "GoldenChest");
         return destroyable;
     }
+
+    /// <summary>A coin over the water at x, as the level places them.</summary>
+    public static void Coin(float x)
+    {
+        GameObject coin = Add(null, "Coin", typeof(SpriteRenderer));
+        coin.transform.position = new Vector3(x, 6f, 0f);
+        coin.AddComponent<CircleCollider2D>().isTrigger = true;
+        CollectibleCoin collectible = coin.AddComponent<CollectibleCoin>();
+        collectible.coinCollectFx = Template("FX_CoinCollect", typeof(ParticleSystem));
+        collectible.coinSounds = new[] { "SFX_Coin" };
+    }
 }
