@@ -1,0 +1,178 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static GameWorld;
+
+/// <summary>The level's parts: obstacles and the boat's damage, sinking and revive, the other ways a level ends, loot and chests.</summary>
+public class LevelPartsTests
+{
+    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right, until done says so.</summary>
+    static void Steer(float seconds, Func<bool> done = null)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
+            Engine.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+    }
+
+    static LootObjectBase[] Loot => UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
+
+    static string Header => Child(GameObject.Find("NGUI_UI_Root").transform, "LabelHeader").GetComponent<UILabel>().text;
+
+    [Fact]
+    public void BoatHitByRocksSinksAndIsRevivedForFiveDollars() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => { LevelScenes.Rock(6f, 50f); LevelScenes.Rock(12f, 100f); LevelScenes.Shallow(); });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        BoatController boat = level.boatController;
+        Material bar = Child(boat, "Bar").GetComponent<MeshRenderer>().material;
+
+        Steer(3f, () => boat.health < 100f);
+        Assert.Equal(60f, boat.health, 3);   // 50 less the bathtub's 20 % armor
+        Assert.Equal(-0.1f, bar.mainTextureOffset.x, 3);   // the bar 60 % full
+        Assert.False(boat.isSinking);
+        Steer(3f, () => boat.isSinking);
+        Assert.Equal(0f, boat.health);
+        Assert.Equal(0f, Time.timeScale);     // the hint at half health pauses the level
+        Click(GameObject.Find("ButtonClose"));
+        Steer(10f, () => GameObject.Find("ButtonAccept") != null);
+        Assert.True(boat.isSunken);
+        Assert.True(level.isPaused);
+
+        Click(GameObject.Find("ButtonAccept"));
+        Assert.Equal(2000, Player.money.GetAllInCents());
+        Steer(8f, () => !boat.isSunken);
+        Assert.Equal(100f, boat.health);
+        Assert.Equal(-0.5f, bar.mainTextureOffset.x, 3);
+        Assert.False(level.isPaused);
+        float x = boat.transform.position.x;
+        Steer(1f);
+        Assert.True(boat.transform.position.x > x + 2f);
+        Assert.False(level.levelresultsStarted);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void SunkBoatWithoutFiveDollarsDeclinesReviveAndLosesTheLevel() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => { LevelScenes.Rock(6f, 150f); LevelScenes.Shallow(); });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Player.money.RemoveMoney(Player.money.GetAllInCents());
+        Steer(3f, () => level.boatController.isSinking);
+        Click(GameObject.Find("ButtonClose"));
+        Steer(10f, () => GameObject.Find("ButtonAccept") != null);
+
+        Click(GameObject.Find("ButtonAccept"));   // too little money: the special offer shows over the revive popup
+        Steer(1f);
+        Assert.True(level.boatController.isSunken);
+        Assert.Null(GameObject.Find("ButtonDecline"));
+        Click(GameObject.Find("ButtonBack"));
+        Steer(1f);
+        Click(GameObject.Find("ButtonDecline"));
+        Steer(1f);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_GAMEOVER"), Header);
+        Assert.Equal(0, Player.money.GetAllInCents());
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void TimeRunOutWithTheOpponentFirstEndsTheLevel() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => GameObject.Find("LevelController").GetComponent<LevelController>().levelTimeMinutes = 0f);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Steer(120f, () => level.levelresultsStarted);
+        Steer(1f);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void PausePopupFromEscapeOrTheAppPausedResumesAndQuitsToTheResults() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Click(GameObject.Find("ButtonResume"));
+        Steer(1f);
+        Assert.False(level.isPaused);
+
+        Engine.Pause(true);
+        Engine.Pause(false);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Click(GameObject.Find("ButtonQuit"));
+        Steer(1f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_GAMEOVER"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void NoDynamiteLeftEndsTheLevelAfterTheAbortCountdown() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Player.fishingBox.currentDynamite = 0;
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Steer(1f);
+        Assert.True(level.isPaused);
+        Click(GameObject.Find("ButtonDecline"));
+        Steer(2f);
+        UILabel counter = GameObject.Find("HUDLevelAbortCounter").GetComponent<UILabel>();
+        Assert.Equal("8", counter.text);
+        Assert.False(level.levelresultsStarted);
+        Steer(12f, () => level.levelresultsStarted);
+        Steer(1f);
+        Assert.Equal("0", counter.text);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void ChestsFilledAtTheStartAreBrokenByDynamiteAndTheirLootCollected() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke");
+            LevelScenes.Chest(4f, 2f);
+            LevelScenes.Chest(6f, 2f);
+            for (int i = 0; i < 4; i++)
+                LevelScenes.Chest(40f + i, 2f, "GoldenChest");
+            LevelScenes.Rock(2f, 50f);
+            LevelScenes.Coin(8f);
+        });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Assert.True(GameObject.FindGameObjectsWithTag("GoldenChest").Length <= 1);
+
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 2 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
+            Engine.Frame();
+        Assert.Equal(2, Loot.Length);
+        Assert.All(GameObject.FindGameObjectsWithTag("Chest"), c => Assert.True(c.GetComponent<DestroyableObject>().GetIsDestroyed()));
+
+        Steer(4f, () => Array.TrueForAll(Loot, l => l.IsCollected));
+        Assert.Null(GameObject.Find("Rock"));                    // the boat met the rock on the way
+        Assert.Equal(100f, level.boatController.health);         // and the repair kit mended it
+        Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
+        Assert.NotNull(GameObject.Find("LootCollectedAnim(Clone)"));
+        Steer(1f, () => GameObject.Find("Coin") == null);
+        Assert.Equal(2501, Player.money.GetAllInCents());
+        Assert.Equal("1", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
+        AssertNoFaultsSince(log);
+    });
+}
