@@ -38,7 +38,7 @@ public class LevelTests
         Boot();
         Save.tutorialSaveData.tutorialLevelFinished = true;
         Save.playerSaveData.analyticsQuestionWasShown = true;
-        int logStart = Engine.Log.Count, centsBefore = Player.money.GetAllInCents();
+        int logStart = Engine.Log.Count;
 
         // the menu's way to the start popup, whose Start loads the cup's level through LevelloadingScene
         for (int frame = 0; frame < 60 * 30 && GameObject.Find("Disclaimer") != null; frame++)
@@ -63,7 +63,8 @@ public class LevelTests
         // the countdown, then the player sails through the zone throwing dynamite, and on to the goal
         Sail(() => level.levelstartDone, 20f);
         Assert.True(level.levelstartDone);
-        Sail(() => level.levelresultsStarted, 60f);
+        int centsAtGoal = 0; // what the level paid on the way (a quest's reward)
+        Sail(() => { if (!level.levelresultsStarted) centsAtGoal = Player.money.GetAllInCents(); return level.levelresultsStarted; }, 60f);
         Assert.True(level.playerReachedGoal);
         int score = UserProfile.SharedInstance().GetCurrentLevelScore(), caught = UserProfile.SharedInstance().collectedLevelFish.Values.Sum();
         Assert.True(score > 0);
@@ -76,7 +77,7 @@ public class LevelTests
             back = GameObject.Find("ButtonBackToMenu");
             if (frame % 60 == 0 && GameObject.Find("ButtonStopSlotmachine") is GameObject stop && stop.GetComponent<BoxCollider>().enabled)
                 Click(stop);
-            if (frame % 60 == 30 && Object.FindObjectOfType<PopupSlotmachine>() is PopupSlotmachine prize)
+            if (frame % 60 == 30 && paid < 0 && Object.FindObjectOfType<PopupSlotmachine>() is PopupSlotmachine prize)
             {
                 paid = Player.money.GetAllInCents(); // the score is paid before the slot machine's prize
                 Click(prize.transform.Find("PopupBackground/ButtonAccept").gameObject);
@@ -85,7 +86,7 @@ public class LevelTests
         Click(back);
         Engine.Run(3f);
         Assert.Equal("MenuScene", Application.loadedLevelName);
-        Assert.Equal(centsBefore + score, paid);
+        Assert.Equal(centsAtGoal + score, paid);
         Assert.True(Player.money.GetAllInCents() >= paid);
         Assert.Equal(caught, GlobalSocialGamingManager.SharedInstance().GetCurrentProgress(Achievement.AchievementType.ACHIEVEMENT_FROM_HELL));
         LeagueSaveData.LeagueMatchData match = Save.leagueSaveData.matchesList.Single();
