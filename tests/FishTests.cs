@@ -69,4 +69,41 @@ public class FishTests
         Assert.All(collected, f => Assert.True(f.transform.position.y < -100f));
         AssertNoFaultsSince(log);
     });
+
+    /// <summary>
+    /// Fish at the boat that stays in their zone: the shark rams the boat (health lost as it hits), the squid's ink blackens the
+    /// character, a piranha jumps on the character and clings to it, so that the character cannot throw.
+    /// </summary>
+    [Fact]
+    public void BehavioursActOnTheBoatAndTheCharacter() => Run(() =>
+    {
+        // Nine fish on screen, so that the zone holds each of the three kinds.
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            foreach (string count in new[] { "minFishOnScreen", "maxFishOnScreen" })
+                Set(UnityEngine.Object.FindObjectOfType<FishSpawnerZone>(), count, 9);
+        },
+            FishController.FishID.PIRANHA, FishController.FishID.SHARK, FishController.FishID.SQUID);
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        BoatController boat = level.boatController;
+        CharController character = level.charController;
+        SpriteRenderer look = character.GetComponentInChildren<SpriteRenderer>();
+        float health = boat.health, rammed = 0f;
+        bool inked = false, clinging = false;
+        Steer(LevelScenes.FirstZoneX + 6f, 12f, frame =>
+        {
+            FishController[] fish = UnityEngine.Object.FindObjectsOfType<FishController>();
+            bool ramming = fish.Any(f => f.CurrentFishBehaviour is FishAvengerBehaviour && Vector2.Distance(f.transform.position, boat.transform.position) < 2.5f);
+            if (ramming && boat.health < health)
+                rammed += health - boat.health;
+            health = boat.health;
+            inked |= look.color == Color.black;
+            clinging |= fish.Any(f => f.fishID == FishController.FishID.PIRANHA && f.GetComponentInParent<CharController>() == character) && !character.CanThrow();
+        });
+        Assert.True(rammed > 0f);
+        Assert.True(inked);
+        Assert.True(clinging);
+        AssertNoFaultsSince(log);
+    });
 }
