@@ -96,4 +96,25 @@ public class LevelTests
         Assert.NotNull(Player.GetQuestData(LevelConfigurations.LevelID.CANYON_LEVEL_01));
         AssertNoFaultsSince(logStart);
     });
+
+    [Fact]
+    public void ALevelQuitBeforeTheGoalScoresNothingForItsCatch() => GameWorld.Run(() =>
+    {
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        int logStart = Engine.Log.Count;
+        Sail(() => UserProfile.SharedInstance().GetCurrentLevelScore() > 0, 30f);
+        Assert.True(UserProfile.SharedInstance().GetCurrentLevelScore() > 0);
+        int cents = Player.money.GetAllInCents();
+
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+        Engine.Run(1f);
+        Click(GameObject.Find("ButtonQuit"));
+        Engine.Run(1f);
+        Assert.True(level.levelresultsStarted);
+        Assert.Equal(cents, Player.money.GetAllInCents());
+        Assert.Equal((0, 0), (LeagueManager.SharedInstance().currentLevelStars, Save.leagueSaveData.matchesList.Single().weightPlayer1));
+        AssertNoFaultsSince(logStart);
+    });
 }
