@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): layers, small enums, audio types (nothing is played) and UnityEngine.UI.Text.
+// Stand-in for the Unity engine (headless): layers, the script execution order, small enums, audio types (nothing is played) and UnityEngine.UI.Text.
 using System.Collections.Generic;
 
 namespace UnityEngine
