@@ -10,14 +10,11 @@ public class ReaperPoisonCloud : DotWeapon {
 
 	protected override void Awake() {
 		base.Awake();
-		// Starts itself on Awake with the countdown running, so no thrower needs to call
-		// StartWeapon.
-		StartWeapon(PlayerInputController.ThrowType.HEAVY, true);
 	}
 
 	//START WEAPON
 	public override void StartWeapon(PlayerInputController.ThrowType type, bool startCountDown) {
-		destroySelfAtExplosion = true;
+		destroySelfAtExplosion = false;
 		weaponID = WeaponID._SUPER_POWER_DARK_RAIN;
 		// The weapon ID and self-destroy flag are set before the base start so it uses them.
 		base.StartWeapon(PlayerInputController.ThrowType.HEAVY, startCountDown);

@@ -381,11 +381,11 @@ public abstract class Weapon : BaseWeapon
                         float dmgValue;
                         if (damageIgnoreDistance)
                         {
-                            dmgValue = damageValue;
+                            dmgValue = CurrentDamageValue;
                         }
                         else
                         {
-                            dmgValue = (distWeight * (damageValue - areaDamageMin)) + areaDamageMin;
+                            dmgValue = (distWeight * (CurrentDamageValue - areaDamageMin)) + areaDamageMin;
                         }
 
                         fish.ReceiveDamage(dmgValue, damageEffectTime, weaponID);
@@ -480,7 +480,7 @@ public abstract class Weapon : BaseWeapon
                 float distWeight = 1.0f - (distPointToCollider / CurrentAreaDamageRadius);
                 if (distWeight > 0.0f)
                 {
-                    float dmgValue = (distWeight * (damageValue - areaDamageMin)) + areaDamageMin;
+                    float dmgValue = (distWeight * (CurrentDamageValue - areaDamageMin)) + areaDamageMin;
                     DestroyableByPlayer dest = targetCollider[i].GetComponent<DestroyableByPlayer>();
 
                     dest.ReceiveDamage(dmgValue);

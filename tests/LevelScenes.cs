@@ -49,6 +49,7 @@ public static partial class LevelScenes
         camera.transform.position = new Vector3(0f, 8f, -10f);
         foreach (Type t in new[] { typeof(CameraScript), typeof(ScreenInfo), typeof(CameraShake) })
             camera.AddComponent(t);
+        ParallaxCameras(camera);
         Add(null, "CameraSky", typeof(Camera)).tag = "CameraSky";
         Add(null, "TempObjects");
 
@@ -72,7 +73,7 @@ public static partial class LevelScenes
         Add(hud, "WeaponButtonParent/ButtonWeapon", typeof(BoxCollider), typeof(UISprite), typeof(ThrowDynamiteHandlingNGUI));
         Add(hud, "JoystickParent/Joystick", typeof(UISprite), typeof(VirtualJoystickNGUI));
         Add(hud, "JumpButtonParent/ButtonJump", typeof(UIWidget));
-        Add(hud, "SuperpowerButton", typeof(UIWidget));
+        SuperPowerButton(hud);
         GameObject levelInfo = Add(hud, "LevelInfoParent/LevelInfo");
         Add(levelInfo, "WeightDisplay", typeof(UILabel));
         Add(levelInfo, "CoinsDisplay", typeof(UILabel));
