@@ -1,0 +1,205 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using static GameWorld;
+
+/// <summary>
+/// The weapons and super powers in a built level, used as the player uses them: dynamite from the HUD's weapon button,
+/// special weapons from the inventory's slots (the fishing box's save data), the super power from the HUD's button.
+/// </summary>
+public class WeaponTests
+{
+    const LevelConfigurations.LevelID Level = LevelConfigurations.LevelID.CANYON_LEVEL_01;
+
+    /// <summary>Steers the boat into the next fishing zone whose start lies ahead, and lets its fish swim in.</summary>
+    static void ToZone(LevelController level, int zone)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int frame = 0; frame < 60 * 20 && level.boatController.transform.position.x < LevelScenes.FirstZoneX + LevelScenes.ZoneStep * zone + 4f; frame++)
+            Engine.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+        Run(2f);
+    }
+
+    static void Run(float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60; frame++)
+            Engine.Frame();
+    }
+
+    static void Press(string button)
+    {
+        GameObject.Find(button).SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        Engine.Frame();
+        GameObject.Find(button).SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>The fish of the zone (the pooled fish wait far below the level).</summary>
+    static FishController[] Fish() => UnityEngine.Object.FindObjectsOfType<FishController>().Where(f => f.transform.position.y > -100f).ToArray();
+
+    /// <summary>The weapons that LevelPoolManager counts as in use.</summary>
+    static GameObject[] InUse() => ((IList)typeof(LevelPoolManager).GetField("weaponInUseList", BindingFlags.Instance | BindingFlags.NonPublic)
+        .GetValue(Singleton<LevelPoolManager>.SharedInstance())).Cast<LevelPoolManager.PoolData>().Select(p => p.go).ToArray();
+
+    [Fact]
+    public void DynamiteFromTheWeaponButtonKillsFishAndGoesBackToThePool() => GameWorld.Run(() =>
+    {
+        LevelController level = LevelScenes.Play(Level);
+        int log = Engine.Log.Count;
+        ToZone(level, 0);
+        int dynamite = Player.fishingBox.currentDynamite;
+        GameObject thrown = InUse().Single();
+
+        Press("ButtonWeapon");
+        Run(6f);
+
+        Assert.Contains(Fish(), f => f.GetFishState() == FishController.State.DEAD);
+        Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
+        Assert.DoesNotContain(thrown, InUse());
+        Assert.Single(InUse());
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void WithoutDynamiteTheWeaponButtonOpensTheDynamitePopup() => GameWorld.Run(() =>
+    {
+        LevelController level = LevelScenes.Play(Level, p => p.fishingBox.currentDynamite = 0);
+        int log = Engine.Log.Count;
+        ToZone(level, 0);
+
+        Press("ButtonWeapon");
+        Run(1f);
+
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PopupDynamite>());
+        Assert.Empty(InUse());
+        Assert.DoesNotContain(Fish(), f => f.GetFishState() == FishController.State.DEAD);
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
+    /// Three special weapons in the fishing box's slots (a box of three), each used from the inventory's first slot in a zone of
+    /// its own as the player clicks it: the heavy throw, the states the zone's fish go through until the weapon is back in the
+    /// pool, the slot emptied in the save data, no dynamite spent and no error. The most health one fish lost is kept in lost.
+    /// </summary>
+    static FishController.State[][] UseSpecialWeapons(params WeaponID[] weapons) => UseSpecialWeapons(p => { }, out _, weapons);
+
+    static FishController.State[][] UseSpecialWeapons(Action<PlayerSaveData> save, out float[] lost, params WeaponID[] weapons)
+    {
+        LevelScenes.Register("CANYON_Level_01", weapons.Length);
+        LevelController level = LevelScenes.Play(Level, p =>
+        {
+            save(p);
+            p.fishingBox.currentBoxID = FishingBoxManager.FishingBoxID.LEVEL_3;
+            for (int i = 0; i < weapons.Length; i++)
+                p.fishingBox.SetSlotData(i, weapons[i]);
+        });
+        int log = Engine.Log.Count;
+        int dynamite = Player.fishingBox.currentDynamite;
+        var seen = new FishController.State[weapons.Length][];
+        lost = new float[weapons.Length];
+        for (int i = 0; i < weapons.Length; i++)
+        {
+            ToZone(level, i);
+            FishController[] fish = Fish();
+            float[] health = fish.Select(f => f.GetCurrentHealth()).ToArray();
+            var states = new System.Collections.Generic.HashSet<FishController.State>();
+            Click(Child(level.charController.InventorySystem, "NGUI_INVENTORY_Slot1"));
+            Func<bool> inUse = () => InUse().Any(w => w.GetComponent<Weapon>().GetWeaponID() == weapons[i]);
+            // A weapon still at work after 30 s (the cat's rage): the player moves on, and the cat swims off behind the boat.
+            for (int frame = 0; frame < 60 * 60 && (frame < 60 || inUse()); frame++)
+            {
+                Input.SetKey(KeyCode.RightArrow, frame > 60 * 30);
+                Engine.Frame();
+                states.UnionWith(Fish().Select(f => f.GetFishState()));
+            }
+            Input.SetKey(KeyCode.RightArrow, false);
+            Assert.False(inUse(), weapons[i] + " back in the pool");
+            Assert.Equal(weapons.Length - i - 1, Enumerable.Range(0, 3).Count(s => Player.fishingBox.GetSlotData(s) != null));
+            seen[i] = states.ToArray();
+            lost[i] = fish.Select((f, n) => health[n] - f.GetCurrentHealth()).Max();
+        }
+        Assert.Equal(dynamite, Player.fishingBox.currentDynamite);
+        Assert.Equal(1f, Time.timeScale);
+        AssertNoFaultsSince(log);
+        return seen;
+    }
+
+    [Fact]
+    public void TheFridgeFreezesTheCameraStunsTheToasterShocks() => GameWorld.Run(() =>
+    {
+        FishController.State[][] seen = UseSpecialWeapons(WeaponID.FRIDGE, WeaponID.CAMERA, WeaponID.TOASTER);
+        Assert.Contains(FishController.State.FROZEN, seen[0]);
+        Assert.Contains(FishController.State.CONFUSED, seen[1]);
+        Assert.Contains(FishController.State.CONFUSED, seen[2]);
+    });
+
+    [Fact]
+    public void TheGunsAndTheMinisubFire() => GameWorld.Run(() =>
+    {
+        FishController.State[][] seen = UseSpecialWeapons(WeaponID.SQUIRREL, WeaponID.MINIGUN, WeaponID.SUBMARINE);
+        Assert.All(seen, s => Assert.Contains(FishController.State.DEAD, s));
+    });
+
+    [Fact]
+    public void TheBootTheNukeAndTheSushiBombExplode() => GameWorld.Run(() =>
+    {
+        FishController.State[][] seen = UseSpecialWeapons(WeaponID.SMELLY_BOOT, WeaponID.NUKE, WeaponID.SUSHI_BOMB);
+        Assert.All(seen, s => Assert.Contains(FishController.State.DEAD, s));
+    });
+
+    /// <summary>The Metaler's SUPER_SPECIALS skill at its top level doubles a special weapon's damage: the boot (damage 2) takes more from a fish.</summary>
+    [Fact]
+    public void TheSuperSpecialsSkillRaisesASpecialWeaponsDamage() => GameWorld.Run(() =>
+    {
+        UseSpecialWeapons(p =>
+        {
+            p.selectedCharacterID = CharacterConfig.CharacterID.METALER;
+            Singleton<UserProfile>.SharedInstance().GetSaveData().characterSaveData.SetSkillLevel(CharacterConfig.CharacterID.METALER, 0, 10);
+        }, out float[] lost, WeaponID.SMELLY_BOOT);
+        Assert.True(lost[0] > 2f, "lost " + lost[0]);
+    });
+
+    [Fact]
+    public void TheCatRagesTheSexyFishAndTheJackScare() => GameWorld.Run(() =>
+    {
+        FishController.State[][] seen = UseSpecialWeapons(WeaponID.CAT, WeaponID.SEXYFISH, WeaponID.JUMPINGJACK);
+        Assert.Contains(FishController.State.DEAD, seen[0]);
+        Assert.Contains(FishController.State.FEAR, seen[1]);
+        Assert.Contains(FishController.State.FEAR, seen[2]);
+    });
+
+    /// <summary>
+    /// The Reaper's dark rain: the combo bar full (filled as each kill fills it, FishController's IncreaseCombo) shows the super
+    /// power button; its press starts the power, whose rain falls at the level's rain anchors and whose poison clouds hurt the
+    /// zone's fish with no dynamite thrown; the power's end gives the throw back.
+    /// </summary>
+    [Fact]
+    public void TheSuperPowerButtonStartsThePowerWhichHurtsFishAndGivesTheThrowBack() => GameWorld.Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.RainAnchors(1));
+        LevelController level = LevelScenes.Play(Level, p => p.selectedCharacterID = CharacterConfig.CharacterID.REAPER);
+        int log = Engine.Log.Count;
+        ToZone(level, 0);
+        int dynamite = Player.fishingBox.currentDynamite;
+        FishController[] fish = Fish();
+        float health = fish.Sum(f => f.GetCurrentHealth());
+
+        level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
+        Run(1f);
+        Assert.True(level.comboManager.ComboActive);
+        Press("SuperpowerButton");
+        Run(0.5f);
+        Assert.False(level.charController.CanThrow());
+        Assert.NotNull(GameObject.Find("FX_SuperPower_Reaper(Clone)"));
+        Run(4f);
+
+        Assert.True(fish.Sum(f => f.GetCurrentHealth()) < health);
+        Assert.True(level.charController.CanThrow());
+        Assert.False(level.comboManager.ComboActive);
+        Assert.Equal(dynamite, Player.fishingBox.currentDynamite);
+        AssertNoFaultsSince(log);
+    });
+}
