@@ -73,7 +73,7 @@ public static partial class LevelScenes
         Add(hud, "WeaponButtonParent/ButtonWeapon", typeof(BoxCollider), typeof(UISprite), typeof(ThrowDynamiteHandlingNGUI));
         Add(hud, "JoystickParent/Joystick", typeof(UISprite), typeof(VirtualJoystickNGUI));
         Add(hud, "JumpButtonParent/ButtonJump", typeof(UIWidget));
-        Add(hud, "SuperpowerButton", typeof(UIWidget));
+        SuperPowerButton(hud);
         GameObject levelInfo = Add(hud, "LevelInfoParent/LevelInfo");
         Add(levelInfo, "WeightDisplay", typeof(UILabel));
         Add(levelInfo, "CoinsDisplay", typeof(UILabel));
