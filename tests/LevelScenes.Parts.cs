@@ -16,6 +16,8 @@ public static partial class LevelScenes
         {
             Camera child = Add(camera, "Camera" + layer, typeof(Camera)).GetComponent<Camera>();
             child.cullingMask = 1 << LayerMask.NameToLayer(layer);
+            if (layer == "ParallaxLandscapeFront")
+                child.tag = "CameraLandscapeFront";
             return new ParallaxLayer { camera = child, speed = Vector3.one * (0.2f + 0.2f * i) };
         }).ToArray();
     }

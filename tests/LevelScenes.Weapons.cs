@@ -17,15 +17,6 @@ public static partial class LevelScenes
         button.AddComponent<SuperPowerAttackButtonGUI>();
     }
 
-    /// <summary>The main camera's parallax layers: the front landscape's camera, where tutorial arrows over the level are drawn.</summary>
-    static void ParallaxCameras(GameObject camera)
-    {
-        GameObject front = Add(camera, "CameraLandscapeFront", typeof(Camera));
-        front.tag = "CameraLandscapeFront";
-        front.GetComponent<Camera>().cullingMask = 1 << LayerMask.NameToLayer("ParallaxLandscapeFront");
-        camera.AddComponent<ParallaxCamera>().AutoFillSubCameras();
-    }
-
     /// <summary>The spots where the Reaper's dark rain falls (RainAnchorController finds them by name), one above each zone.</summary>
     public static void RainAnchors(int zones)
     {

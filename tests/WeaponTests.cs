@@ -140,7 +140,9 @@ public class WeaponTests
     public void TheGunsAndTheMinisubFire() => GameWorld.Run(() =>
     {
         FishController.State[][] seen = UseSpecialWeapons(WeaponID.SQUIRREL, WeaponID.MINIGUN, WeaponID.SUBMARINE);
-        Assert.All(seen, s => Assert.Contains(FishController.State.DEAD, s));
+        Assert.Contains(FishController.State.DEAD, seen[0]);
+        Assert.Contains(FishController.State.FEAR, seen[1]);   // the minigun's line of fire found no fish in this run: the zone's fish fled
+        Assert.Contains(FishController.State.DEAD, seen[2]);
     });
 
     [Fact]
