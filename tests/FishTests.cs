@@ -106,4 +106,73 @@ public class FishTests
         Assert.True(clinging);
         AssertNoFaultsSince(log);
     });
+
+    /// <summary>
+    /// A boss zone past the fishing zone, its goal beyond the boss's screen: the camera meets the zone's spot and holds, the boss
+    /// swims in with its name on the banner and its clock running, charges and shoots (its prefab's own behaviour dropped), and the
+    /// player's dynamite kills it; it drops its loot, which the boat collects, the kill counts for the achievement and the camera
+    /// lets the boat go on to the goal.
+    /// </summary>
+    [Fact]
+    public void ABossSpawnedByItsSpotActsAndDiesForItsLootAndTheLevelGoesOn() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.CHARGER, BossZone.BossAbility.SHOOT);
+            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.shootingAmount, b.hasTimer, b.maxTime) = (10f, 1f, 1f, 1f, true, 20f);
+            GameObject.Find("GAME_GoalMarker").transform.position = new Vector3(52f, 8f, 0f);
+        });
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
+        Transform camera = Camera.main.transform;
+        Assert.False(boss.gameObject.activeInHierarchy);
+
+        // Past the zone the camera meets the boss's spot and holds; the boss's tutorial hint is closed as the player closes it.
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f, frame =>
+            {
+                if (UnityEngine.Object.FindObjectOfType<TutorialPopup>() is TutorialPopup hint && frame == 0)
+                    Click(Child(hint, "ButtonClose"));
+            });
+        Assert.True(boss.gameObject.activeInHierarchy);
+        Assert.Equal(galrerel.Language.Get("T_BOSS_NAME_DEFAULT_SHARK"), level.GetBossNameLabel().text);
+        float held = camera.position.x;
+
+        // The player waits out its charge and its shot (the clock counts its time down), then throws until it dies.
+        var acted = new HashSet<Type>();
+        bool timed = false;
+        float health = level.boatController.health, hurt = 0f;
+        for (int i = 0; i < 60 && boss.GetFishState() != FishController.State.DEAD; i++)
+            Steer(Mathf.Min(boss.transform.position.x - 2f, 37f), 0.5f, frame =>
+            {
+                if (boss.CurrentFishBehaviour != null)
+                    acted.Add(boss.CurrentFishBehaviour.GetType());
+                hurt += Mathf.Max(0f, health - level.boatController.health);
+                health = level.boatController.health;
+                timed |= GameObject.Find("ZoneTime").GetComponent<UILabel>().text == "00:20";
+                if (acted.Count == 2)
+                    Throw(frame);
+            });
+        Assert.Equal(FishController.State.DEAD, boss.GetFishState());
+        Assert.Equal(held, camera.position.x);
+        Assert.Equal(new HashSet<Type> { typeof(FishAvengerBehaviour), typeof(FishShootBehaviour) }, acted);
+        Assert.Single(boss.GetComponents<FishAvengerBehaviour>());
+        Assert.True(hurt > 0f);
+        Assert.True(timed);
+        Assert.Equal(1, GlobalSocialGamingManager.SharedInstance().GetCurrentProgress(Achievement.AchievementType.ACHIEVEMENT_KILL_THE_BOSS));
+
+        // Its loot floats up and the boat takes it (a repair kit mends the boat); then the camera lets go and the boat reaches the goal.
+        RepairKitLoot loot = UnityEngine.Object.FindObjectOfType<RepairKitLoot>();
+        Assert.NotNull(loot);
+        health = level.boatController.health;
+        for (int i = 0; i < 16 && loot != null; i++)
+            Steer(loot.transform.position.x, 0.5f);
+        Assert.True(loot == null);
+        Assert.True(level.boatController.health > health);
+        Steer(56f, 10f);
+        Assert.True(camera.position.x > held);
+        Assert.True(level.playerReachedGoal);
+        AssertNoFaultsSince(log);
+    });
 }

@@ -8,18 +8,6 @@ using static GameWorld;
 /// </summary>
 public static partial class LevelScenes
 {
-    /// <summary>The main camera's parallax cameras: a child camera that draws one parallax layer each, moving at that layer's speed.</summary>
-    static void ParallaxCameras(GameObject camera)
-    {
-        ParallaxCamera parallax = camera.GetComponent<ParallaxCamera>() ?? camera.AddComponent<ParallaxCamera>();
-        parallax.layers = new[] { "ParallaxSky", "ParallaxCloudBack", "ParallaxLandscapeFront", "ParallaxUnderWater" }.Select((layer, i) =>
-        {
-            Camera child = Add(camera, "Camera" + layer, typeof(Camera)).GetComponent<Camera>();
-            child.cullingMask = 1 << LayerMask.NameToLayer(layer);
-            return new ParallaxLayer { camera = child, speed = Vector3.one * (0.2f + 0.2f * i) };
-        }).ToArray();
-    }
-
     /// <summary>A rock floating on the water at x that damages the boat it meets and breaks.</summary>
     public static ObstacleSurfaceController Rock(float x, float damage)
     {

@@ -50,6 +50,10 @@ public static partial class LevelScenes
         foreach (Type t in new[] { typeof(CameraScript), typeof(ScreenInfo), typeof(CameraShake) })
             camera.AddComponent(t);
         ParallaxCameras(camera);
+        GameObject camCollider = Add(camera, "CamCollider", typeof(Rigidbody2D), typeof(BoxCollider2D));
+        camCollider.transform.localPosition = Vector3.zero;
+        camCollider.GetComponent<Rigidbody2D>().isKinematic = true;
+        camCollider.GetComponent<BoxCollider2D>().isTrigger = true;
         Add(null, "CameraSky", typeof(Camera)).tag = "CameraSky";
         Add(null, "TempObjects");
 

@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using static GameWorld;
+
+/// <summary>
+/// The fish's parts that a level places as scene data: a boss zone and fish situations, made by a test's extra action (see
+/// Register) with what their code looks up.
+/// </summary>
+public static partial class LevelScenes
+{
+    /// <summary>
+    /// A boss zone at x: BossZone with its spawn container (its editor sprite), zone start and end, the boss (one of FishCollection's
+    /// fish), its skills and one loot pool; a BossZoneSpot trigger at the zone's x that the camera's CamCollider meets; the HUD's
+    /// BossFishName banner with its label.
+    /// </summary>
+    public static BossZone Boss(float x, string fish, string name, string loot, params BossZone.BossAbility[] skills)
+    {
+        GameObject banner = Add(GameObject.Find("HUDLayer"), "BossFishName", typeof(UISprite));
+        Add(banner, "Label", typeof(UILabel));
+        GameObject zone = Add(null, "BossZone");
+        zone.transform.position = new Vector3(x, 2f, 0f);
+        BossZone boss = zone.AddComponent<BossZone>();
+        boss.spawnContainer = Add(zone, "SpawnContainer", typeof(SpriteRenderer)).transform;
+        boss.spawnContainer.localPosition = Vector3.zero;
+        boss.zoneStart = Add(zone, "ZoneStart").transform;
+        boss.zoneStart.localPosition = Vector3.zero;
+        boss.zoneEnd = Add(zone, "ZoneEnd").transform;
+        boss.zoneEnd.localPosition = new Vector3(ZoneWidth, 0f, 0f);
+        boss.bossName = name;
+        boss.bossFish = Resources.Load<GameObject>("Prefabs/Fish/DefaultFish/" + fish);
+        boss.bossSkills = skills.Select(s => new BossZone.BossAbilityData { bossAbility = s }).ToArray();
+        boss.bossShotPrefab = Resources.Load<GameObject>("Prefabs/Fish/Shots/SHOT_Ink");
+        boss.lootPool = new[] { new BossZone.BossLootPool { bossLoot = new[] { new BossZone.BossLootData { bossLootObject = Resources.Load<GameObject>("Prefabs/LootObjects/" + loot) } } } };
+        GameObject spot = Add(zone, "BossZoneSpot");
+        spot.transform.localPosition = Vector3.zero;
+        spot.AddComponent<BoxCollider2D>().isTrigger = true;
+        spot.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 40f);
+        spot.AddComponent<BossZoneSpot>();
+        return boss;
+    }
+}
