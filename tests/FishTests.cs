@@ -175,4 +175,42 @@ public class FishTests
         Assert.True(level.playerReachedGoal);
         AssertNoFaultsSince(log);
     });
+
+    /// <summary>
+    /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
+    /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
+    /// </summary>
+    [Fact]
+    public void ASituationIsScaredByABlastNearby() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.Situation(GameObject.Find("FishingZone1"), 8f,
+            new[] { ScenarioSpot.availableAnimations.TALKING, ScenarioSpot.availableAnimations.LOVE }, "FISH_BassFish", "FISH_Catfish"));
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishSituations situation = GameObject.Find("FishingZone1").GetComponentInChildren<FishSituations>(true);
+        FishController[] fish = situation.GetComponentsInChildren<FishController>();
+        Transform[] spots = situation.GetComponentsInChildren<ScenarioSpot>().Select(s => s.transform).ToArray();
+        SpriteRenderer glow = situation.transform.Find("FireGlow").GetComponent<SpriteRenderer>();
+        Assert.Equal(2, fish.Length);
+
+        // The boat comes close: the fish stay at their spots, the fire glows on.
+        var glowing = new HashSet<float>();
+        Steer(LevelScenes.FirstZoneX + 2f, 6f, frame =>
+        {
+            Assert.All(fish.Zip(spots), p => Assert.InRange(p.First.transform.position.x - p.Second.position.x, -2f, 2f));
+            Assert.All(fish, f => Assert.Equal(FishController.State.SITUATION, f.GetFishState()));
+            glowing.Add(glow.color.a);
+        });
+        Assert.True(situation.GetScenarioIsPlaying());
+        Assert.True(glowing.Count > 1 && glowing.All(a => a >= 0.6f && a <= 1f));
+
+        // The player throws: a blast nearby scares the fish, the situation ends and its item sinks away.
+        for (int i = 0; i < 20 && situation.GetScenarioIsPlaying(); i++)
+            Steer(LevelScenes.FirstZoneX + 4f, 0.5f, Throw);
+        Assert.False(situation.GetScenarioIsPlaying());
+        Assert.All(fish, f => Assert.Contains(f.GetFishState(), new[] { FishController.State.FEAR, FishController.State.DEAD }));
+        Steer(LevelScenes.FirstZoneX + 4f, 3f);
+        Assert.Null(GameObject.Find("ScenarioItem"));
+        AssertNoFaultsSince(log);
+    });
 }

@@ -38,4 +38,40 @@ public static partial class LevelScenes
         spot.AddComponent<BossZoneSpot>();
         return boss;
     }
+
+    /// <summary>
+    /// A fish situation in a zone at its local x under the water (the zone's spawner counts its fish): a FishSituationController over
+    /// its scenario, whose FishSituations puts the given fish on its ScenarioObject spots (each stepping through the animations), a
+    /// ScenarioItem, a BBQ fire whose glow flickers (FishSituationBBQ), a dancing spot and a situation sound (FishSituationHandleSound).
+    /// </summary>
+    public static FishSituations Situation(GameObject zone, float x, ScenarioSpot.availableAnimations[] animations, params string[] fish)
+    {
+        GameObject situation = Add(zone, "FishSituation");
+        situation.transform.localPosition = new Vector3(x, 2f, 0f);
+        GameObject scenario = Add(situation, "Scenario");
+        scenario.transform.localPosition = Vector3.zero;
+        for (int i = 0; i < fish.Length; i++)
+        {
+            GameObject spot = new GameObject("ScenarioObject");
+            spot.AddComponent<SpriteRenderer>();
+            spot.transform.parent = scenario.transform;
+            spot.transform.localPosition = new Vector3(i * 2f - fish.Length + 1f, 0f, 0f);
+            ScenarioSpot scenarioSpot = spot.AddComponent<ScenarioSpot>();
+            scenarioSpot.lookDirection = i % 2 == 0 ? FishMovement.FishDirection.RIGHT : FishMovement.FishDirection.LEFT;
+            scenarioSpot.animations = animations;
+        }
+        scenario.transform.GetChild(0).gameObject.AddComponent<FishSituationDancing>();
+        Add(scenario, "ScenarioItem", typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -1f, 0f);
+        FishSituationBBQ bbq = scenario.AddComponent<FishSituationBBQ>();
+        Set(bbq, "fireGlow", Add(scenario, "FireGlow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        GameObject sound = Add(scenario, "GroupSituationSFX/SFX_BBQ", typeof(AudioSource));
+        Set(scenario.AddComponent<FishSituationHandleSound>(), "clip", sound.GetComponent<AudioSource>());
+        FishSituations situations = scenario.AddComponent<FishSituations>();
+        situations.instantiateFish = fish.Select(f => Resources.Load<GameObject>("Prefabs/Fish/DefaultFish/" + f)).ToArray();
+        Set(situations, "baseObjectScript", bbq);
+        Set(situations, "loopScenario", true);
+        Set(situation.AddComponent<FishSituationController>(), "scenario", scenario);
+        return situations;
+    }
 }
+
