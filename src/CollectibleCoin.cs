@@ -55,6 +55,7 @@ public class CollectibleCoin : MonoBehaviour
                 if (LevelController.instance.GetLevelCoinModifier)
                 {
                     isCoinMultiplierActive = true;
+                    coinValue *= 2;
                 }
                 coinCollectInstance = Instantiate(coinCollectFx, transform.position, Quaternion.identity) as GameObject;
 
@@ -85,10 +86,6 @@ public class CollectibleCoin : MonoBehaviour
                 {
                     ExplosionInfoText eiText = coinCollectInstance.GetComponentInChildren<ExplosionInfoText>();
                     eiText.ShowInfoText(1f);
-
-                    // Doubled after payment, so it only changes the value if this coin is
-                    // collected again before it is destroyed.
-                    coinValue *= 2;
                 }
 
                 Destroy(coinCollectInstance, waitTime);

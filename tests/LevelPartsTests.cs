@@ -175,4 +175,20 @@ public class LevelPartsTests
         Assert.Equal("1", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
         AssertNoFaultsSince(log);
     });
+
+    [Fact]
+    public void CoinCollectedWithTheDoubleCoinSkillPaysTwice() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.Coin(8f));
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Set(level, "doubleCoinChance", 1f);   // the boat's cash collector skill at its full chance
+        Steer(2f, () => GameObject.Find("Coin") == null);
+        Assert.Null(GameObject.Find("Coin"));
+        Steer(0.5f);
+        Assert.Equal(2502, Player.money.GetAllInCents());
+        Assert.Equal("2", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
+        Assert.Equal(Vector3.one * 2f, Child(GameObject.Find("FX_CoinCollect(Clone)").transform, "InfoText").transform.localScale);   // the double shown
+        AssertNoFaultsSince(log);
+    });
 }

@@ -60,6 +60,7 @@ public static partial class LevelScenes
         coin.AddComponent<CircleCollider2D>().isTrigger = true;
         CollectibleCoin collectible = coin.AddComponent<CollectibleCoin>();
         collectible.coinCollectFx = Template("FX_CoinCollect", typeof(ParticleSystem));
+        Add(collectible.coinCollectFx, "InfoText", typeof(ExplosionInfoText));
         collectible.coinSounds = new[] { "SFX_Coin" };
     }
 }
