@@ -29,7 +29,7 @@ public class LuckyLoot : MonoBehaviour {
             fxExplosion.SetActive(true);
             // items must not be empty, or Random.Range returns 0 and indexing fails.
             GameObject rndItem = items[Random.Range(0, items.Length)];
-            Instantiate(rndItem, transform.position, transform.rotation);
+            Instantiate(rndItem, transform.position, transform.rotation).GetComponentInChildren<LootObjectBase>().InitCollectCheck();
             glow.Stop();
             sparkles.Stop();
             gameObject.SetActive(false);

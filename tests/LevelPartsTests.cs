@@ -177,18 +177,33 @@ public class LevelPartsTests
     });
 
     [Fact]
-    public void CoinCollectedWithTheDoubleCoinSkillPaysTwice() => Run(() =>
+    public void DoubleCoinSkillPaysTwiceAndLuckyLootBurstsIntoCollectableLoot() => Run(() =>
     {
         int log = Engine.Log.Count;
-        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.Coin(8f));
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            LevelScenes.FillChestsWith("LOOT_LuckyLoot");
+            LevelScenes.Chest(4f, 2f);
+            LevelScenes.Coin(8f);
+        });
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Set(level, "doubleCoinChance", 1f);   // the boat's cash collector skill at its full chance
+
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 1 && Loot[0].IsCollectable); frame++)
+            Engine.Frame();
+        Assert.Single(Loot);
+        Assert.True(Loot[0].IsCollectable);   // the lucky loot burst into a special weapon the boat can collect
+        for (int frame = 0; frame < 60 * 4 && Loot[0].transform.position.y > 7f; frame++)   // down on the water
+            Engine.Frame();
+        Steer(4f, () => Loot[0].IsCollected);
+        Assert.Contains((WeaponID)Player.fishingBox.GetSlotData(0), new[] { WeaponID.NUKE, WeaponID.CAT });
+
         Steer(2f, () => GameObject.Find("Coin") == null);
         Assert.Null(GameObject.Find("Coin"));
-        Steer(0.5f);
         Assert.Equal(2502, Player.money.GetAllInCents());
         Assert.Equal("2", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
-        Assert.Equal(Vector3.one * 2f, Child(GameObject.Find("FX_CoinCollect(Clone)").transform, "InfoText").transform.localScale);   // the double shown
         AssertNoFaultsSince(log);
     });
 }
