@@ -206,4 +206,19 @@ public class LevelPartsTests
         Assert.Equal("2", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
         AssertNoFaultsSince(log);
     });
+
+    [Fact]
+    public void GravityChangeSpotPassedLowersTheBoatsGravityOnce() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.GravitySpot(6f));
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Rigidbody2D boat = level.boatController.GetComponent<Rigidbody2D>();
+        float gravity = boat.gravityScale;
+        Steer(4f, () => GameObject.Find("GravityChangeSpot") == null);
+        Assert.Null(GameObject.Find("GravityChangeSpot"));   // used once
+        Assert.True(gravity > 0f);
+        Assert.Equal(gravity * 0.5f, boat.gravityScale, 3);
+        AssertNoFaultsSince(log);
+    });
 }

@@ -63,4 +63,14 @@ public static partial class LevelScenes
         Add(collectible.coinCollectFx, "InfoText", typeof(ExplosionInfoText));
         collectible.coinSounds = new[] { "SFX_Coin" };
     }
+
+    /// <summary>A gravity change spot at x: a tall trigger over the water that the boat passes.</summary>
+    public static GravityChangeSpot GravitySpot(float x)
+    {
+        GameObject spot = Add(null, "GravityChangeSpot");
+        spot.transform.position = new Vector3(x, 6f, 0f);
+        spot.AddComponent<BoxCollider2D>().size = new Vector2(1f, 10f);
+        spot.GetComponent<BoxCollider2D>().isTrigger = true;
+        return spot.AddComponent<GravityChangeSpot>();
+    }
 }
