@@ -177,6 +177,46 @@ public class FishTests
     });
 
     /// <summary>
+    /// A boss whose clock runs out while it lives: it stops acting, escapes off the screen's left edge and is gone, no loot and no
+    /// achievement; the camera lets go and the boat reaches the goal.
+    /// </summary>
+    [Fact]
+    public void ABossWhoseTimeRunsOutEscapesAndTheLevelGoesOn() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.CHARGER);
+            (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 30f, true, 2f);
+            GameObject.Find("GAME_GoalMarker").transform.position = new Vector3(52f, 8f, 0f);
+        });
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
+        Transform camera = Camera.main.transform;
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f, frame =>
+            {
+                if (UnityEngine.Object.FindObjectOfType<TutorialPopup>() is TutorialPopup hint && frame == 0)
+                    Click(Child(hint, "ButtonClose"));
+            });
+        Assert.True(boss.gameObject.activeInHierarchy);
+        float held = camera.position.x;
+
+        // The clock runs out: the boss turns and swims off the left edge, and it is removed alive.
+        bool escaped = false;
+        for (int i = 0; i < 30 && boss != null && boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 1f, frame => escaped |= boss != null && boss.transform.position.x < ScreenInfo.cameraLeft);
+        Assert.True(escaped);
+        Assert.True(boss == null || !boss.gameObject.activeInHierarchy);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<RepairKitLoot>());
+        Assert.Equal(0, GlobalSocialGamingManager.SharedInstance().GetCurrentProgress(Achievement.AchievementType.ACHIEVEMENT_KILL_THE_BOSS));
+        Steer(56f, 10f);
+        Assert.True(camera.position.x > held);
+        Assert.True(level.playerReachedGoal);
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
     /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
     /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
     /// </summary>
