@@ -177,6 +177,43 @@ public class FishTests
     });
 
     /// <summary>
+    /// The boss's brawl and grab, taken in their order: it brawls with the boat and hurts it, then puts on its armor and grabs the boat,
+    /// no error. (A grab's damage per tick is its damage times the frame time when the zone wakes, which is 0 as the level loads here.)
+    /// </summary>
+    [Fact]
+    public void TheBossBrawlsWithTheBoatThenArmsAndGrabsIt() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.BRAWL, BossZone.BossAbility.GRAB);
+            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor) = (1000f, 1f, 1f, true, true);
+            b.bossSkills[1].damageSounds = new[] { "SFX_Boss_Grab" };
+        });
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        Assert.True(boss.gameObject.activeInHierarchy);
+
+        var hurtBy = new Dictionary<Type, float>();
+        float health = level.boatController.health;
+        for (int i = 0; i < 40 && !level.boatController.GetIsGrabbed(); i++)
+            Steer(34f, 0.5f, frame =>
+            {
+                if (boss.CurrentFishBehaviour?.GetType() is Type t)
+                    hurtBy[t] = hurtBy.GetValueOrDefault(t) + Mathf.Max(0f, health - level.boatController.health);
+                health = level.boatController.health;
+            });
+        Assert.True(hurtBy[typeof(FishBrawlBehaviour)] > 0f);
+        Assert.True(level.boatController.GetIsGrabbed());
+        Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
+        Assert.True(boss.GetArmorIsActive());
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
     /// A boss whose clock runs out while it lives: it stops acting, escapes off the screen's left edge and is gone, no loot and no
     /// achievement; the camera lets go and the boat reaches the goal.
     /// </summary>

@@ -28,7 +28,7 @@ public static partial class LevelScenes
         boss.zoneEnd.localPosition = new Vector3(ZoneWidth, 0f, 0f);
         boss.bossName = name;
         boss.bossFish = Resources.Load<GameObject>("Prefabs/Fish/DefaultFish/" + fish);
-        boss.bossSkills = skills.Select(s => new BossZone.BossAbilityData { bossAbility = s }).ToArray();
+        boss.bossSkills = skills.Select(s => new BossZone.BossAbilityData { bossAbility = s, attackSounds = new string[0], damageSounds = new string[0] }).ToArray();
         boss.bossShotPrefab = Resources.Load<GameObject>("Prefabs/Fish/Shots/SHOT_Ink");
         boss.lootPool = new[] { new BossZone.BossLootPool { bossLoot = new[] { new BossZone.BossLootData { bossLootObject = Resources.Load<GameObject>("Prefabs/LootObjects/" + loot) } } } };
         GameObject spot = Add(zone, "BossZoneSpot");
