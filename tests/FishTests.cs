@@ -177,17 +177,18 @@ public class FishTests
     });
 
     /// <summary>
-    /// The boss's brawl and grab, taken in their order: it brawls with the boat and hurts it, then puts on its armor and grabs the boat,
-    /// no error. (A grab's damage per tick is its damage times the frame time when the zone wakes, which is 0 as the level loads here.)
+    /// The boss's other abilities, taken in their order: it blows up and hits the boat, charges with its special charge, brawls with the
+    /// boat, each hurting it, then puts on its armor and grabs the boat, no error. (A grab's damage per tick is its damage times the frame time when the zone wakes, which is 0 as the level loads here.)
     /// </summary>
     [Fact]
-    public void TheBossBrawlsWithTheBoatThenArmsAndGrabsIt() => Run(() =>
+    public void TheBossBlowsUpChargesBrawlsAndGrabsTheBoat() => Run(() =>
     {
         LevelScenes.Register("CANYON_Level_01", 1, () =>
         {
-            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.BRAWL, BossZone.BossAbility.GRAB);
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.BLOWUPANDHIT,
+                BossZone.BossAbility.SPECIALCHARGE, BossZone.BossAbility.BRAWL, BossZone.BossAbility.GRAB);
             (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor) = (1000f, 1f, 1f, true, true);
-            b.bossSkills[1].damageSounds = new[] { "SFX_Boss_Grab" };
+            b.bossSkills[3].damageSounds = new[] { "SFX_Boss_Grab" };
         });
         LevelController level = LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
@@ -199,13 +200,18 @@ public class FishTests
 
         var hurtBy = new Dictionary<Type, float>();
         float health = level.boatController.health;
-        for (int i = 0; i < 40 && !level.boatController.GetIsGrabbed(); i++)
+        Type last = null;
+        // A hit lands as its ability ends, so it counts for the ability that acted last.
+        for (int i = 0; i < 80 && !level.boatController.GetIsGrabbed(); i++)
             Steer(34f, 0.5f, frame =>
             {
-                if (boss.CurrentFishBehaviour?.GetType() is Type t)
-                    hurtBy[t] = hurtBy.GetValueOrDefault(t) + Mathf.Max(0f, health - level.boatController.health);
+                last = boss.CurrentFishBehaviour?.GetType() ?? last;
+                if (last != null)
+                    hurtBy[last] = hurtBy.GetValueOrDefault(last) + Mathf.Max(0f, health - level.boatController.health);
                 health = level.boatController.health;
             });
+        Assert.True(hurtBy[typeof(FishBlowupAndHitBehaviour)] > 0f);
+        Assert.True(hurtBy[typeof(FishAvengerBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishBrawlBehaviour)] > 0f);
         Assert.True(level.boatController.GetIsGrabbed());
         Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
