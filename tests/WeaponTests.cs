@@ -164,13 +164,14 @@ public class WeaponTests
         Assert.True(lost[0] > 2f, "lost " + lost[0]);
     });
 
+    /// <summary>The cat's rage kills; the sexy fish and the jack-in-the-box draw the zone's fish in (FishAttractor: INLOVE) before they go off.</summary>
     [Fact]
-    public void TheCatRagesTheSexyFishAndTheJackScare() => GameWorld.Run(() =>
+    public void TheCatRagesTheSexyFishAndTheJackDrawFishIn() => GameWorld.Run(() =>
     {
         FishController.State[][] seen = UseSpecialWeapons(WeaponID.CAT, WeaponID.SEXYFISH, WeaponID.JUMPINGJACK);
         Assert.Contains(FishController.State.DEAD, seen[0]);
-        Assert.Contains(FishController.State.FEAR, seen[1]);
-        Assert.Contains(FishController.State.FEAR, seen[2]);
+        Assert.Contains(FishController.State.INLOVE, seen[1]);
+        Assert.Contains(FishController.State.INLOVE, seen[2]);
     });
 
     /// <summary>
