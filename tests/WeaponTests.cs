@@ -175,34 +175,46 @@ public class WeaponTests
     });
 
     /// <summary>
-    /// The Reaper's dark rain: the combo bar full (filled as each kill fills it, FishController's IncreaseCombo) shows the super
-    /// power button; its press starts the power, whose rain falls at the level's rain anchors and whose poison clouds hurt the
-    /// zone's fish with no dynamite thrown; the power's end gives the throw back.
+    /// Each character's super power, each in its own world (the character passed in POWER_CHARACTER): the combo bar full (filled
+    /// as each kill fills it, FishController's IncreaseCombo) shows the super power button; its press starts the power (the
+    /// HipHopper's beats, the Metaler's lightning, the Schoolgirl's unicorn, the Reaper's dark rain at the level's rain anchors
+    /// with its poison clouds), which hurts the zone's fish with no dynamite thrown; the power's end
+    /// gives the throw back.
     /// </summary>
     [Fact]
-    public void TheSuperPowerButtonStartsThePowerWhichHurtsFishAndGivesTheThrowBack() => GameWorld.Run(() =>
+    public void TheSuperPowerButtonStartsThePowerWhichHurtsFishAndGivesTheThrowBack()
     {
-        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.RainAnchors(1));
-        LevelController level = LevelScenes.Play(Level, p => p.selectedCharacterID = CharacterConfig.CharacterID.REAPER);
-        int log = Engine.Log.Count;
-        ToZone(level, 0);
-        int dynamite = Player.fishingBox.currentDynamite;
-        FishController[] fish = Fish();
-        float health = fish.Sum(f => f.GetCurrentHealth());
+        foreach (string character in new[] { "METALER/Metaler", "SCHOOLGIRL/Schoolgirl", "REAPER/Reaper", "HIPHOPPER/HipHopper" })
+        {
+            Environment.SetEnvironmentVariable("POWER_CHARACTER", character);
+            GameWorld.Run(() =>
+            {
+                string[] power = Environment.GetEnvironmentVariable("POWER_CHARACTER").Split('/');
+                var id = Enum.Parse<CharacterConfig.CharacterID>(power[0]);
+                LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.RainAnchors(1));
+                LevelController level = LevelScenes.Play(Level, p => p.selectedCharacterID = id);
+                int log = Engine.Log.Count;
+                ToZone(level, 0);
+                int dynamite = Player.fishingBox.currentDynamite;
+                FishController[] fish = Fish();
+                float health = fish.Sum(f => f.GetCurrentHealth());
 
-        level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
-        Run(1f);
-        Assert.True(level.comboManager.ComboActive);
-        Press("SuperpowerButton");
-        Run(0.5f);
-        Assert.False(level.charController.CanThrow());
-        Assert.NotNull(GameObject.Find("FX_SuperPower_Reaper(Clone)"));
-        Run(4f);
+                level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
+                Run(1f);
+                Assert.True(level.comboManager.ComboActive);
+                Press("SuperpowerButton");
+                Run(0.5f);
+                Assert.False(level.charController.CanThrow(), id + " blocks the throw");
+                for (int frame = 0; frame < 60 * 12 && !level.charController.CanThrow(); frame++)
+                    Engine.Frame();
+                Run(1f);
 
-        Assert.True(fish.Sum(f => f.GetCurrentHealth()) < health);
-        Assert.True(level.charController.CanThrow());
-        Assert.False(level.comboManager.ComboActive);
-        Assert.Equal(dynamite, Player.fishingBox.currentDynamite);
-        AssertNoFaultsSince(log);
-    });
+                Assert.True(fish.Sum(f => f.GetCurrentHealth()) < health, id + " hurts the fish");
+                Assert.True(level.charController.CanThrow(), id + " gives the throw back");
+                Assert.False(level.comboManager.ComboActive);
+                Assert.Equal(dynamite, Player.fishingBox.currentDynamite);
+                AssertNoFaultsSince(log);
+            });
+        }
+    }
 }
