@@ -22,9 +22,10 @@ public static partial class LevelScenes
 
     /// <summary>
     /// A returning player's start (the menu's scenes and the level's builder registered), then the level loaded as the start popup
-    /// loads it (the cup selected, LevelManager.LoadLevel through LevelloadingScene), run until its countdown is over.
+    /// loads it (the cup selected, LevelManager.LoadLevel through LevelloadingScene), run until its countdown is over; save sets the
+    /// player's save data (the fishing box's slots, the character) after the start and before the level loads.
     /// </summary>
-    public static LevelController Play(LevelConfigurations.LevelID id)
+    public static LevelController Play(LevelConfigurations.LevelID id, Action<PlayerSaveData> save = null)
     {
         MenuScenes.Register();
         LevelManager levels = Singleton<LevelManager>.SharedInstance();
@@ -32,6 +33,7 @@ public static partial class LevelScenes
             Register(levels.GetLevelConfig(id).levelFilename);
         Boot();
         Singleton<UserProfile>.SharedInstance().GetSaveData().tutorialSaveData.tutorialLevelFinished = true;
+        save?.Invoke(Player);
         Singleton<LeagueManager>.SharedInstance().SetSelectedCup(levels.GetCupID(id));
         levels.LoadLevel(id);
         for (int frame = 0; frame < 60 * 30 && !(LevelController.instance != null && LevelController.instance.levelstartDone); frame++)
@@ -57,10 +59,7 @@ public static partial class LevelScenes
         Add(null, "CameraSky", typeof(Camera)).tag = "CameraSky";
         Add(null, "TempObjects");
 
-        GameObject top = Add(null, "NGUI_TopPanel");
-        Add(top, "DarkeningLayer", typeof(UISprite));
-        Add(top, "SceneTransitionOverlay/Label", typeof(UILabel));
-        Add(top, "SceneTransitionOverlay", typeof(UISprite));
+        MenuScenes.TopPanel();
 
         GameObject ui = Add(null, "NGUI_UI_Root", typeof(UIRoot));
         Add(ui, "UICamera", typeof(Camera), typeof(UICamera));
