@@ -178,13 +178,13 @@ public class WeaponTests
     /// Each character's super power, each in its own world (the character passed in POWER_CHARACTER): the combo bar full (filled
     /// as each kill fills it, FishController's IncreaseCombo) shows the super power button; its press starts the power (the
     /// HipHopper's beats, the Metaler's lightning, the Schoolgirl's unicorn, the Reaper's dark rain at the level's rain anchors
-    /// with its poison clouds), which hurts the zone's fish with no dynamite thrown; the power's end
-    /// gives the throw back.
+    /// with its poison clouds, the Redneck's air strike: bombs dropped as the aircraft's shadow crosses the screen), which hurts
+    /// the zone's fish with no dynamite thrown; the power's end gives the throw back.
     /// </summary>
     [Fact]
     public void TheSuperPowerButtonStartsThePowerWhichHurtsFishAndGivesTheThrowBack()
     {
-        foreach (string character in new[] { "METALER/Metaler", "SCHOOLGIRL/Schoolgirl", "REAPER/Reaper", "HIPHOPPER/HipHopper" })
+        foreach (string character in new[] { "METALER/Metaler", "SCHOOLGIRL/Schoolgirl", "REAPER/Reaper", "HIPHOPPER/HipHopper", "REDNECK/Redneck" })
         {
             Environment.SetEnvironmentVariable("POWER_CHARACTER", character);
             GameWorld.Run(() =>
@@ -207,7 +207,7 @@ public class WeaponTests
                 Assert.False(level.charController.CanThrow(), id + " blocks the throw");
                 for (int frame = 0; frame < 60 * 12 && !level.charController.CanThrow(); frame++)
                     Engine.Frame();
-                Run(1f);
+                Run(2f);
 
                 Assert.True(fish.Sum(f => f.GetCurrentHealth()) < health, id + " hurts the fish");
                 Assert.True(level.charController.CanThrow(), id + " gives the throw back");
