@@ -139,9 +139,9 @@ public class WeaponTests
     [Fact]
     public void TheGunsAndTheMinisubFire() => GameWorld.Run(() =>
     {
-        FishController.State[][] seen = UseSpecialWeapons(WeaponID.SQUIRREL, WeaponID.MINIGUN, WeaponID.SUBMARINE);
+        FishController.State[][] seen = UseSpecialWeapons(p => { }, out float[] lost, WeaponID.SQUIRREL, WeaponID.MINIGUN, WeaponID.SUBMARINE);
         Assert.Contains(FishController.State.DEAD, seen[0]);
-        Assert.Contains(FishController.State.FEAR, seen[1]);   // the minigun's line of fire found no fish in this run: the zone's fish fled
+        Assert.True(lost[1] > 0f, "the minigun's bullets hit a fish as it sinks through the zone's fish");
         Assert.Contains(FishController.State.DEAD, seen[2]);
     });
 
