@@ -63,6 +63,49 @@ public class WeaponTests
         AssertNoFaultsSince(log);
     });
 
+    /// <summary>
+    /// The HUD's joystick held down, at rest and up as the weapon button is pressed (ThrowDynamiteHandlingNGUI reads its Y): the
+    /// short, the normal and the far throw, each dynamite going into the water further from the boat. The UI camera takes a unit a
+    /// pixel, as NGUI's UIRoot scales the UI, so that a thumb's 60 pixels reach the joystick's radius.
+    /// </summary>
+    [Fact]
+    public void TheJoystickHeldDownOrUpMakesTheThrowShortOrFar() => GameWorld.Run(() =>
+    {
+        LevelController level = LevelScenes.Play(Level);
+        int log = Engine.Log.Count;
+        ToZone(level, 0);
+        Camera ui = GameObject.Find("UICamera").GetComponent<Camera>();
+        ui.orthographicSize = 360f;
+        GameObject stick = GameObject.Find("Joystick");
+        int dynamite = Player.fishingBox.currentDynamite;
+        Vector2 centre = ui.WorldToScreenPoint(stick.transform.parent.position);
+        var distances = new System.Collections.Generic.List<float>();
+        foreach (float drag in new[] { -60f, 0f, 60f })
+        {
+            for (int frame = 0; frame < 60 * 5 && !level.charController.CanThrow(); frame++)
+                Engine.Frame();
+            GameObject held = InUse().Single(w => w.transform.parent != null);
+            UICamera.currentCamera = ui;
+            UICamera.currentTouch = new UICamera.MouseOrTouch();
+            UICamera.currentTouchID = 1;
+            UICamera.lastTouchPosition = centre;
+            stick.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+            UICamera.lastTouchPosition = centre + new Vector2(0f, drag);
+            stick.SendMessage("OnDrag", new Vector2(0f, drag), SendMessageOptions.RequireReceiver);
+            float boatX = level.boatController.transform.position.x;
+            Press("ButtonWeapon");
+            stick.SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+            Func<Vector3> at = () => held.transform.position;
+            for (int frame = 0; frame < 60 * 3 && (held.transform.parent != null || at().y > WaterManager.GetGlobalCurrentWaterY(at().x)); frame++)
+                Engine.Frame();
+            distances.Add(at().x - boatX);
+        }
+
+        Assert.True(distances[0] < distances[1] && distances[1] < distances[2], string.Join(", ", distances));
+        Assert.Equal(dynamite - 3, Player.fishingBox.currentDynamite);
+        AssertNoFaultsSince(log);
+    });
+
     [Fact]
     public void WithoutDynamiteTheWeaponButtonOpensTheDynamitePopup() => GameWorld.Run(() =>
     {
