@@ -122,6 +122,52 @@ public class WeaponTests
         AssertNoFaultsSince(log);
     });
 
+    /// <summary>A button of the gamepad pressed for a frame and let go, as a player taps it.</summary>
+    static void Tap(InControl.InputControl button)
+    {
+        button.SetPressed(true);
+        Engine.Frame();
+        Engine.Frame();
+        button.SetPressed(false);
+    }
+
+    /// <summary>
+    /// A gamepad attached in the level (InControl): Action1 throws the dynamite, Action3 uses the selected slot's special weapon,
+    /// and once the combo bar is full Action3 starts the super power instead.
+    /// </summary>
+    [Fact]
+    public void AGamepadThrowsUsesTheSlotAndStartsTheSuperPower() => GameWorld.Run(() =>
+    {
+        LevelController level = LevelScenes.Play(Level, p =>
+        {
+            p.fishingBox.currentBoxID = FishingBoxManager.FishingBoxID.LEVEL_3;
+            p.fishingBox.SetSlotData(0, WeaponID.SMELLY_BOOT);
+        });
+        int log = Engine.Log.Count;
+        var pad = new InControl.InputDevice("Gamepad");
+        InControl.InputManager.AttachDevice(pad);
+        ToZone(level, 0);
+        int dynamite = Player.fishingBox.currentDynamite;
+
+        Tap(pad.Action1);
+        Run(1f);
+        Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
+        Tap(pad.Action3);
+        Run(1f);
+        Assert.Null(Player.fishingBox.GetSlotData(0));
+        Assert.Contains(InUse(), w => w.GetComponent<Weapon>().GetWeaponID() == WeaponID.SMELLY_BOOT);
+        Run(5f);
+        level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
+        Run(1f);
+        Tap(pad.Action3);
+        Run(0.5f);
+
+        Assert.False(level.comboManager.ComboActive);
+        Assert.False(level.charController.IsSuperPowerFinished);
+        Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
+        AssertNoFaultsSince(log);
+    });
+
     /// <summary>
     /// Three special weapons in the fishing box's slots (a box of three), each used from the inventory's first slot in a zone of
     /// its own as the player clicks it: the heavy throw, the states the zone's fish go through until the weapon is back in the
