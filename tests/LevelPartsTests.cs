@@ -147,29 +147,36 @@ public class LevelPartsTests
         int log = Engine.Log.Count;
         LevelScenes.Register("CANYON_Level_01", 1, () =>
         {
-            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke");
+            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke", "LOOT_Dynamite");
             LevelScenes.Chest(4f, 2f);
+            LevelScenes.Chest(5f, 2f);
             LevelScenes.Chest(6f, 2f);
+            Set(GameObject.Find("LevelController").GetComponent<LevelFillChests>(), "catchOfFameChance", 1f);   // each golden chest's roll passes
             for (int i = 0; i < 4; i++)
-                LevelScenes.Chest(40f + i, 2f, "GoldenChest");
+                LevelScenes.Chest(4.5f + i, 2f, "GoldenChest");
             LevelScenes.Rock(2f, 50f);
             LevelScenes.Coin(8f);
         });
-        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
-        Assert.True(GameObject.FindGameObjectsWithTag("GoldenChest").Length <= 1);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01, p => p.fishingBox.currentDynamite = 10);
+        Assert.Single(GameObject.FindGameObjectsWithTag("GoldenChest"));
 
         GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
         GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 2 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
+        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 4 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
             Engine.Frame();
-        Assert.Equal(2, Loot.Length);
+        Assert.Equal(4, Loot.Length);
         Assert.All(GameObject.FindGameObjectsWithTag("Chest"), c => Assert.True(c.GetComponent<DestroyableObject>().GetIsDestroyed()));
 
         Steer(4f, () => Array.TrueForAll(Loot, l => l.IsCollected));
         Assert.Null(GameObject.Find("Rock"));                    // the boat met the rock on the way
         Assert.Equal(100f, level.boatController.health);         // and the repair kit mended it
         Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
-        Assert.NotNull(GameObject.Find("LootCollectedAnim(Clone)"));
+        Assert.Equal(9 + 25, Player.fishingBox.currentDynamite);
+        ItemSaveData items = Singleton<UserProfile>.SharedInstance().GetSaveData().itemSaveData;
+        ItemSaveData.CatchesOfFameData fame = Assert.Single(items.catchesOfFameDataList);
+        Assert.True(items.GetIsItemNew(fame.wallOfFameItemID));
+        LootCollectedAnim popup = Assert.Single(UnityEngine.Object.FindObjectsOfType<LootCollectedAnim>(), a => Child(a, "Shine").activeSelf);
+        Assert.Equal(galrerel.Language.Get(ItemManager.SharedInstance().GetItemConfig(fame.wallOfFameItemID).itemNameMacro), Child(popup, "LabelName").GetComponent<UILabel>().text);
         Steer(1f, () => GameObject.Find("Coin") == null);
         Assert.Equal(2501, Player.money.GetAllInCents());
         Assert.Equal("1", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);

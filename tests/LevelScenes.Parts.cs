@@ -36,7 +36,7 @@ public static partial class LevelScenes
     /// <summary>Shallow water: the ground a sinking boat comes to rest on raised close under the surface.</summary>
     public static void Shallow() => GameObject.FindWithTag("WaterGround").transform.position = new Vector3(0f, 1f, 0f);
 
-    /// <summary>The level's chest filler given its good loot, and a chest at (x, y) with the tag it is filled by (Chest or GoldenChest).</summary>
+    /// <summary>The level's chest filler given its good loot, and a chest at (x, y) with the tag it is filled by (Chest, or GoldenChest holding the catch of fame).</summary>
     public static void FillChestsWith(params string[] loot) =>
         Set(GameObject.Find("LevelController").GetComponent<LevelFillChests>(), "goodItems", loot.Select(l => Resources.Load<GameObject>("Prefabs/LootObjects/" + l)).ToList());
 
@@ -49,6 +49,8 @@ public static partial class LevelScenes
         chest.GetComponent<Rigidbody2D>().isKinematic = true;
         DestroyableObject destroyable = chest.AddComponent<DestroyableObject>();
         Set(destroyable, "isGoldenChest", tag == "GoldenChest");
+        if (tag == "GoldenChest")
+            Set(destroyable, "lootObject", Resources.Load<GameObject>("Prefabs/LootObjects/LOOT_CatchOfFame"));
         return destroyable;
     }
 
