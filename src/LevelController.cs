@@ -924,7 +924,7 @@ public class LevelController : MonoBehaviour
 	{
 		if(ztController != null)
 		{
-			ztController.GetZoneTimeRunning();
+			return ztController.GetZoneTimeRunning();
 		}
 		return false;
 	}

@@ -6,13 +6,13 @@ using static GameWorld;
 /// <summary>The level's parts: obstacles and the boat's damage, sinking and revive, the other ways a level ends, loot and chests.</summary>
 public class LevelPartsTests
 {
-    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right, until done says so.</summary>
-    static void Steer(float seconds, Func<bool> done = null)
+    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right (or by key), until done says so.</summary>
+    static void Steer(float seconds, Func<bool> done = null, KeyCode key = KeyCode.RightArrow)
     {
-        Input.SetKey(KeyCode.RightArrow, true);
+        Input.SetKey(key, true);
         for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
             Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
+        Input.SetKey(key, false);
     }
 
     static LootObjectBase[] Loot => UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
@@ -226,6 +226,28 @@ public class LevelPartsTests
         Assert.Null(GameObject.Find("GravityChangeSpot"));   // used once
         Assert.True(gravity > 0f);
         Assert.Equal(gravity * 0.5f, boat.gravityScale, 3);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void ZoneReachedWhileTheLastZonesClockStillRingsOpensOnlyAfterwardsWithItsFullTime() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 2);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        ZoneTimeController clock = level.GetZoneTimeController();
+        FishingZoneManager second = GameObject.Find("FishingZone2").GetComponent<FishingZoneManager>();
+        Transform boat = level.boatController.transform;
+        float start = second.fishingZonePosStart + 1.5f;
+
+        Steer(20f, () => boat.position.x > start + 1f);   // through the first zone, on past the second's start buoy
+        Assert.True(clock.GetZoneTimeRunning());            // the first zone's clock still rings
+        Assert.False(second.isZoneActive);
+        Steer(4f, () => !clock.GetZoneTimeRunning() && boat.position.x < start - 1f, KeyCode.LeftArrow);
+        Steer(4f, () => second.isZoneActive);               // back over the buoy once the clock is gone
+        Steer(5f);
+        Assert.True(second.isZoneActive);
+        Assert.Equal(second.GetFishingTime() - 5, clock.GetCurrentTime(), 0);
         AssertNoFaultsSince(log);
     });
 }
