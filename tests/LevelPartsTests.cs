@@ -238,7 +238,7 @@ public class LevelPartsTests
         ZoneTimeController clock = level.GetZoneTimeController();
         FishingZoneManager second = GameObject.Find("FishingZone2").GetComponent<FishingZoneManager>();
         Transform boat = level.boatController.transform;
-        float start = second.fishingZonePosStart + 1.5f;
+        float start = second.transform.position.x;          // its start buoy
 
         Steer(20f, () => boat.position.x > start + 1f);   // through the first zone, on past the second's start buoy
         Assert.True(clock.GetZoneTimeRunning());            // the first zone's clock still rings
