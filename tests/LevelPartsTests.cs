@@ -6,13 +6,13 @@ using static GameWorld;
 /// <summary>The level's parts: obstacles and the boat's damage, sinking and revive, the other ways a level ends, loot and chests.</summary>
 public class LevelPartsTests
 {
-    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right, until done says so.</summary>
-    static void Steer(float seconds, Func<bool> done = null)
+    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right (or by key), until done says so.</summary>
+    static void Steer(float seconds, Func<bool> done = null, KeyCode key = KeyCode.RightArrow)
     {
-        Input.SetKey(KeyCode.RightArrow, true);
+        Input.SetKey(key, true);
         for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
             Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
+        Input.SetKey(key, false);
     }
 
     static LootObjectBase[] Loot => UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
@@ -147,29 +147,36 @@ public class LevelPartsTests
         int log = Engine.Log.Count;
         LevelScenes.Register("CANYON_Level_01", 1, () =>
         {
-            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke");
+            LevelScenes.FillChestsWith("LOOT_RepairKit", "LOOT_SpecialWeapon_Nuke", "LOOT_Dynamite");
             LevelScenes.Chest(4f, 2f);
+            LevelScenes.Chest(5f, 2f);
             LevelScenes.Chest(6f, 2f);
+            Set(GameObject.Find("LevelController").GetComponent<LevelFillChests>(), "catchOfFameChance", 1f);   // each golden chest's roll passes
             for (int i = 0; i < 4; i++)
-                LevelScenes.Chest(40f + i, 2f, "GoldenChest");
+                LevelScenes.Chest(4.5f + i, 2f, "GoldenChest");
             LevelScenes.Rock(2f, 50f);
             LevelScenes.Coin(8f);
         });
-        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
-        Assert.True(GameObject.FindGameObjectsWithTag("GoldenChest").Length <= 1);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01, p => p.fishingBox.currentDynamite = 10);
+        Assert.Single(GameObject.FindGameObjectsWithTag("GoldenChest"));
 
         GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
         GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 2 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
+        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 4 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
             Engine.Frame();
-        Assert.Equal(2, Loot.Length);
+        Assert.Equal(4, Loot.Length);
         Assert.All(GameObject.FindGameObjectsWithTag("Chest"), c => Assert.True(c.GetComponent<DestroyableObject>().GetIsDestroyed()));
 
         Steer(4f, () => Array.TrueForAll(Loot, l => l.IsCollected));
         Assert.Null(GameObject.Find("Rock"));                    // the boat met the rock on the way
         Assert.Equal(100f, level.boatController.health);         // and the repair kit mended it
         Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
-        Assert.NotNull(GameObject.Find("LootCollectedAnim(Clone)"));
+        Assert.Equal(9 + 25, Player.fishingBox.currentDynamite);
+        ItemSaveData items = Singleton<UserProfile>.SharedInstance().GetSaveData().itemSaveData;
+        ItemSaveData.CatchesOfFameData fame = Assert.Single(items.catchesOfFameDataList);
+        Assert.True(items.GetIsItemNew(fame.wallOfFameItemID));
+        LootCollectedAnim popup = Assert.Single(UnityEngine.Object.FindObjectsOfType<LootCollectedAnim>(), a => Child(a, "Shine").activeSelf);
+        Assert.Equal(galrerel.Language.Get(ItemManager.SharedInstance().GetItemConfig(fame.wallOfFameItemID).itemNameMacro), Child(popup, "LabelName").GetComponent<UILabel>().text);
         Steer(1f, () => GameObject.Find("Coin") == null);
         Assert.Equal(2501, Player.money.GetAllInCents());
         Assert.Equal("1", GameObject.Find("CoinsDisplay").GetComponent<UILabel>().text);
@@ -219,6 +226,28 @@ public class LevelPartsTests
         Assert.Null(GameObject.Find("GravityChangeSpot"));   // used once
         Assert.True(gravity > 0f);
         Assert.Equal(gravity * 0.5f, boat.gravityScale, 3);
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void ZoneReachedWhileTheLastZonesClockStillRingsOpensOnlyAfterwardsWithItsFullTime() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 2);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        ZoneTimeController clock = level.GetZoneTimeController();
+        FishingZoneManager second = GameObject.Find("FishingZone2").GetComponent<FishingZoneManager>();
+        Transform boat = level.boatController.transform;
+        float start = second.transform.position.x;          // its start buoy
+
+        Steer(20f, () => boat.position.x > start + 1f);   // through the first zone, on past the second's start buoy
+        Assert.True(clock.GetZoneTimeRunning());            // the first zone's clock still rings
+        Assert.False(second.isZoneActive);
+        Steer(4f, () => !clock.GetZoneTimeRunning() && boat.position.x < start - 1f, KeyCode.LeftArrow);
+        Steer(4f, () => second.isZoneActive);               // back over the buoy once the clock is gone
+        Steer(5f);
+        Assert.True(second.isZoneActive);
+        Assert.Equal(second.GetFishingTime() - 5, clock.GetCurrentTime(), 0);
         AssertNoFaultsSince(log);
     });
 }
