@@ -260,6 +260,67 @@ public class FishTests
     });
 
     /// <summary>
+    /// A boss that spawns items: it swims to its three spots in turn and drops an item at each, which lasts its lifetime and is gone; the
+    /// player's dynamite breaks an item, which is then gone before its time; when the boss's clock runs out the items left fade away.
+    /// </summary>
+    [Fact]
+    public void TheBossDropsItemsThatLastTheirLifetimeUnlessThePlayerBlowsThemUp() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 1f, true, 29f);
+            (b.spawnerDroppedByFish, b.spawnItemHealth, b.spawnItemLifetime) = (true, 3f, 12f);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
+        FishController boss = zone.GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        LifetimeObject[] items = zone.GetComponentsInChildren<LifetimeObject>(true);
+        Assert.Equal(3, items.Length);
+        Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
+
+        // Each item shows as the boss reaches its spot; the player throws at the middle one while it is there.
+        float[] shown = new float[3], gone = new float[3];
+        float reach = 0f;
+        bool broken = false;
+        Steer(items[1].transform.position.x - 2.6f, 24f, frame =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (shown[i] == 0f && items[i].gameObject.activeInHierarchy)
+                {
+                    shown[i] = Time.time;
+                    reach = Mathf.Max(reach, Mathf.Abs(boss.transform.position.x - items[i].transform.position.x));
+                }
+                if (shown[i] > 0f && gone[i] == 0f && !items[i].gameObject.activeInHierarchy)
+                    gone[i] = Time.time;
+            }
+            if (shown[1] > 0f && gone[1] == 0f)
+                Throw(frame);
+            broken |= gone[1] == 0f && items[1].GetComponentsInChildren<DestroyableObject>(true)[0].GetIsDestroyed();
+        });
+        Assert.True(shown[0] < shown[1] && shown[1] < shown[2]);
+        Assert.True(reach < 1.5f);
+        Assert.InRange(gone[0] - shown[0], 11.9f, 12.1f);
+        Assert.InRange(gone[2] - shown[2], 11.9f, 12.1f);
+        Assert.True(broken);
+        Assert.True(gone[1] - shown[1] < 11f);
+
+        // The clock runs out while the next round's items are out: they fade away at once, long before their lifetime ends.
+        for (int i = 0; i < 60 && !zone.GetBossZoneOver(); i++)
+            Steer(34f, 0.25f);
+        Assert.True(items.Count(item => item.gameObject.activeInHierarchy) >= 2);
+        Steer(34f, 1.5f);
+        Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
     /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
     /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
     /// </summary>
