@@ -178,7 +178,9 @@ public class FishTests
 
     /// <summary>
     /// The boss's other abilities, taken in their order: it blows up and hits the boat, charges with its special charge, brawls with the
-    /// boat, each hurting it, then puts on its armor and grabs the boat, no error. (A grab's damage per tick is its damage times the frame time when the zone wakes, which is 0 as the level loads here.)
+    /// boat, each hurting it, then puts on its armor and grabs the boat until the player's dynamite breaks the armor, no error. (A grab's
+    /// damage per tick is its damage times the frame time when the zone wakes; the level start's Awake has set the time scale to 0 by
+    /// then, so it is 0.)
     /// </summary>
     [Fact]
     public void TheBossBlowsUpChargesBrawlsAndGrabsTheBoat() => Run(() =>
@@ -187,7 +189,7 @@ public class FishTests
         {
             BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.BLOWUPANDHIT,
                 BossZone.BossAbility.SPECIALCHARGE, BossZone.BossAbility.BRAWL, BossZone.BossAbility.GRAB);
-            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor) = (1000f, 1f, 1f, true, true);
+            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor, b.armorMaximum) = (1000f, 1f, 1f, true, true, 4f);
             b.bossSkills[3].damageSounds = new[] { "SFX_Boss_Grab" };
         });
         LevelController level = LevelScenes.Play(Canyon01);
@@ -216,6 +218,15 @@ public class FishTests
         Assert.True(level.boatController.GetIsGrabbed());
         Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
         Assert.True(boss.GetArmorIsActive());
+
+        // The player's dynamite wears the armor down until it breaks: the boss lets go and the boat moves again.
+        for (int i = 0; i < 40 && level.boatController.GetIsGrabbed(); i++)
+            Steer(34f, 0.5f, Throw);
+        Assert.True(boss.GetArmorHasBeenDestroyed());
+        Assert.False(level.boatController.GetIsGrabbed());
+        float x = level.boatController.transform.position.x;
+        Steer(28f, 1f);
+        Assert.True(level.boatController.transform.position.x < x - 1f);
         AssertNoFaultsSince(log);
     });
 
