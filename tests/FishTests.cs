@@ -332,6 +332,45 @@ public class FishTests
     });
 
     /// <summary>
+    /// A boss that heals at its item: hurt by the player's dynamite, it shows its item on the far side of the screen, swims there slowly
+    /// and, beside it, heals a quarter of its health back, as its health bar shows; no error.
+    /// </summary>
+    [Fact]
+    public void AHurtBossSwimsToItsItemAndHeals() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay, b.spawnerUsedForHeal, b.spawnItemAmount) = (30f, 1f, true, 1);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
+        FishController boss = zone.GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        Transform item = zone.GetComponentsInChildren<LifetimeObject>(true).Single().transform, bar = Child(boss, "Bar").transform;
+        float low = bar.localScale.x, healed = 0f, at = 0f;
+        bool shown = false;
+        Steer(34f, 24f, frame =>
+        {
+            if (frame < 15 * 60)
+                Throw(frame);
+            shown |= item.gameObject.activeInHierarchy;
+            if (bar.localScale.x > low + 0.01f && healed == 0f)
+                (healed, at) = (bar.localScale.x - low, boss.transform.position.x);
+            low = Mathf.Min(low, bar.localScale.x);
+        });
+        Assert.True(shown);
+        Assert.True(low < 0.75f);
+        Assert.Equal(0.25f, healed, 2);
+        Assert.InRange(at - item.position.x, 0.5f, 1.5f);
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
     /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
     /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
     /// </summary>
