@@ -178,7 +178,9 @@ public class FishTests
 
     /// <summary>
     /// The boss's other abilities, taken in their order: it blows up and hits the boat, charges with its special charge, brawls with the
-    /// boat, each hurting it, then puts on its armor and grabs the boat, no error. (A grab's damage per tick is its damage times the frame time when the zone wakes, which is 0 as the level loads here.)
+    /// boat, each hurting it, then puts on its armor and grabs the boat until the player's dynamite breaks the armor, no error. (A grab's
+    /// damage per tick is its damage times the frame time when the zone wakes; the level start's Awake has set the time scale to 0 by
+    /// then, so it is 0.)
     /// </summary>
     [Fact]
     public void TheBossBlowsUpChargesBrawlsAndGrabsTheBoat() => Run(() =>
@@ -187,7 +189,7 @@ public class FishTests
         {
             BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.BLOWUPANDHIT,
                 BossZone.BossAbility.SPECIALCHARGE, BossZone.BossAbility.BRAWL, BossZone.BossAbility.GRAB);
-            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor) = (1000f, 1f, 1f, true, true);
+            (b.bossHealth, b.firstAttackDelay, b.bossAttackRatio, b.useBehaviourOrder, b.bossChargesUpArmor, b.armorMaximum) = (1000f, 1f, 1f, true, true, 4f);
             b.bossSkills[3].damageSounds = new[] { "SFX_Boss_Grab" };
         });
         LevelController level = LevelScenes.Play(Canyon01);
@@ -216,6 +218,15 @@ public class FishTests
         Assert.True(level.boatController.GetIsGrabbed());
         Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
         Assert.True(boss.GetArmorIsActive());
+
+        // The player's dynamite wears the armor down until it breaks: the boss lets go and the boat moves again.
+        for (int i = 0; i < 40 && level.boatController.GetIsGrabbed(); i++)
+            Steer(34f, 0.5f, Throw);
+        Assert.True(boss.GetArmorHasBeenDestroyed());
+        Assert.False(level.boatController.GetIsGrabbed());
+        float x = level.boatController.transform.position.x;
+        Steer(28f, 1f);
+        Assert.True(level.boatController.transform.position.x < x - 1f);
         AssertNoFaultsSince(log);
     });
 
@@ -256,6 +267,106 @@ public class FishTests
         Steer(56f, 10f);
         Assert.True(camera.position.x > held);
         Assert.True(level.playerReachedGoal);
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
+    /// A boss that spawns items: it swims to its three spots in turn and drops an item at each, which lasts its lifetime and is gone; the
+    /// player's dynamite breaks an item, which is then gone before its time; when the boss's clock runs out the items left fade away.
+    /// </summary>
+    [Fact]
+    public void TheBossDropsItemsThatLastTheirLifetimeUnlessThePlayerBlowsThemUp() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 1f, true, 29f);
+            (b.spawnerDroppedByFish, b.spawnItemHealth, b.spawnItemLifetime) = (true, 3f, 12f);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
+        FishController boss = zone.GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        LifetimeObject[] items = zone.GetComponentsInChildren<LifetimeObject>(true);
+        Assert.Equal(3, items.Length);
+        Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
+
+        // Each item shows as the boss reaches its spot; the player throws at the middle one while it is there.
+        float[] shown = new float[3], gone = new float[3];
+        float reach = 0f;
+        bool broken = false;
+        Steer(items[1].transform.position.x - 2.6f, 24f, frame =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                if (shown[i] == 0f && items[i].gameObject.activeInHierarchy)
+                {
+                    shown[i] = Time.time;
+                    reach = Mathf.Max(reach, Mathf.Abs(boss.transform.position.x - items[i].transform.position.x));
+                }
+                if (shown[i] > 0f && gone[i] == 0f && !items[i].gameObject.activeInHierarchy)
+                    gone[i] = Time.time;
+            }
+            if (shown[1] > 0f && gone[1] == 0f)
+                Throw(frame);
+            broken |= gone[1] == 0f && items[1].GetComponentsInChildren<DestroyableObject>(true)[0].GetIsDestroyed();
+        });
+        Assert.True(shown[0] < shown[1] && shown[1] < shown[2]);
+        Assert.True(reach < 1.5f);
+        Assert.InRange(gone[0] - shown[0], 11.9f, 12.1f);
+        Assert.InRange(gone[2] - shown[2], 11.9f, 12.1f);
+        Assert.True(broken);
+        Assert.True(gone[1] - shown[1] < 11f);
+
+        // The clock runs out while the next round's items are out: they fade away at once, long before their lifetime ends.
+        for (int i = 0; i < 60 && !zone.GetBossZoneOver(); i++)
+            Steer(34f, 0.25f);
+        Assert.True(items.Count(item => item.gameObject.activeInHierarchy) >= 2);
+        Steer(34f, 1.5f);
+        Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
+    /// A boss that heals at its item: hurt by the player's dynamite, it shows its item on the far side of the screen, swims there slowly
+    /// and, beside it, heals a quarter of its health back, as its health bar shows; no error.
+    /// </summary>
+    [Fact]
+    public void AHurtBossSwimsToItsItemAndHeals() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay, b.spawnerUsedForHeal, b.spawnItemAmount) = (30f, 1f, true, 1);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
+        FishController boss = zone.GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        Transform item = zone.GetComponentsInChildren<LifetimeObject>(true).Single().transform, bar = Child(boss, "Bar").transform;
+        float low = bar.localScale.x, healed = 0f, at = 0f;
+        bool shown = false;
+        Steer(34f, 24f, frame =>
+        {
+            if (frame < 15 * 60)
+                Throw(frame);
+            shown |= item.gameObject.activeInHierarchy;
+            if (bar.localScale.x > low + 0.01f && healed == 0f)
+                (healed, at) = (bar.localScale.x - low, boss.transform.position.x);
+            low = Mathf.Min(low, bar.localScale.x);
+        });
+        Assert.True(shown);
+        Assert.True(low < 0.75f);
+        Assert.Equal(0.25f, healed, 2);
+        Assert.InRange(at - item.position.x, 0.5f, 1.5f);
         AssertNoFaultsSince(log);
     });
 
