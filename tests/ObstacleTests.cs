@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static GameWorld;
+
+/// <summary>The obstacles that a level places besides the floating rocks, met by the boat as the player steers it.</summary>
+public class ObstacleTests
+{
+    /// <summary>Runs frames for up to seconds of game time, steering right, until done says so.</summary>
+    static void Steer(float seconds, Func<bool> done = null)
+    {
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
+            Engine.Frame();
+        Input.SetKey(KeyCode.RightArrow, false);
+    }
+
+    static void Wait(float seconds)
+    {
+        for (int frame = 0; frame < seconds * 60; frame++)
+            Engine.Frame();
+    }
+
+    [Fact]
+    public void BlockadeBrokenByDynamiteAndTheWatersThatSlowHurtOrTrapTheBoat() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            LevelScenes.Blockade(1f, 2f);
+            LevelScenes.BoatAffection(8f, 4f, 10f);
+            LevelScenes.Geysir(18f, 5f);
+            LevelScenes.Trap(22f, 10f);
+        });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        BoatController boat = level.boatController;
+        Rigidbody2D body = boat.GetComponent<Rigidbody2D>();
+        GameObject blockade = GameObject.Find("Blockade");
+
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Wait(2f);
+        Assert.Equal("BlockadeCracked", blockade.GetComponent<SpriteRenderer>().sprite.name);   // half its health left
+        Steer(1f, () => boat.transform.position.x > 3f);
+        Wait(0.3f);
+        Assert.True(blockade == null);                 // the boat broke through
+        Assert.Equal(99.2f, boat.health, 3);            // 1 less the bathtub's 20 % armor
+
+        Steer(2f, () => boat.transform.position.x > 10f);   // in the slowing, hurting water
+        float health = boat.health;
+        Steer(0.25f);
+        float speed = body.velocity.x;
+        Assert.Equal(1.92f, health - boat.health, 3);   // 10 a second less the armor, for 12 physics steps of 0.02 s
+        Steer(2f, () => boat.transform.position.x > 14f);
+        Steer(0.2f);
+        Assert.Equal(speed * 2f, body.velocity.x, 3);   // out of it, the boat goes twice as fast
+
+        Steer(2f, () => boat.transform.position.x > 18f);   // on the geysir: 2 s still, then 1 s erupting
+        health = boat.health;
+        Wait(3f);
+        Assert.Equal(8f, health - boat.health, 0);      // 5 a second less the armor, on the boat and on its character
+
+        Steer(2f, () => boat.transform.position.x > 20.6f);   // under the trap: it drops every 3 s
+        health = boat.health;
+        Wait(6f);
+        Assert.Equal(16f, health - boat.health, 3);     // 10 less the armor once a drop, not every frame it touches
+        AssertNoFaultsSince(log);
+    });
+}
