@@ -64,10 +64,10 @@ public static partial class LevelScenes
         return controller;
     }
 
-    /// <summary>A rock hanging over x that drops on the boat passing under it and blows up after explosionCountdown.</summary>
+    /// <summary>A rock hanging over x that drops when the boat passes x - 2, hurts what it falls on and blows up 3 s after it dropped.</summary>
     public static ObstacleSurfaceController DroppingRock(float x, float damage)
     {
-        GameObject dropper = Trigger("DroppingObject", x - 3f, 8f, 1f, 20f);
+        GameObject dropper = Trigger("DroppingObject", x - 2f, 8f, 1f, 20f);
         GameObject rock = Add(dropper, "Rock", typeof(Animator), typeof(SpriteRenderer), typeof(WaterFloatingObject));
         rock.tag = "DroppingObstacle";
         rock.transform.position = new Vector3(x, 14f, 0f);
@@ -108,7 +108,7 @@ public static partial class LevelScenes
     public static ObstacleGroundController GroundShooter(float x)
     {
         GameObject shooter = Add(null, "GroundShooter", typeof(SpriteRenderer));
-        shooter.transform.position = new Vector3(x, -4f, 0f);
+        shooter.transform.position = new Vector3(x, -2f, 0f);
         shooter.AddComponent<BoxCollider2D>().isTrigger = true;
         ObstacleGroundController controller = shooter.AddComponent<ObstacleGroundController>();
         Set(controller, "obstacleShotPrefab", Resources.Load<GameObject>("Prefabs/Fish/Shots/SHOT_Ink"));
@@ -116,8 +116,8 @@ public static partial class LevelScenes
         return controller;
     }
 
-    /// <summary>An attacker in the landscape in front that drops a rock on the boat entering its peek point at x.</summary>
-    public static ObstacleFromTopController FromTop(float x)
+    /// <summary>An attacker in the landscape in front over x that drops a rock (a prefab of the scene, out of play) when the boat enters its peek point at x - 2.</summary>
+    public static ObstacleFromTopController FromTop(float x, float damage)
     {
         GameObject attacker = Add(null, "FromTop");
         attacker.transform.position = new Vector3(x, 14f, 0f);
@@ -127,14 +127,16 @@ public static partial class LevelScenes
         controller.hasAnimator = false;
         controller.hasOnlyDropWeapon = true;
         controller.useParallaxOffsets = false;
-        GameObject rock = Template("FallingRock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(WaterFloatingObject));
+        GameObject prefabs = GameObject.Find("Prefabs") ?? Add(null, "Prefabs");
+        prefabs.SetActive(false);
+        GameObject rock = Add(prefabs, "FallingRock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(WaterFloatingObject));
         rock.AddComponent<BoxCollider2D>().isTrigger = true;
         ObstacleSurfaceController obstacle = rock.AddComponent<ObstacleSurfaceController>();
         obstacle.alwaysDealsDamage = true;
         obstacle.canDamageFromBeginning = true;
-        obstacle.obstacleDamage = 10f;
+        obstacle.obstacleDamage = damage;
         controller.weaponPrefab = rock;
-        Trigger("PeekPoint", x, 8f, 1f, 20f, attacker).AddComponent<PeekAndAttackPoint>();
+        Trigger("PeekPoint", x - 2f, 8f, 1f, 20f, attacker).AddComponent<PeekAndAttackPoint>();
         return controller;
     }
 

@@ -66,4 +66,37 @@ public class ObstacleTests
         Assert.Equal(16f, health - boat.health, 3);     // 10 less the armor once a drop, not every frame it touches
         AssertNoFaultsSince(log);
     });
+    [Fact]
+    public void RocksStalactitesAndAnAttackerDropOnTheBoatUnderThem() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            LevelScenes.DroppingRock(6f, 20f);
+            LevelScenes.Stalactites(12f, 10f, 16f, 17f);
+            LevelScenes.FromTop(24f, 5f);
+        });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        BoatController boat = level.boatController;
+        Func<int> debris = () => Array.FindAll(UnityEngine.Object.FindObjectsOfType<Rigidbody2D>(), r => r.name == "FX_Stalagtit(Clone)" && !r.isKinematic).Length;
+
+        Steer(1f, () => boat.transform.position.x > 4.5f);   // under the rock as it drops
+        Wait(2f);
+        Assert.Null(GameObject.Find("Rock"));           // broken on the boat
+        Assert.Equal(84f, boat.health, 3);              // 20 less the bathtub's 20 % armor
+        Assert.Equal(0, debris());
+
+        Steer(2f, () => boat.transform.position.x > 14.5f);   // past the cave's drop trigger, under the first stalactite
+        Wait(3f);
+        Assert.Equal(76f, boat.health, 3);              // the first one fell on it, the second one floats beside it
+        Assert.InRange(debris(), 2, 7);                 // some of the 8 pieces of debris fell while they shook
+        Steer(1f, () => GameObject.FindWithTag("DroppingObstacle") == null);
+        Assert.Equal(68f, boat.health, 3);
+
+        Steer(2f, () => boat.transform.position.x > 22.5f);   // into the attacker's peek point
+        Wait(3f);
+        Assert.Equal(64f, boat.health, 3);              // its rock fell on the boat
+        Assert.Null(GameObject.Find("FallingRock(Clone)"));
+        AssertNoFaultsSince(log);
+    });
 }
