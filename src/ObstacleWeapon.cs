@@ -34,6 +34,7 @@ public class ObstacleWeapon : Weapon {
                 // Loot spawns 1.5 units above the obstacle; the push is scaled by each body's mass
                 // so all loot moves the same whatever its mass.
                 GameObject loot = Instantiate<GameObject>(lootObject, transform.position + Vector3.up * 1.5f, Quaternion.Euler(Vector3.zero)) as GameObject;
+                loot.GetComponentInChildren<LootObjectBase>().InitCollectCheck();
                 loot.GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-1f, 1f) * loot.GetComponent<Rigidbody2D>().mass * 100, Random.Range(0.5f, 1f) * loot.GetComponent<Rigidbody2D>().mass * 200));
             }
         }

@@ -109,6 +109,7 @@ public static partial class LevelScenes
     {
         GameObject shooter = Add(null, "GroundShooter", typeof(SpriteRenderer));
         shooter.transform.position = new Vector3(x, -2f, 0f);
+        shooter.layer = LayerMask.NameToLayer("DamagableObjects");
         shooter.AddComponent<BoxCollider2D>().isTrigger = true;
         ObstacleGroundController controller = shooter.AddComponent<ObstacleGroundController>();
         Set(controller, "obstacleShotPrefab", Resources.Load<GameObject>("Prefabs/Fish/Shots/SHOT_Ink"));
@@ -141,5 +142,19 @@ public static partial class LevelScenes
     }
 
     /// <summary>A speed change spot at (x, y): a trigger that brakes the boat flying through it.</summary>
-    public static SpeedChangeSpot SpeedSpot(float x, float y) => Trigger("SpeedChangeSpot", x, y, 1f, 2f).AddComponent<SpeedChangeSpot>();
+    public static void SpeedSpot(float x, float y, float speedModifier) => Trigger("SpeedChangeSpot", x, y, 1f, 2f).AddComponent<SpeedChangeSpot>().speedModifier = speedModifier;
+
+    /// <summary>A crate floating at x that blows up when a weapon hits it (its ObstacleWeapon a child) and drops three of the loot.</summary>
+    public static void CrateWithLoot(float x, string loot)
+    {
+        GameObject crate = Add(null, "Crate", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(WaterFloatingObject));
+        crate.transform.position = new Vector3(x, 6f, 0f);
+        crate.AddComponent<BoxCollider2D>().isTrigger = true;
+        crate.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
+        ObstacleSurfaceController obstacle = crate.AddComponent<ObstacleSurfaceController>();
+        obstacle.isDestroyableByWeapon = true;
+        Add(crate, "Explosive", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>().isKinematic = true;
+        crate.transform.Find("Explosive").localPosition = Vector3.zero;
+        crate.transform.Find("Explosive").gameObject.AddComponent<ObstacleWeapon>().lootObject = Resources.Load<GameObject>("Prefabs/LootObjects/" + loot);
+    }
 }

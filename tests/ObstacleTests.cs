@@ -99,4 +99,24 @@ public class ObstacleTests
         Assert.Null(GameObject.Find("FallingRock(Clone)"));
         AssertNoFaultsSince(log);
     });
+
+    [Fact]
+    public void CrateBlownUpByDynamiteDropsThreeLootsForTheBoat() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.CrateWithLoot(-0.2f, "LOOT_SpecialWeapon_Nuke"));
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Wait(3f);
+        Assert.Null(GameObject.Find("Crate"));
+        LootObjectBase[] loot = UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
+        Assert.Equal(3, loot.Length);
+        Steer(2f);                                      // through the loot floating on the water
+        Assert.All(loot, l => Assert.True(l.IsCollectable));
+        Assert.Single(loot, l => l.IsCollected);        // the fishing box's one slot is full after the first
+        Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
+        AssertNoFaultsSince(log);
+    });
 }
