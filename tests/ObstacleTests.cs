@@ -119,4 +119,34 @@ public class ObstacleTests
         Assert.Equal(WeaponID.NUKE, Player.fishingBox.GetSlotData(0));
         AssertNoFaultsSince(log);
     });
+
+    [Fact]
+    public void GroundShooterShootsTheBoatOnceSeenUntilDynamiteBreaksIt() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.GroundShooter(20f));
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        BoatController boat = level.boatController;
+        Collider2D shooter = GameObject.Find("GroundShooter").GetComponent<Collider2D>();
+
+        Wait(3f);
+        Assert.False(shooter.enabled);                  // asleep while off the screen
+        Assert.Equal(100f, boat.health);
+        Steer(3f, () => boat.transform.position.x > 16.5f);
+        for (int frame = 0; frame < 60 * 5 && boat.health == 100f; frame++)
+            Engine.Frame();
+        Assert.True(shooter.enabled);
+        Assert.Equal(99.2f, boat.health, 3);            // its ink shot: 1 less the armor
+
+        Wait(1f);                                       // the character's stumble over
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        for (int frame = 0; frame < 60 * 5 && shooter.enabled; frame++)
+            Engine.Frame();
+        Assert.False(shooter.enabled);                  // broken by the blast
+        float health = boat.health;
+        Wait(4f);
+        Assert.Equal(health, boat.health);              // and it shoots no more
+        AssertNoFaultsSince(log);
+    });
 }
