@@ -19,7 +19,7 @@ public static partial class LevelScenes
     }
 
     /// <summary>A blockade of the given health standing in the water at x, broken by weapons and by the boat running into it; it shows its damage in two sprites.</summary>
-    public static ObstacleBlockadeController Blockade(float x, float health)
+    public static void Blockade(float x, float health)
     {
         GameObject blockade = Trigger("Blockade", x, 6f, 1.5f, 6f);
         blockade.layer = LayerMask.NameToLayer("Obstacles");
@@ -27,11 +27,10 @@ public static partial class LevelScenes
         ObstacleBlockadeController controller = blockade.AddComponent<ObstacleBlockadeController>();
         controller.obstacleHealth = health;
         Set(controller, "damageSprites", new[] { new Sprite { name = "Blockade" }, new Sprite { name = "BlockadeCracked" } });
-        return controller;
     }
 
     /// <summary>A stretch of water from x of the given width that slows and hurts the boat in it (its look a child).</summary>
-    public static ObstacleBoatAffectionController BoatAffection(float x, float width, float damagePerSecond)
+    public static void BoatAffection(float x, float width, float damagePerSecond)
     {
         GameObject zone = Trigger("BoatAffection", x + width / 2f, 6f, width, 2f);
         Add(zone, "Look", typeof(SpriteRenderer));
@@ -39,21 +38,19 @@ public static partial class LevelScenes
         affection.slowDownPlayer = true;
         affection.damagePlayer = true;
         affection.damagePerSecond = damagePerSecond;
-        return affection;
     }
 
-    /// <summary>A geysir at x under the water that erupts every 2 s for its particles' duration.</summary>
-    public static ObstacleGeysir Geysir(float x, float damagePerSecond)
+    /// <summary>A geysir at x that erupts through the water's surface every 2 s for its particles' duration.</summary>
+    public static void Geysir(float x, float damagePerSecond)
     {
         GameObject geysir = Trigger("Geysir", x, 6f, 2f, 6f);
         Add(geysir, "Eruption", typeof(ParticleSystem)).GetComponent<ParticleSystem>().duration = 1f;
         ObstacleGeysir obstacle = geysir.AddComponent<ObstacleGeysir>();
         obstacle.damagePerSecond = damagePerSecond;
-        return obstacle;
     }
 
     /// <summary>A trap over the water at x that drops on the water and rises again: its look and the collider that hits at its bottom.</summary>
-    public static ObstacleTrapController Trap(float x, float damage)
+    public static void Trap(float x, float damage)
     {
         GameObject trap = Add(null, "Trap");
         trap.transform.position = new Vector3(x, 6f, 0f);
@@ -61,11 +58,10 @@ public static partial class LevelScenes
         Trigger("Trap_Collider", x, 6f, 2f, 2f, trap).AddComponent<TrapCollisionHandler>();
         ObstacleTrapController controller = trap.AddComponent<ObstacleTrapController>();
         controller.trapDamage = damage;
-        return controller;
     }
 
-    /// <summary>A rock hanging over x that drops when the boat passes x - 2, hurts what it falls on and blows up 3 s after it dropped.</summary>
-    public static ObstacleSurfaceController DroppingRock(float x, float damage)
+    /// <summary>A rock hanging over x that drops when the boat passes x - 2 and hurts what it falls on; it would blow up 3 s after it dropped.</summary>
+    public static void DroppingRock(float x, float damage)
     {
         GameObject dropper = Trigger("DroppingObject", x - 2f, 8f, 1f, 20f);
         GameObject rock = Add(dropper, "Rock", typeof(Animator), typeof(SpriteRenderer), typeof(WaterFloatingObject));
@@ -80,7 +76,6 @@ public static partial class LevelScenes
         Set(obstacle, "explosionCountdown", 3f);
         Set(obstacle, "damageRadius", 2f);
         dropper.AddComponent<ObstacleDroppingObject>();
-        return obstacle;
     }
 
     /// <summary>Stalactites at the xs under a cave's roof, released by the boat passing a drop trigger at dropX; each hurts the boat it falls on.</summary>
@@ -105,7 +100,7 @@ public static partial class LevelScenes
     }
 
     /// <summary>A shooter on the ground at x that wakes once it is seen and shoots the squid's ink at the boat.</summary>
-    public static ObstacleGroundController GroundShooter(float x)
+    public static void GroundShooter(float x)
     {
         GameObject shooter = Add(null, "GroundShooter", typeof(SpriteRenderer));
         shooter.transform.position = new Vector3(x, -2f, 0f);
@@ -114,11 +109,10 @@ public static partial class LevelScenes
         ObstacleGroundController controller = shooter.AddComponent<ObstacleGroundController>();
         Set(controller, "obstacleShotPrefab", Resources.Load<GameObject>("Prefabs/Fish/Shots/SHOT_Ink"));
         Set(controller, "shotRatio", 1f);
-        return controller;
     }
 
     /// <summary>An attacker in the landscape in front over x that drops a rock (a prefab of the scene, out of play) when the boat enters its peek point at x - 2.</summary>
-    public static ObstacleFromTopController FromTop(float x, float damage)
+    public static void FromTop(float x, float damage)
     {
         GameObject attacker = Add(null, "FromTop");
         attacker.transform.position = new Vector3(x, 14f, 0f);
@@ -138,7 +132,6 @@ public static partial class LevelScenes
         obstacle.obstacleDamage = damage;
         controller.weaponPrefab = rock;
         Trigger("PeekPoint", x - 2f, 8f, 1f, 20f, attacker).AddComponent<PeekAndAttackPoint>();
-        return controller;
     }
 
     /// <summary>A speed change spot at (x, y): a trigger that brakes the boat flying through it.</summary>
@@ -153,8 +146,9 @@ public static partial class LevelScenes
         crate.GetComponent<BoxCollider2D>().size = new Vector2(1f, 2f);
         ObstacleSurfaceController obstacle = crate.AddComponent<ObstacleSurfaceController>();
         obstacle.isDestroyableByWeapon = true;
-        Add(crate, "Explosive", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>().isKinematic = true;
-        crate.transform.Find("Explosive").localPosition = Vector3.zero;
-        crate.transform.Find("Explosive").gameObject.AddComponent<ObstacleWeapon>().lootObject = Resources.Load<GameObject>("Prefabs/LootObjects/" + loot);
+        GameObject explosive = Add(crate, "Explosive", typeof(Rigidbody2D));
+        explosive.transform.localPosition = Vector3.zero;
+        explosive.GetComponent<Rigidbody2D>().isKinematic = true;
+        explosive.AddComponent<ObstacleWeapon>().lootObject = Resources.Load<GameObject>("Prefabs/LootObjects/" + loot);
     }
 }

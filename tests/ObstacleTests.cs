@@ -21,6 +21,13 @@ public class ObstacleTests
             Engine.Frame();
     }
 
+    /// <summary>A short throw of a dynamite from the HUD's weapon button.</summary>
+    static void Throw()
+    {
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+    }
+
     [Fact]
     public void BlockadeBrokenByDynamiteAndTheWatersThatSlowHurtOrTrapTheBoat() => Run(() =>
     {
@@ -37,8 +44,7 @@ public class ObstacleTests
         Rigidbody2D body = boat.GetComponent<Rigidbody2D>();
         GameObject blockade = GameObject.Find("Blockade");
 
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Throw();
         Wait(2f);
         Assert.Equal("BlockadeCracked", blockade.GetComponent<SpriteRenderer>().sprite.name);   // half its health left
         Steer(1f, () => boat.transform.position.x > 3f);
@@ -66,6 +72,7 @@ public class ObstacleTests
         Assert.Equal(16f, health - boat.health, 3);     // 10 less the armor once a drop, not every frame it touches
         AssertNoFaultsSince(log);
     });
+
     [Fact]
     public void RocksStalactitesAndAnAttackerDropOnTheBoatUnderThem() => Run(() =>
     {
@@ -105,10 +112,9 @@ public class ObstacleTests
     {
         int log = Engine.Log.Count;
         LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.CrateWithLoot(-0.2f, "LOOT_SpecialWeapon_Nuke"));
-        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
 
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Throw();
         Wait(3f);
         Assert.Null(GameObject.Find("Crate"));
         LootObjectBase[] loot = UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
@@ -139,14 +145,35 @@ public class ObstacleTests
         Assert.Equal(99.2f, boat.health, 3);            // its ink shot: 1 less the armor
 
         Wait(1f);                                       // the character's stumble over
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Throw();
         for (int frame = 0; frame < 60 * 5 && shooter.enabled; frame++)
             Engine.Frame();
         Assert.False(shooter.enabled);                  // broken by the blast
         float health = boat.health;
         Wait(4f);
         Assert.Equal(health, boat.health);              // and it shoots no more
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void SpeedChangeSpotBrakesTheBoatInTheAirUntilItLands() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.SpeedSpot(8f, 6f, 0.5f));
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Rigidbody2D boat = level.boatController.GetComponent<Rigidbody2D>();
+
+        Steer(1f, () => boat.position.x > 6f);
+        float speed = boat.velocity.x, slowest = speed;
+        Input.SetKey(KeyCode.RightArrow, true);
+        for (int frame = 0; frame < 60 && boat.position.x < 8f; frame++)   // through the spot between two bounces on the water
+        {
+            Engine.Frame();
+            slowest = Mathf.Min(slowest, boat.velocity.x);
+        }
+        Input.SetKey(KeyCode.RightArrow, false);
+        Assert.Equal(speed / 2f, slowest, 3);           // in the air its speed halves each physics step, to half at most
+        Assert.Equal(speed, boat.velocity.x, 3);        // the brake ends where the boat lands
         AssertNoFaultsSince(log);
     });
 }
