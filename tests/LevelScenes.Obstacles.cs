@@ -111,7 +111,10 @@ public static partial class LevelScenes
         Set(controller, "shotRatio", 1f);
     }
 
-    /// <summary>An attacker in the landscape in front over x that drops a rock (a prefab of the scene, out of play) when the boat enters its peek point at x - 2.</summary>
+    /// <summary>
+    /// An attacker over x in the landscape in front (its anchor shifted by that layer's camera) that drops a rock (a prefab of the
+    /// scene, out of play) into the world when the boat enters its peek point at x - 2.
+    /// </summary>
     public static void FromTop(float x, float damage)
     {
         GameObject attacker = Add(null, "FromTop");
@@ -121,7 +124,6 @@ public static partial class LevelScenes
         controller.obstacleAnchor.transform.localPosition = Vector3.zero;
         controller.hasAnimator = false;
         controller.hasOnlyDropWeapon = true;
-        controller.useParallaxOffsets = false;
         GameObject prefabs = GameObject.Find("Prefabs") ?? Add(null, "Prefabs");
         prefabs.SetActive(false);
         GameObject rock = Add(prefabs, "FallingRock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(WaterFloatingObject));

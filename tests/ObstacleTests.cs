@@ -102,7 +102,7 @@ public class ObstacleTests
 
         Steer(2f, () => boat.transform.position.x > 22.5f);   // into the attacker's peek point
         Wait(3f);
-        Assert.Equal(64f, boat.health, 3);              // its rock fell on the boat
+        Assert.Equal(64f, boat.health, 3);              // its rock, dropped from the landscape in front, fell on the boat
         Assert.Null(GameObject.Find("FallingRock(Clone)"));
         AssertNoFaultsSince(log);
     });
