@@ -30,7 +30,7 @@ public static partial class LevelScenes
     }
 
     /// <summary>A stretch of water from x of the given width that slows and hurts the boat in it (its look a child).</summary>
-    public static void BoatAffection(float x, float width, float damagePerSecond)
+    public static ObstacleBoatAffectionController BoatAffection(float x, float width, float damagePerSecond)
     {
         GameObject zone = Trigger("BoatAffection", x + width / 2f, 6f, width, 2f);
         Add(zone, "Look", typeof(SpriteRenderer));
@@ -38,6 +38,7 @@ public static partial class LevelScenes
         affection.slowDownPlayer = true;
         affection.damagePlayer = true;
         affection.damagePerSecond = damagePerSecond;
+        return affection;
     }
 
     /// <summary>A geysir at x that erupts through the water's surface every 2 s for its particles' duration.</summary>

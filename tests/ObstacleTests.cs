@@ -15,10 +15,19 @@ public class ObstacleTests
         Input.SetKey(KeyCode.RightArrow, false);
     }
 
-    static void Wait(float seconds)
+    static void Wait(float seconds, Func<bool> done = null)
     {
-        for (int frame = 0; frame < seconds * 60; frame++)
+        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
             Engine.Frame();
+    }
+
+    /// <summary>The boat's highest speed over a quarter second of steering right, from a tenth of a second on (its speed dips as it bounces on the water).</summary>
+    static float Fastest(Rigidbody2D boat)
+    {
+        float fastest = 0f;
+        Steer(0.1f);
+        Steer(0.25f, () => { fastest = Mathf.Max(fastest, boat.velocity.x); return false; });
+        return fastest;
     }
 
     /// <summary>A short throw of a dynamite from the HUD's weapon button.</summary>
@@ -35,7 +44,7 @@ public class ObstacleTests
         LevelScenes.Register("CANYON_Level_01", 1, () =>
         {
             LevelScenes.Blockade(1f, 2f);
-            LevelScenes.BoatAffection(8f, 4f, 10f);
+            LevelScenes.BoatAffection(8f, 6f, 10f);
             LevelScenes.Geysir(18f, 5f);
             LevelScenes.Trap(22f, 10f);
         });
@@ -52,16 +61,16 @@ public class ObstacleTests
         Assert.True(blockade == null);                 // the boat broke through
         Assert.Equal(99.2f, boat.health, 3);            // 1 less the bathtub's 20 % armor
 
-        Steer(2f, () => boat.transform.position.x > 10f);   // in the slowing, hurting water
+        Steer(2f, () => boat.transform.position.x > 9f);    // in the slowing, hurting water
         float health = boat.health;
         Steer(0.25f);
-        float speed = body.velocity.x;
         Assert.Equal(1.92f, health - boat.health, 3);   // 10 a second less the armor, for 12 physics steps of 0.02 s
+        float slowed = Fastest(body);
         Steer(2f, () => boat.transform.position.x > 14f);
-        Steer(0.2f);
-        Assert.Equal(speed * 2f, body.velocity.x, 3);   // out of it, the boat goes twice as fast
+        Assert.Equal(slowed * 2f, Fastest(body), 3);    // out of it, the boat goes twice as fast
 
-        Steer(2f, () => boat.transform.position.x > 18f);   // on the geysir: 2 s still, then 1 s erupting
+        Steer(2f, () => boat.transform.position.x > 16.5f);   // on the geysir: 2 s still, then 1 s erupting
+        Wait(3f, () => !GameObject.Find("Geysir").GetComponent<Collider2D>().enabled);
         health = boat.health;
         Wait(3f);
         Assert.Equal(8f, health - boat.health, 0);      // 5 a second less the armor, on the boat and on its character
@@ -174,6 +183,33 @@ public class ObstacleTests
         Input.SetKey(KeyCode.RightArrow, false);
         Assert.Equal(speed / 2f, slowest, 3);           // in the air its speed halves each physics step, to half at most
         Assert.Equal(speed, boat.velocity.x, 3);        // the brake ends where the boat lands
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
+    public void WaterThatHidesOnItsTimerGivesTheBoatInItItsSpeedBack() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            ObstacleBoatAffectionController water = LevelScenes.BoatAffection(2f, 24f, 10f);
+            water.reappearAfterTime = true;
+            water.activeTime = 1f;
+            water.deactiveTime = 1f;
+        });
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        Rigidbody2D boat = level.boatController.GetComponent<Rigidbody2D>();
+        Collider2D water = GameObject.Find("BoatAffection").GetComponent<Collider2D>();
+
+        Steer(4f, () => water.enabled);
+        float slowed = Fastest(boat);
+        Steer(3f, () => !water.enabled);                // it shrinks away with the boat in it
+        Assert.Equal(slowed * 2f, Fastest(boat), 3);    // full speed, though the boat never left it
+        Assert.InRange(boat.position.x, 2f, 26f);
+        float health = level.boatController.health;
+        Wait(3f, () => water.enabled);
+        Assert.Equal(health, level.boatController.health);   // no harm while it is away
+        Assert.Equal(slowed, Fastest(boat), 3);         // and slowed again once it is back
         AssertNoFaultsSince(log);
     });
 }
