@@ -296,4 +296,59 @@ public class FishTests
         Assert.Null(GameObject.Find("ScenarioItem"));
         AssertNoFaultsSince(log);
     });
+
+    /// <summary>
+    /// The other kinds that FishCollection names, each in its own zone of a level: each swims, dies by the player's dynamite, floats
+    /// up and is collected by the boat for its own kind's score, no error. (A zone of several kinds draws the kinds that come first in
+    /// its list once one kind has used up its share: its exhausted kinds still count in the draw but no longer in its total.)
+    /// </summary>
+    [Fact]
+    public void EveryOtherKindInItsZoneSwimsDiesAndIsCollectedForItsScore() => Run(() =>
+    {
+        FishController.FishID[] kinds = { FishController.FishID.BIG_BAD, FishController.FishID.NICE_GUY, FishController.FishID.ORANGE,
+            FishController.FishID.RAINBOWFISH, FishController.FishID.SALMON, FishController.FishID.JELLYFISH, FishController.FishID.SWORD,
+            FishController.FishID.SCULPINS, FishController.FishID.KOI, FishController.FishID.BLOWFISH };
+        LevelScenes.Register("CANYON_Level_01", kinds.Length, () =>
+        {
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                GameObject zone = GameObject.Find("FishingZone" + (i + 1));
+                zone.transform.position = new Vector3(LevelScenes.FirstZoneX + 14f * i, 0f, 0f);
+                foreach (string count in new[] { "fishSpawnLimit", "minFishOnScreen", "maxFishOnScreen" })
+                    Set(zone.GetComponent<FishSpawnerZone>(), count, 2);
+                Set(zone.GetComponent<FishSpawnerZone>(), "defaultFishes", new[] { new FishSpawnerBase.FishSpawnData { fishPrefab = FishCollection.GetFishObject(kinds[i]) } });
+            }
+        });
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        UserProfile profile = Singleton<UserProfile>.SharedInstance();
+        var swum = new HashSet<FishController.FishID>();
+        var start = new Dictionary<FishController, float>();
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            // The player throws at the zone (held back until the previous zone lets the camera go) until a fish of it dies.
+            Transform container = GameObject.Find("FishingZone" + (i + 1)).transform.Find("FishSpawnContainer");
+            FishController dead = null;
+            for (int t = 0; t < 60 && dead == null; t++)
+            {
+                Steer(container.position.x - 2f, 0.5f, frame =>
+                {
+                    Throw(frame == 0 || frame == 5 ? frame : 1);
+                    foreach (FishController f in container.GetComponentsInChildren<FishController>().Where(f => f.GetFishState() != FishController.State.DEAD))
+                        if (!start.TryAdd(f, f.transform.position.x) && Mathf.Abs(f.transform.position.x - start[f]) > 1f)
+                            swum.Add(f.fishID);
+                });
+                dead = container.GetComponentsInChildren<FishController>().FirstOrDefault(f => f.GetFishState() == FishController.State.DEAD);
+            }
+            // It floats up where it died and the boat takes it.
+            float x = dead.transform.position.x;
+            for (int t = 0; t < 30 && !profile.collectedLevelFish.ContainsKey(kinds[i]); t++)
+                Steer(x, 0.5f);
+            Assert.Contains(kinds[i], profile.collectedLevelFish.Keys);
+        }
+        Assert.Equal(kinds.ToHashSet(), swum);
+        Assert.Equal(kinds.ToHashSet(), profile.collectedLevelFish.Keys.ToHashSet());
+        Assert.Equal(profile.collectedLevelFish.Sum(p => p.Value * FishCollection.GetFishObject(p.Key).GetComponent<FishController>().scoreValue), profile.GetCurrentLevelScore());
+        AssertNoFaultsSince(log);
+    });
 }
