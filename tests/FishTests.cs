@@ -351,4 +351,45 @@ public class FishTests
         Assert.Equal(profile.collectedLevelFish.Sum(p => p.Value * FishCollection.GetFishObject(p.Key).GetComponent<FishController>().scoreValue), profile.GetCurrentLevelScore());
         AssertNoFaultsSince(log);
     });
+
+    /// <summary>
+    /// The blowfish, near the boat, blows itself up (FishBlowUpBehaviour): puffed up behind its armor, the player's blasts wear the
+    /// armor and not its health; when its time is up it shrinks back, armor gone, and the blasts hurt it again.
+    /// </summary>
+    [Fact]
+    public void TheBlowfishBlowsUpNearTheBoatBehindItsArmorUntilItsTimeIsUp() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, null, FishController.FishID.BLOWFISH);
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishController[] fish = GameObject.Find("FishSpawnContainer").GetComponentsInChildren<FishController>();
+        FishController blown = null;
+        float health = 0f;
+        bool wasPuffed = false, full = false, worn = false, shrunk = false, hurt = false;
+        for (int i = 0; i < 40 && !hurt; i++)
+            Steer(blown == null ? LevelScenes.FirstZoneX + 4f : blown.transform.position.x - 2f, 0.5f, frame =>
+            {
+                Throw(frame == 0 || frame == 5 ? frame : 1);
+                blown ??= fish.FirstOrDefault(f => f.CurrentFishBehaviour is FishBlowUpBehaviour);
+                bool puffed = blown?.CurrentFishBehaviour is FishBlowUpBehaviour;
+                if (puffed && !wasPuffed)
+                {
+                    health = blown.GetCurrentHealth();
+                    Assert.InRange(Vector2.Distance(blown.transform.position, level.boatController.transform.position), 0f, 10f);
+                }
+                if (puffed || wasPuffed)
+                    Assert.Equal(puffed, blown.GetArmorIsActive() && blown.transform.Find("BlowUpMaskObj").gameObject.activeSelf);
+                if (puffed)
+                    Assert.Equal(health, blown.GetCurrentHealth());
+                // Its armor fills in a second (hits then are lost), then blasts wear it.
+                full |= puffed && blown.transform.Find("ArmorBar/Bar").localScale.x >= 1f;
+                worn |= full && puffed && blown.transform.Find("ArmorBar/Bar").localScale.x < 1f;
+                shrunk |= wasPuffed && !puffed;
+                hurt |= shrunk && !puffed && blown.GetCurrentHealth() < health;
+                wasPuffed = puffed;
+            });
+        Assert.True(worn);
+        Assert.True(hurt);
+        AssertNoFaultsSince(log);
+    });
 }
