@@ -260,37 +260,47 @@ public class FishTests
     });
 
     /// <summary>
-    /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
-    /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
+    /// Two fish situations in the zone, a BBQ (two fish on their spots, one dancing, an item, the fire's glow) and a totem whose glow and
+    /// hearts emit in turn: the fish keep to their spots while the scenes step on; the player's dynamite bursting nearby scares them,
+    /// the situations end, their fish flee and their items sink away.
     /// </summary>
     [Fact]
     public void ASituationIsScaredByABlastNearby() => Run(() =>
     {
-        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.Situation(GameObject.Find("FishingZone1"), 8f,
-            new[] { ScenarioSpot.availableAnimations.TALKING, ScenarioSpot.availableAnimations.LOVE }, "FISH_BassFish", "FISH_Catfish"));
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            var animations = new[] { ScenarioSpot.availableAnimations.TALKING, ScenarioSpot.availableAnimations.LOVE };
+            LevelScenes.Situation(GameObject.Find("FishingZone1"), 4f, animations, false, "FISH_BassFish", "FISH_Catfish");
+            LevelScenes.Situation(GameObject.Find("FishingZone1"), 9f, animations, true, "FISH_Koifish", "FISH_SalmonFish");
+        });
         LevelController level = LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
-        FishSituations situation = GameObject.Find("FishingZone1").GetComponentInChildren<FishSituations>(true);
-        FishController[] fish = situation.GetComponentsInChildren<FishController>();
-        Transform[] spots = situation.GetComponentsInChildren<ScenarioSpot>().Select(s => s.transform).ToArray();
-        SpriteRenderer glow = situation.transform.Find("FireGlow").GetComponent<SpriteRenderer>();
-        Assert.Equal(2, fish.Length);
+        FishSituations[] situations = GameObject.Find("FishingZone1").GetComponentsInChildren<FishSituations>(true);
+        FishController[] fish = situations.SelectMany(s => s.GetComponentsInChildren<FishController>()).ToArray();
+        Transform[] spots = situations.SelectMany(s => s.GetComponentsInChildren<ScenarioSpot>()).Select(s => s.transform).ToArray();
+        SpriteRenderer glow = situations[0].transform.Find("FireGlow").GetComponent<SpriteRenderer>();
+        ParticleSystem[] totem = { Child(situations[1], "Totem_glow").GetComponent<ParticleSystem>(), Child(situations[1], "Totem_hearts").GetComponent<ParticleSystem>() };
+        Assert.Equal(4, fish.Length);
 
-        // The boat comes close: the fish stay at their spots, the fire glows on.
+        // The boat comes close: the fish stay at their spots, the fire glows on, the totem's glow and hearts go on and off.
         var glowing = new HashSet<float>();
+        var emitting = new HashSet<(int, float)>();
         Steer(LevelScenes.FirstZoneX + 2f, 6f, frame =>
         {
             Assert.All(fish.Zip(spots), p => Assert.InRange(p.First.transform.position.x - p.Second.position.x, -2f, 2f));
             Assert.All(fish, f => Assert.Equal(FishController.State.SITUATION, f.GetFishState()));
             glowing.Add(glow.color.a);
+            emitting.Add((0, totem[0].emissionRate));
+            emitting.Add((1, totem[1].emissionRate));
         });
-        Assert.True(situation.GetScenarioIsPlaying());
+        Assert.All(situations, s => Assert.True(s.GetScenarioIsPlaying()));
         Assert.True(glowing.Count > 1 && glowing.All(a => a >= 0.6f && a <= 1f));
+        Assert.Equal(new HashSet<(int, float)> { (0, 0f), (0, 10f), (1, 0f), (1, 5f) }, emitting);
 
-        // The player throws: a blast nearby scares the fish, the situation ends and its item sinks away.
-        for (int i = 0; i < 20 && situation.GetScenarioIsPlaying(); i++)
+        // The player throws: a blast nearby scares the fish, the situations end and their items sink away.
+        for (int i = 0; i < 20 && situations.Any(s => s.GetScenarioIsPlaying()); i++)
             Steer(LevelScenes.FirstZoneX + 4f, 0.5f, Throw);
-        Assert.False(situation.GetScenarioIsPlaying());
+        Assert.All(situations, s => Assert.False(s.GetScenarioIsPlaying()));
         Assert.All(fish, f => Assert.Contains(f.GetFishState(), new[] { FishController.State.FEAR, FishController.State.DEAD }));
         Steer(LevelScenes.FirstZoneX + 4f, 3f);
         Assert.Null(GameObject.Find("ScenarioItem"));

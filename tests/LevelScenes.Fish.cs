@@ -42,11 +42,13 @@ public static partial class LevelScenes
     /// <summary>
     /// A fish situation in a zone at its local x under the water (the zone's spawner counts its fish): a FishSituationController over
     /// its scenario, whose FishSituations puts the given fish on its ScenarioObject spots (each stepping through the animations), a
-    /// ScenarioItem, a BBQ fire whose glow flickers (FishSituationBBQ), a dancing spot and a situation sound (FishSituationHandleSound).
+    /// ScenarioItem, its base object (a BBQ fire whose glow flickers, FishSituationBBQ, or a totem, FishSituationTotem, whose glow and
+    /// hearts emit in turn on its 10 s cycle: glow from 0 to 5 s, hearts from 2 to 7 s), a dancing spot and a situation sound
+    /// (FishSituationHandleSound).
     /// </summary>
-    public static FishSituations Situation(GameObject zone, float x, ScenarioSpot.availableAnimations[] animations, params string[] fish)
+    public static FishSituations Situation(GameObject zone, float x, ScenarioSpot.availableAnimations[] animations, bool totem, params string[] fish)
     {
-        GameObject situation = Add(zone, "FishSituation");
+        GameObject situation = Add(zone, totem ? "FishSituationTotem" : "FishSituationBBQ");
         situation.transform.localPosition = new Vector3(x, 2f, 0f);
         GameObject scenario = Add(situation, "Scenario");
         scenario.transform.localPosition = Vector3.zero;
@@ -62,13 +64,22 @@ public static partial class LevelScenes
         }
         scenario.transform.GetChild(0).gameObject.AddComponent<FishSituationDancing>();
         Add(scenario, "ScenarioItem", typeof(SpriteRenderer)).transform.localPosition = new Vector3(0f, -1f, 0f);
-        FishSituationBBQ bbq = scenario.AddComponent<FishSituationBBQ>();
-        Set(bbq, "fireGlow", Add(scenario, "FireGlow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
+        FishSituationBase baseObject = totem ? scenario.AddComponent<FishSituationTotem>() : scenario.AddComponent<FishSituationBBQ>();
+        if (totem)
+            foreach ((string part, float start, float stop, int intensity) in new[] { ("glow", 0f, 5f, 10), ("hearts", 2f, 7f, 5) })
+            {
+                Set(baseObject, part, Add(scenario, "Totem_" + part, typeof(ParticleSystem)).GetComponent<ParticleSystem>());
+                Set(baseObject, part + "Start", start);
+                Set(baseObject, part + "Stop", stop);
+                Set(baseObject, part + "Intensity", intensity);
+            }
+        else
+            Set(baseObject, "fireGlow", Add(scenario, "FireGlow", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>());
         GameObject sound = Add(scenario, "GroupSituationSFX/SFX_BBQ", typeof(AudioSource));
         Set(scenario.AddComponent<FishSituationHandleSound>(), "clip", sound.GetComponent<AudioSource>());
         FishSituations situations = scenario.AddComponent<FishSituations>();
         situations.instantiateFish = fish.Select(f => Resources.Load<GameObject>("Prefabs/Fish/DefaultFish/" + f)).ToArray();
-        Set(situations, "baseObjectScript", bbq);
+        Set(situations, "baseObjectScript", baseObject);
         Set(situations, "loopScenario", true);
         Set(situation.AddComponent<FishSituationController>(), "scenario", scenario);
         return situations;
