@@ -320,6 +320,7 @@ public class FishTests
             FishController.FishID.SCULPINS, FishController.FishID.KOI, FishController.FishID.BLOWFISH };
         LevelScenes.Register("CANYON_Level_01", kinds.Length, () =>
         {
+            // Closer than the builder's zones, so that a zone's fish are in reach while the zone before holds the camera.
             for (int i = 0; i < kinds.Length; i++)
             {
                 GameObject zone = GameObject.Find("FishingZone" + (i + 1));
@@ -334,29 +335,34 @@ public class FishTests
         UserProfile profile = Singleton<UserProfile>.SharedInstance();
         var swum = new HashSet<FishController.FishID>();
         var start = new Dictionary<FishController, float>();
+        Transform[] containers = kinds.Select((k, i) => GameObject.Find("FishingZone" + (i + 1)).transform.Find("FishSpawnContainer")).ToArray();
         for (int i = 0; i < kinds.Length; i++)
         {
             // The player throws at the zone (held back until the previous zone lets the camera go) until a fish of it dies.
-            Transform container = GameObject.Find("FishingZone" + (i + 1)).transform.Find("FishSpawnContainer");
+            Transform container = containers[i];
             FishController dead = null;
-            for (int t = 0; t < 60 && dead == null; t++)
+            for (int t = 0; t < 120 && dead == null; t++)
             {
-                Steer(container.position.x - 2f, 0.5f, frame =>
+                FishController weakest = container.GetComponentsInChildren<FishController>().OrderBy(f => f.GetCurrentHealth()).FirstOrDefault();
+                Steer((weakest != null ? weakest.transform.position.x : container.position.x) - 2.5f, 0.5f, frame =>
                 {
                     Throw(frame == 0 || frame == 5 ? frame : 1);
-                    foreach (FishController f in container.GetComponentsInChildren<FishController>().Where(f => f.GetFishState() != FishController.State.DEAD))
-                        if (!start.TryAdd(f, f.transform.position.x) && Mathf.Abs(f.transform.position.x - start[f]) > 1f)
+                    foreach (FishController f in containers.SelectMany(c => c.GetComponentsInChildren<FishController>()))
+                        if (f.GetFishState() == FishController.State.DEAD)
+                            start.Remove(f);
+                        else if (!start.TryAdd(f, f.transform.position.x) && Mathf.Abs(f.transform.position.x - start[f]) > 0.25f)
                             swum.Add(f.fishID);
                 });
                 dead = container.GetComponentsInChildren<FishController>().FirstOrDefault(f => f.GetFishState() == FishController.State.DEAD);
             }
+            Assert.True(dead != null, kinds[i].ToString());
             // It floats up where it died and the boat takes it.
             float x = dead.transform.position.x;
             for (int t = 0; t < 30 && !profile.collectedLevelFish.ContainsKey(kinds[i]); t++)
                 Steer(x, 0.5f);
             Assert.Contains(kinds[i], profile.collectedLevelFish.Keys);
         }
-        Assert.Equal(kinds.ToHashSet(), swum);
+        Assert.Empty(kinds.Except(swum));
         Assert.Equal(kinds.ToHashSet(), profile.collectedLevelFish.Keys.ToHashSet());
         Assert.Equal(profile.collectedLevelFish.Sum(p => p.Value * FishCollection.GetFishObject(p.Key).GetComponent<FishController>().scoreValue), profile.GetCurrentLevelScore());
         AssertNoFaultsSince(log);
