@@ -371,40 +371,152 @@ public class FishTests
     });
 
     /// <summary>
-    /// A fish situation in the zone (a BBQ: two fish on their spots, one dancing, an item, the fire's glow): the fish keep to their spots
-    /// while its scenes step on; the player's dynamite bursting nearby scares them, the situation ends, its fish flee and its item sinks away.
+    /// Two fish situations in the zone, a BBQ (two fish on their spots, one dancing, an item, the fire's glow) and a totem whose glow and
+    /// hearts emit in turn: the fish keep to their spots while the scenes step on; the player's dynamite bursting nearby scares them,
+    /// the situations end, their fish flee and their items sink away.
     /// </summary>
     [Fact]
     public void ASituationIsScaredByABlastNearby() => Run(() =>
     {
-        LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.Situation(GameObject.Find("FishingZone1"), 8f,
-            new[] { ScenarioSpot.availableAnimations.TALKING, ScenarioSpot.availableAnimations.LOVE }, "FISH_BassFish", "FISH_Catfish"));
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            var animations = new[] { ScenarioSpot.availableAnimations.TALKING, ScenarioSpot.availableAnimations.LOVE };
+            LevelScenes.Situation(GameObject.Find("FishingZone1"), 4f, animations, false, "FISH_BassFish", "FISH_Catfish");
+            LevelScenes.Situation(GameObject.Find("FishingZone1"), 9f, animations, true, "FISH_Koifish", "FISH_SalmonFish");
+        });
         LevelController level = LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
-        FishSituations situation = GameObject.Find("FishingZone1").GetComponentInChildren<FishSituations>(true);
-        FishController[] fish = situation.GetComponentsInChildren<FishController>();
-        Transform[] spots = situation.GetComponentsInChildren<ScenarioSpot>().Select(s => s.transform).ToArray();
-        SpriteRenderer glow = situation.transform.Find("FireGlow").GetComponent<SpriteRenderer>();
-        Assert.Equal(2, fish.Length);
+        FishSituations[] situations = GameObject.Find("FishingZone1").GetComponentsInChildren<FishSituations>(true);
+        FishController[] fish = situations.SelectMany(s => s.GetComponentsInChildren<FishController>()).ToArray();
+        Transform[] spots = situations.SelectMany(s => s.GetComponentsInChildren<ScenarioSpot>()).Select(s => s.transform).ToArray();
+        SpriteRenderer glow = situations[0].transform.Find("FireGlow").GetComponent<SpriteRenderer>();
+        ParticleSystem[] totem = { Child(situations[1], "Totem_glow").GetComponent<ParticleSystem>(), Child(situations[1], "Totem_hearts").GetComponent<ParticleSystem>() };
+        Assert.Equal(4, fish.Length);
 
-        // The boat comes close: the fish stay at their spots, the fire glows on.
+        // The boat comes close: the fish stay at their spots, the fire glows on, the totem's glow and hearts go on and off.
         var glowing = new HashSet<float>();
+        var emitting = new HashSet<(int, float)>();
         Steer(LevelScenes.FirstZoneX + 2f, 6f, frame =>
         {
             Assert.All(fish.Zip(spots), p => Assert.InRange(p.First.transform.position.x - p.Second.position.x, -2f, 2f));
             Assert.All(fish, f => Assert.Equal(FishController.State.SITUATION, f.GetFishState()));
             glowing.Add(glow.color.a);
+            emitting.Add((0, totem[0].emissionRate));
+            emitting.Add((1, totem[1].emissionRate));
         });
-        Assert.True(situation.GetScenarioIsPlaying());
+        Assert.All(situations, s => Assert.True(s.GetScenarioIsPlaying()));
         Assert.True(glowing.Count > 1 && glowing.All(a => a >= 0.6f && a <= 1f));
+        Assert.Equal(new HashSet<(int, float)> { (0, 0f), (0, 10f), (1, 0f), (1, 5f) }, emitting);
 
-        // The player throws: a blast nearby scares the fish, the situation ends and its item sinks away.
-        for (int i = 0; i < 20 && situation.GetScenarioIsPlaying(); i++)
+        // The player throws: a blast nearby scares the fish, the situations end and their items sink away.
+        for (int i = 0; i < 20 && situations.Any(s => s.GetScenarioIsPlaying()); i++)
             Steer(LevelScenes.FirstZoneX + 4f, 0.5f, Throw);
-        Assert.False(situation.GetScenarioIsPlaying());
+        Assert.All(situations, s => Assert.False(s.GetScenarioIsPlaying()));
         Assert.All(fish, f => Assert.Contains(f.GetFishState(), new[] { FishController.State.FEAR, FishController.State.DEAD }));
         Steer(LevelScenes.FirstZoneX + 4f, 3f);
         Assert.Null(GameObject.Find("ScenarioItem"));
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
+    /// The other kinds that FishCollection names, each in its own zone of a level: each swims, dies by the player's dynamite, floats
+    /// up and is collected by the boat for its own kind's score, no error. (A zone of several kinds draws the kinds that come first in
+    /// its list once one kind has used up its share: its exhausted kinds still count in the draw but no longer in its total.)
+    /// </summary>
+    [Fact]
+    public void EveryOtherKindInItsZoneSwimsDiesAndIsCollectedForItsScore() => Run(() =>
+    {
+        FishController.FishID[] kinds = { FishController.FishID.BIG_BAD, FishController.FishID.NICE_GUY, FishController.FishID.ORANGE,
+            FishController.FishID.RAINBOWFISH, FishController.FishID.SALMON, FishController.FishID.JELLYFISH, FishController.FishID.SWORD,
+            FishController.FishID.SCULPINS, FishController.FishID.KOI, FishController.FishID.BLOWFISH };
+        LevelScenes.Register("CANYON_Level_01", kinds.Length, () =>
+        {
+            // Closer than the builder's zones, so that a zone's fish are in reach while the zone before holds the camera.
+            for (int i = 0; i < kinds.Length; i++)
+            {
+                GameObject zone = GameObject.Find("FishingZone" + (i + 1));
+                zone.transform.position = new Vector3(LevelScenes.FirstZoneX + 14f * i, 0f, 0f);
+                foreach (string count in new[] { "fishSpawnLimit", "minFishOnScreen", "maxFishOnScreen" })
+                    Set(zone.GetComponent<FishSpawnerZone>(), count, 2);
+                Set(zone.GetComponent<FishSpawnerZone>(), "defaultFishes", new[] { new FishSpawnerBase.FishSpawnData { fishPrefab = FishCollection.GetFishObject(kinds[i]) } });
+            }
+        });
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        UserProfile profile = Singleton<UserProfile>.SharedInstance();
+        var swum = new HashSet<FishController.FishID>();
+        var start = new Dictionary<FishController, float>();
+        Transform[] containers = kinds.Select((k, i) => GameObject.Find("FishingZone" + (i + 1)).transform.Find("FishSpawnContainer")).ToArray();
+        for (int i = 0; i < kinds.Length; i++)
+        {
+            // The player throws at the zone (held back until the previous zone lets the camera go) until a fish of it dies.
+            Transform container = containers[i];
+            FishController dead = null;
+            for (int t = 0; t < 120 && dead == null; t++)
+            {
+                FishController weakest = container.GetComponentsInChildren<FishController>().OrderBy(f => f.GetCurrentHealth()).FirstOrDefault();
+                Steer((weakest != null ? weakest.transform.position.x : container.position.x) - 2.5f, 0.5f, frame =>
+                {
+                    Throw(frame == 0 || frame == 5 ? frame : 1);
+                    foreach (FishController f in containers.SelectMany(c => c.GetComponentsInChildren<FishController>()))
+                        if (f.GetFishState() == FishController.State.DEAD)
+                            start.Remove(f);
+                        else if (!start.TryAdd(f, f.transform.position.x) && Mathf.Abs(f.transform.position.x - start[f]) > 0.25f)
+                            swum.Add(f.fishID);
+                });
+                dead = container.GetComponentsInChildren<FishController>().FirstOrDefault(f => f.GetFishState() == FishController.State.DEAD);
+            }
+            Assert.True(dead != null, kinds[i].ToString());
+            // It floats up where it died and the boat takes it.
+            float x = dead.transform.position.x;
+            for (int t = 0; t < 30 && !profile.collectedLevelFish.ContainsKey(kinds[i]); t++)
+                Steer(x, 0.5f);
+            Assert.Contains(kinds[i], profile.collectedLevelFish.Keys);
+        }
+        Assert.Empty(kinds.Except(swum));
+        Assert.Equal(kinds.ToHashSet(), profile.collectedLevelFish.Keys.ToHashSet());
+        Assert.Equal(profile.collectedLevelFish.Sum(p => p.Value * FishCollection.GetFishObject(p.Key).GetComponent<FishController>().scoreValue), profile.GetCurrentLevelScore());
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>
+    /// The blowfish, near the boat, blows itself up (FishBlowUpBehaviour): puffed up behind its armor, the player's blasts wear the
+    /// armor and not its health; when its time is up it shrinks back, armor gone, and the blasts hurt it again.
+    /// </summary>
+    [Fact]
+    public void TheBlowfishBlowsUpNearTheBoatBehindItsArmorUntilItsTimeIsUp() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, null, FishController.FishID.BLOWFISH);
+        LevelController level = LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        FishController[] fish = GameObject.Find("FishSpawnContainer").GetComponentsInChildren<FishController>();
+        FishController blown = null;
+        float health = 0f;
+        bool wasPuffed = false, full = false, worn = false, shrunk = false, hurt = false;
+        for (int i = 0; i < 40 && !hurt; i++)
+            Steer(blown == null ? LevelScenes.FirstZoneX + 4f : blown.transform.position.x - 2f, 0.5f, frame =>
+            {
+                Throw(frame == 0 || frame == 5 ? frame : 1);
+                blown ??= fish.FirstOrDefault(f => f.CurrentFishBehaviour is FishBlowUpBehaviour);
+                bool puffed = blown?.CurrentFishBehaviour is FishBlowUpBehaviour;
+                if (puffed && !wasPuffed)
+                {
+                    health = blown.GetCurrentHealth();
+                    Assert.InRange(Vector2.Distance(blown.transform.position, level.boatController.transform.position), 0f, 10f);
+                }
+                if (puffed || wasPuffed)
+                    Assert.Equal(puffed, blown.GetArmorIsActive() && blown.transform.Find("BlowUpMaskObj").gameObject.activeSelf);
+                if (puffed)
+                    Assert.Equal(health, blown.GetCurrentHealth());
+                // Its armor fills in a second (hits then are lost), then blasts wear it.
+                full |= puffed && blown.transform.Find("ArmorBar/Bar").localScale.x >= 1f;
+                worn |= full && puffed && blown.transform.Find("ArmorBar/Bar").localScale.x < 1f;
+                shrunk |= wasPuffed && !puffed;
+                hurt |= shrunk && !puffed && blown.GetCurrentHealth() < health;
+                wasPuffed = puffed;
+            });
+        Assert.True(worn);
+        Assert.True(hurt);
         AssertNoFaultsSince(log);
     });
 }
