@@ -196,6 +196,8 @@ namespace UnityEngine
 		const int DefaultRaycastLayers = ~(1 << 2);
 		internal static readonly Vector2 gravity = new Vector2(0f, -9.81f);
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+		// The same pairs in the order they were found, so that the messages go out in an order that repeats from run to run.
+		static List<(Collider2D, Collider2D)> contactOrder = new List<(Collider2D, Collider2D)>();
 
 		static IEnumerable<Collider2D> Colliders(int layerMask)
 		{
@@ -293,6 +295,7 @@ namespace UnityEngine
 			}
 
 			HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+			List<(Collider2D, Collider2D)> nowOrder = new List<(Collider2D, Collider2D)>();
 			List<(Collider2D, Collider2D)> entered = new List<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
@@ -302,14 +305,14 @@ namespace UnityEngine
 					Rigidbody2D ra = a.GetComponentInParent<Rigidbody2D>(), rb = b.GetComponentInParent<Rigidbody2D>();
 					if (ra != null && ra == rb) continue;
 					(Collider2D, Collider2D) key = contacts.Contains((b, a)) ? (b, a) : (a, b);
-					now.Add(key);
+					if (now.Add(key)) nowOrder.Add(key);
 					if (!contacts.Contains(key)) entered.Add(key);
 				}
 			List<(Collider2D, Collider2D)> exited = new List<(Collider2D, Collider2D)>();
-			foreach ((Collider2D, Collider2D) key in contacts) if (!now.Contains(key)) exited.Add(key);
-			HashSet<(Collider2D, Collider2D)> stayed = new HashSet<(Collider2D, Collider2D)>(now);
-			stayed.ExceptWith(entered);
+			foreach ((Collider2D, Collider2D) key in contactOrder) if (!now.Contains(key)) exited.Add(key);
+			List<(Collider2D, Collider2D)> stayed = nowOrder.FindAll(contacts.Contains);
 			contacts = now;
+			contactOrder = nowOrder;
 
 			foreach ((Collider2D a, Collider2D b) in entered) Send(a, b, "OnTriggerEnter2D", "OnCollisionEnter2D");
 			foreach ((Collider2D a, Collider2D b) in stayed) Send(a, b, "OnTriggerStay2D", null);
@@ -352,6 +355,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Reset() => contacts.Clear();
+		internal static void Reset() { contacts.Clear(); contactOrder.Clear(); }
 	}
 }

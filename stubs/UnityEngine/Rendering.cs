@@ -9,7 +9,7 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		static HashSet<Renderer> visible = new HashSet<Renderer>();
+		static List<Renderer> visible = new List<Renderer>();   // in the order found, so that the messages repeat from run to run
 		Material mat;
 
 		public bool enabled { get; set; } = true;
@@ -40,7 +40,7 @@ namespace UnityEngine
 		internal static void RenderFrame()
 		{
 			Camera cam = Camera.main;
-			HashSet<Renderer> now = new HashSet<Renderer>();
+			List<Renderer> now = new List<Renderer>();
 			if (cam != null)
 			{
 				Vector3 c = cam.transform.position;
@@ -53,12 +53,13 @@ namespace UnityEngine
 					if (hi.x >= c.x - hw && lo.x <= c.x + hw && hi.y >= c.y - hh && lo.y <= c.y + hh) now.Add(r);
 				}
 			}
-			HashSet<Renderer> was = visible;
+			List<Renderer> was = visible;
 			visible = now;
+			HashSet<Renderer> nowSet = new HashSet<Renderer>(now), wasSet = new HashSet<Renderer>(was);
 			foreach (Renderer r in was)
-				if (!now.Contains(r) && r != null) r.gameObject.SendMessage("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+				if (!nowSet.Contains(r) && r != null) r.gameObject.SendMessage("OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
 			foreach (Renderer r in now)
-				if (!was.Contains(r) && r != null) r.gameObject.SendMessage("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
+				if (!wasSet.Contains(r) && r != null) r.gameObject.SendMessage("OnBecameVisible", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
