@@ -114,17 +114,21 @@ public static partial class LevelScenes
 
     /// <summary>
     /// An attacker over x in the landscape in front (its anchor shifted by that layer's camera) that drops a rock (a prefab of the
-    /// scene, out of play) into the world when the boat enters its peek point at x - 2.
+    /// scene, out of play) into the world when the boat enters its peek point at x - 2; given its prefab (under Prefabs/Obstacles),
+    /// the attacker peeks first and throws the rock in its attack's animation, then it ends.
     /// </summary>
-    public static void FromTop(float x, float damage)
+    public static void FromTop(float x, float damage, string attackerPrefab = null)
     {
         GameObject attacker = Add(null, "FromTop");
         attacker.transform.position = new Vector3(x, 14f, 0f);
         ObstacleFromTopController controller = attacker.AddComponent<ObstacleFromTopController>();
         controller.obstacleAnchor = Add(attacker, "Anchor", typeof(SpriteRenderer));
         controller.obstacleAnchor.transform.localPosition = Vector3.zero;
-        controller.hasAnimator = false;
-        controller.hasOnlyDropWeapon = true;
+        controller.hasAnimator = attackerPrefab != null;
+        controller.hasPeekAnimation = attackerPrefab != null;
+        controller.hasOnlyDropWeapon = attackerPrefab == null;
+        if (attackerPrefab != null)
+            controller.obstaclePrefab = Resources.Load<GameObject>("Prefabs/Obstacles/" + attackerPrefab);
         GameObject prefabs = GameObject.Find("Prefabs") ?? Add(null, "Prefabs");
         prefabs.SetActive(false);
         GameObject rock = Add(prefabs, "FallingRock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(WaterFloatingObject));

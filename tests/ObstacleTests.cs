@@ -86,11 +86,12 @@ public class ObstacleTests
     public void RocksStalactitesAndAnAttackerDropOnTheBoatUnderThem() => Run(() =>
     {
         int log = Engine.Log.Count;
-        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        LevelScenes.Register("CANYON_Level_01", 2, () =>
         {
             LevelScenes.DroppingRock(6f, 20f);
             LevelScenes.Stalactites(12f, 10f, 16f, 17f);
             LevelScenes.FromTop(24f, 5f);
+            LevelScenes.FromTop(34f, 5f, "FromTopAttacker");
         });
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         BoatController boat = level.boatController;
@@ -113,6 +114,16 @@ public class ObstacleTests
         Wait(3f);
         Assert.Equal(64f, boat.health, 3);              // its rock, dropped from the landscape in front, fell on the boat
         Assert.Null(GameObject.Find("FallingRock(Clone)"));
+
+        ObstacleFromTopController attacker = Array.Find(UnityEngine.Object.FindObjectsOfType<ObstacleFromTopController>(), c => c.hasAnimator);
+        Steer(2f, () => boat.transform.position.x > 32.5f);   // into the animated attacker's peek point
+        Wait(0.5f);                                     // it peeks from the landscape in front
+        Assert.Equal(Animator.StringToHash("Peek"), attacker.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).shortNameHash);
+        Wait(2.5f);                                     // then it throws its rock in its attack and ends
+        Assert.True(attacker == null);
+        Assert.NotNull(GameObject.Find("FallingRock(Clone)"));
+        Steer(4f, () => GameObject.Find("FallingRock(Clone)") == null);   // into it, floating ahead on the water
+        Assert.Equal(60f, boat.health, 3);              // 5 less the armor
         AssertNoFaultsSince(log);
     });
 
