@@ -28,6 +28,16 @@ public class FishTests
         Input.SetKey(KeyCode.LeftArrow, false);
     }
 
+    /// <summary>The boss's hint marked as seen, the boat steered on until the camera meets the boss's spot and the boss comes out.</summary>
+    static FishController MeetBoss()
+    {
+        FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
+        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
+        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
+            Steer(34f, 0.5f);
+        return boss;
+    }
+
     /// <summary>The HUD's weapon button pressed and let go, as NGUI sends it: the character throws a dynamite.</summary>
     static void Throw(int frame)
     {
@@ -194,10 +204,7 @@ public class FishTests
         });
         LevelController level = LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
-        FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
-        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
-        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
-            Steer(34f, 0.5f);
+        FishController boss = MeetBoss();
         Assert.True(boss.gameObject.activeInHierarchy);
 
         var hurtBy = new Dictionary<Type, float>();
@@ -287,10 +294,7 @@ public class FishTests
         LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
         BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
-        FishController boss = zone.GetFishController();
-        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
-        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
-            Steer(34f, 0.5f);
+        FishController boss = MeetBoss();
         LifetimeObject[] items = zone.GetComponentsInChildren<LifetimeObject>(true);
         Assert.Equal(3, items.Length);
         Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
@@ -347,10 +351,7 @@ public class FishTests
         LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
         BossZone zone = UnityEngine.Object.FindObjectOfType<BossZone>();
-        FishController boss = zone.GetFishController();
-        UserProfile.SharedInstance().GetSaveData().tutorialSaveData.SetHintFinished(TutorialHint.HintID.POPUP_BOSSFISH);
-        for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
-            Steer(34f, 0.5f);
+        FishController boss = MeetBoss();
         Transform item = zone.GetComponentsInChildren<LifetimeObject>(true).Single().transform, bar = Child(boss, "Bar").transform;
         float low = bar.localScale.x, healed = 0f, at = 0f;
         bool shown = false;

@@ -2,19 +2,11 @@ using System;
 using UnityEngine;
 using Xunit;
 using static GameWorld;
+using static LevelScenes;
 
 /// <summary>The level's parts: obstacles and the boat's damage, sinking and revive, the other ways a level ends, loot and chests.</summary>
 public class LevelPartsTests
 {
-    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), steering right (or by key), until done says so.</summary>
-    static void Steer(float seconds, Func<bool> done = null, KeyCode key = KeyCode.RightArrow)
-    {
-        Input.SetKey(key, true);
-        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
-            Engine.Frame();
-        Input.SetKey(key, false);
-    }
-
     static LootObjectBase[] Loot => UnityEngine.Object.FindObjectsOfType<LootObjectBase>();
 
     static string Header => Child(GameObject.Find("NGUI_UI_Root").transform, "LabelHeader").GetComponent<UILabel>().text;
@@ -124,8 +116,7 @@ public class LevelPartsTests
         int log = Engine.Log.Count;
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Player.fishingBox.currentDynamite = 0;
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
+        Throw();
         Steer(1f);
         Assert.True(level.isPaused);
         Click(GameObject.Find("ButtonDecline"));
@@ -160,10 +151,8 @@ public class LevelPartsTests
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01, p => p.fishingBox.currentDynamite = 10);
         Assert.Single(GameObject.FindGameObjectsWithTag("GoldenChest"));
 
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 4 && Array.TrueForAll(Loot, l => l.IsCollectable)); frame++)
-            Engine.Frame();
+        Throw();
+        Wait(8f, () => Loot.Length == 4 && Array.TrueForAll(Loot, l => l.IsCollectable));
         Assert.Equal(4, Loot.Length);
         Assert.All(GameObject.FindGameObjectsWithTag("Chest"), c => Assert.True(c.GetComponent<DestroyableObject>().GetIsDestroyed()));
 
@@ -196,14 +185,11 @@ public class LevelPartsTests
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Set(level, "doubleCoinChance", 1f);   // the boat's cash collector skill at its full chance
 
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-        for (int frame = 0; frame < 60 * 8 && !(Loot.Length == 1 && Loot[0].IsCollectable); frame++)
-            Engine.Frame();
+        Throw();
+        Wait(8f, () => Loot.Length == 1 && Loot[0].IsCollectable);
         Assert.Single(Loot);
         Assert.True(Loot[0].IsCollectable);   // the lucky loot burst into a special weapon the boat can collect
-        for (int frame = 0; frame < 60 * 4 && Loot[0].transform.position.y > 7f; frame++)   // down on the water
-            Engine.Frame();
+        Wait(4f, () => Loot[0].transform.position.y <= 7f);   // down on the water
         Steer(4f, () => Loot[0].IsCollected);
         Assert.Contains((WeaponID)Player.fishingBox.GetSlotData(0), new[] { WeaponID.NUKE, WeaponID.CAT });
 

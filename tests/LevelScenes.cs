@@ -11,7 +11,6 @@ using static GameWorld;
 /// </summary>
 public static partial class LevelScenes
 {
-    /// <summary>Registers the builder for a level's scene file name (LevelConfig.levelFilename).</summary>
     /// <summary>Registers the builder for a level's scene file name (LevelConfig.levelFilename); extra makes what a test adds to the scene.</summary>
     public static void Register(string levelFilename, int zones = 1, Action extra = null, params FishController.FishID[] fish) =>
         Engine.SceneBuilders[levelFilename] = () =>
@@ -39,6 +38,28 @@ public static partial class LevelScenes
         for (int frame = 0; frame < 60 * 30 && !(LevelController.instance != null && LevelController.instance.levelstartDone); frame++)
             Engine.Frame();
         return LevelController.instance;
+    }
+
+    /// <summary>Runs frames for up to seconds of game time (unscaled while the level is paused), until done says so.</summary>
+    public static void Wait(float seconds, Func<bool> done = null)
+    {
+        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
+            Engine.Frame();
+    }
+
+    /// <summary>Waits as Wait does, the player holding the key (steering right unless told otherwise).</summary>
+    public static void Steer(float seconds, Func<bool> done = null, KeyCode key = KeyCode.RightArrow)
+    {
+        Input.SetKey(key, true);
+        Wait(seconds, done);
+        Input.SetKey(key, false);
+    }
+
+    /// <summary>A short throw of a dynamite from the HUD's weapon button.</summary>
+    public static void Throw()
+    {
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
     }
 
     /// <summary>The x of the first zone's start and the distance between zones; the goal is one step past the last zone.</summary>

@@ -2,25 +2,11 @@ using System;
 using UnityEngine;
 using Xunit;
 using static GameWorld;
+using static LevelScenes;
 
 /// <summary>The obstacles that a level places besides the floating rocks, met by the boat as the player steers it.</summary>
 public class ObstacleTests
 {
-    /// <summary>Runs frames for up to seconds of game time, steering right, until done says so.</summary>
-    static void Steer(float seconds, Func<bool> done = null)
-    {
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
-            Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
-    }
-
-    static void Wait(float seconds, Func<bool> done = null)
-    {
-        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
-            Engine.Frame();
-    }
-
     /// <summary>The boat's highest speed over a quarter second of steering right, from a tenth of a second on (its speed dips as it bounces on the water).</summary>
     static float Fastest(Rigidbody2D boat)
     {
@@ -28,13 +14,6 @@ public class ObstacleTests
         Steer(0.1f);
         Steer(0.25f, () => { fastest = Mathf.Max(fastest, boat.velocity.x); return false; });
         return fastest;
-    }
-
-    /// <summary>A short throw of a dynamite from the HUD's weapon button.</summary>
-    static void Throw()
-    {
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
     }
 
     [Fact]
@@ -159,15 +138,13 @@ public class ObstacleTests
         Assert.False(shooter.enabled);                  // asleep while off the screen
         Assert.Equal(100f, boat.health);
         Steer(3f, () => boat.transform.position.x > 16.5f);
-        for (int frame = 0; frame < 60 * 5 && boat.health == 100f; frame++)
-            Engine.Frame();
+        Wait(5f, () => boat.health != 100f);
         Assert.True(shooter.enabled);
         Assert.Equal(99.2f, boat.health, 3);            // its ink shot: 1 less the armor
 
         Wait(1f);                                       // the character's stumble over
         Throw();
-        for (int frame = 0; frame < 60 * 5 && shooter.enabled; frame++)
-            Engine.Frame();
+        Wait(5f, () => !shooter.enabled);
         Assert.False(shooter.enabled);                  // broken by the blast
         float health = boat.health;
         Wait(4f);
@@ -185,13 +162,7 @@ public class ObstacleTests
 
         Steer(1f, () => boat.position.x > 6f);
         float speed = boat.velocity.x, slowest = speed;
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int frame = 0; frame < 60 && boat.position.x < 8f; frame++)   // through the spot between two bounces on the water
-        {
-            Engine.Frame();
-            slowest = Mathf.Min(slowest, boat.velocity.x);
-        }
-        Input.SetKey(KeyCode.RightArrow, false);
+        Steer(1f, () => { slowest = Mathf.Min(slowest, boat.velocity.x); return boat.position.x >= 8f; });   // through the spot between two bounces on the water
         Assert.Equal(speed / 2f, slowest, 3);           // in the air its speed halves each physics step, to half at most
         Assert.Equal(speed, boat.velocity.x, 3);        // the brake ends where the boat lands
         AssertNoFaultsSince(log);

@@ -2,26 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameWorld;
+using static LevelScenes;
 
 /// <summary>The tutorial level (TUTORIAL_Level), the first level of a new player.</summary>
 public class TutorialLevelTests
 {
     static TutorialPopup Popup => Object.FindObjectOfType<TutorialPopup>();
-
-    /// <summary>Runs frames for up to seconds of game time, steering right (or holding still), until done says so.</summary>
-    static void Steer(float seconds, System.Func<bool> done = null, bool right = true)
-    {
-        Input.SetKey(KeyCode.RightArrow, right);
-        for (int frame = 0; frame < seconds * 60 && !(done?.Invoke() ?? false); frame++)
-            Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
-    }
-
-    static void Throw()
-    {
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
-        GameObject.Find("ButtonWeapon").SendMessage("OnPress", false, SendMessageOptions.RequireReceiver);
-    }
 
     static float lastX, stillFrames;
 
@@ -81,14 +67,14 @@ public class TutorialLevelTests
 
         // throwing is held until the dynamite popup, which pauses the level until it is closed
         Throw();
-        Steer(1f, right: false);
+        Wait(1f);
         Assert.Equal(full, box.currentDynamite);
         Steer(5f, () => Popup != null);
         Assert.Equal("T_TUTORIAL_POPUP_THROW_1", Child(Popup, "LabelText").GetComponent<UILabel>().text);
         Assert.True(level.isPaused);
         Assert.True(UserProfile.SharedInstance().GetSaveData().tutorialSaveData.GetHintFinished(TutorialHint.HintID.POPUP_WEAPON_THROW));
         Click(Child(Popup, "ButtonClose"));
-        Steer(1f, right: false);
+        Wait(1f);
         Assert.False(level.isPaused);
 
         // at the lake the camera holds on the chest; dynamite breaks it and its loot floats up, to the inventory's popup
@@ -98,7 +84,7 @@ public class TutorialLevelTests
         for (int i = 0; i < 5 && !chest.GetIsDestroyed(); i++)
         {
             Throw();
-            Steer(2f, right: false);
+            Wait(2f);
         }
         Assert.True(chest.GetIsDestroyed());
         Assert.Equal(held, camera.position.x);
@@ -112,21 +98,21 @@ public class TutorialLevelTests
         // the last dynamite thrown, the box is full again
         box.currentDynamite = 1;
         Throw();
-        Steer(1f, right: false);
+        Wait(1f);
         Assert.Equal(full, box.currentDynamite);
 
         // the opponent stops at the last zone and waits there, and so does the level's clock
         Transform opponent = GameObject.Find("OpponentMarker").transform;
-        Steer(30f, () => Still(opponent), right: false);
+        Wait(30f, () => Still(opponent));
         float x = opponent.localPosition.x;
         float left = level.GetCurrentTimeLeft();
-        Steer(3f, right: false);
+        Wait(3f);
         Assert.Equal((left, x), (level.GetCurrentTimeLeft(), opponent.localPosition.x));
         Assert.True(left > 0f);
 
         // the goal ends the tutorial: its results, the tutorial done, and back to the menu
         Steer(20f, () => level.levelresultsStarted);
-        Steer(1f, right: false);
+        Wait(1f);
         Assert.Equal(galrerel.Language.Get("T_TUTORIAL_FINISHED"), Child(GameObject.Find("NGUI_UI_Root").transform, "LabelHeader").GetComponent<UILabel>().text);
         GameObject back = null;
         for (int frame = 0; frame < 60 * 30 && back == null; frame++, Engine.Frame())

@@ -17,17 +17,8 @@ public class WeaponTests
     /// <summary>Steers the boat into the next fishing zone whose start lies ahead, and lets its fish swim in.</summary>
     static void ToZone(LevelController level, int zone)
     {
-        Input.SetKey(KeyCode.RightArrow, true);
-        for (int frame = 0; frame < 60 * 20 && level.boatController.transform.position.x < LevelScenes.FirstZoneX + LevelScenes.ZoneStep * zone + 4f; frame++)
-            Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
-        Run(2f);
-    }
-
-    static void Run(float seconds)
-    {
-        for (int frame = 0; frame < seconds * 60; frame++)
-            Engine.Frame();
+        LevelScenes.Steer(20f, () => level.boatController.transform.position.x >= LevelScenes.FirstZoneX + LevelScenes.ZoneStep * zone + 4f);
+        Engine.Run(2f);
     }
 
     static void Press(string button)
@@ -54,7 +45,7 @@ public class WeaponTests
         GameObject thrown = InUse().Single();
 
         Press("ButtonWeapon");
-        Run(6f);
+        Engine.Run(6f);
 
         Assert.Contains(Fish(), f => f.GetFishState() == FishController.State.DEAD);
         Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
@@ -114,7 +105,7 @@ public class WeaponTests
         ToZone(level, 0);
 
         Press("ButtonWeapon");
-        Run(1f);
+        Engine.Run(1f);
 
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<PopupDynamite>());
         Assert.Empty(InUse());
@@ -150,17 +141,17 @@ public class WeaponTests
         int dynamite = Player.fishingBox.currentDynamite;
 
         Tap(pad.Action1);
-        Run(1f);
+        Engine.Run(1f);
         Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
         Tap(pad.Action3);
-        Run(1f);
+        Engine.Run(1f);
         Assert.Null(Player.fishingBox.GetSlotData(0));
         Assert.Contains(InUse(), w => w.GetComponent<Weapon>().GetWeaponID() == WeaponID.SMELLY_BOOT);
-        Run(5f);
+        Engine.Run(5f);
         level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
-        Run(1f);
+        Engine.Run(1f);
         Tap(pad.Action3);
-        Run(0.5f);
+        Engine.Run(0.5f);
 
         Assert.False(level.comboManager.ComboActive);
         Assert.False(level.charController.IsSuperPowerFinished);
@@ -289,14 +280,14 @@ public class WeaponTests
                 float health = fish.Sum(f => f.GetCurrentHealth());
 
                 level.comboManager.IncreaseCombo(level.charConfig.GetComboPoints());
-                Run(1f);
+                Engine.Run(1f);
                 Assert.True(level.comboManager.ComboActive);
                 Press("SuperpowerButton");
-                Run(0.5f);
+                Engine.Run(0.5f);
                 Assert.False(level.charController.CanThrow(), id + " blocks the throw");
                 for (int frame = 0; frame < 60 * 12 && !level.charController.CanThrow(); frame++)
                     Engine.Frame();
-                Run(2f);
+                Engine.Run(2f);
 
                 Assert.True(fish.Sum(f => f.GetCurrentHealth()) < health, id + " hurts the fish");
                 Assert.True(level.charController.CanThrow(), id + " gives the throw back");
