@@ -36,6 +36,7 @@ public static class GameWorld
     {
         saveFolder = saveFolder ?? NewSaveFolder();
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saveFolder);
+        Environment.SetEnvironmentVariable("UNITY_RANDOM_SEED", "1");
         World world = new World();
         try
         {
@@ -66,7 +67,7 @@ public static class GameWorld
 
     /// <summary>
     /// The start as host/ makes it, run until the menu scene is loaded (or the time is up). The game seeds its
-    /// random numbers from the clock; after the start they are seeded anew, so a test repeats exactly.
+    /// random numbers from the clock (UNITY_RANDOM_SEED, set by Run, takes its place); after the start they are seeded anew, so a test repeats exactly.
     /// </summary>
     public static void Boot(float maxSeconds = 30f)
     {

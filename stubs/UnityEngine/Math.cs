@@ -79,8 +79,10 @@ namespace UnityEngine
 	{
 		static int seedValue;
 		static System.Random rng = new System.Random(0);
+		// UNITY_RANDOM_SEED (set by the tests) takes the place of every seed given, the game's own from the clock too, so a run repeats.
+		static readonly int? fixedSeed = int.TryParse(Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out int s) ? s : null;
 
-		public static int seed { get => seedValue; set { seedValue = value; rng = new System.Random(value); } }
+		public static int seed { get => seedValue; set { seedValue = value; rng = new System.Random(fixedSeed ?? value); } }
 		public static float value => (float)(rng.Next(0x1000001) / (double)0x1000000);
 		public static float Range(float min, float max) => min + (max - min) * value;
 		public static int Range(int min, int max) => max > min ? min + rng.Next(max - min) : min;
