@@ -54,7 +54,11 @@ public class FishTests
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<FishController>().Where(f => f.GetFishState() == FishController.State.DEAD));
 
         // At the zone the player throws until fish die; the dead ones float up to the surface.
-        Steer(LevelScenes.FirstZoneX + 4f, 5f, Throw);
+        Transform boat = level.boatController.transform;
+        LevelScenes.Steer(5f, () => boat.position.x > LevelScenes.FirstZoneX);   // it slides on about 2, still facing right
+        int frames = 0;
+        LevelScenes.Wait(3f, () => { Throw(frames++); return false; });   // two throws
+        LevelScenes.Wait(3f);                                              // their blasts, and the dead float up
         List<FishController> dead = UnityEngine.Object.FindObjectsOfType<FishController>().Where(f => f.GetFishState() == FishController.State.DEAD && !f.isCollected).ToList();
         Assert.NotEmpty(dead);
         Assert.All(dead, f => Assert.InRange(f.transform.position.y, 4.5f, 6f));

@@ -84,6 +84,29 @@ public class LevelPartsTests
     });
 
     [Fact]
+    public void TheBoatJumpsFromTheKeyAndTheHUDButtonAndLandsOnTheWater() => Run(() =>
+    {
+        int log = Engine.Log.Count;
+        BoatController boat = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01).boatController;
+        GameObject button = GameObject.Find("ButtonJump");
+        foreach (Action jump in new Action[] { () => Input.SetKey(KeyCode.W, true), () => button.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver) })
+        {
+            Steer(1f, () => !boat.grounded);   // grounded all the while it sails
+            Assert.True(boat.grounded);
+            float water = WaterManager.GetGlobalCurrentWaterY(boat.transform.position.x), top = water;
+            jump();
+            Engine.Frame();
+            Input.SetKey(KeyCode.W, false);
+            Wait(0.5f, () => !boat.grounded);
+            Assert.False(boat.grounded);
+            Wait(3f, () => { top = Math.Max(top, boat.transform.position.y); return boat.grounded; });
+            Assert.True(top > water + 1f);   // lifted by the boat's jumpVelocity
+            Assert.True(boat.grounded);
+        }
+        AssertNoFaultsSince(log);
+    });
+
+    [Fact]
     public void PausePopupFromEscapeOrTheAppPausedResumesAndQuitsToTheResults() => Run(() =>
     {
         int log = Engine.Log.Count;
@@ -94,6 +117,12 @@ public class LevelPartsTests
         Steer(1f);
         Assert.True(level.isPaused);
         Assert.Equal(0f, Time.timeScale);
+        Click(GameObject.Find("ButtonResume"));
+        Steer(1f);
+        Assert.False(level.isPaused);
+        Click(GameObject.Find("ButtonPause"));   // the HUD's pause button
+        Steer(1f);
+        Assert.True(level.isPaused);
         Click(GameObject.Find("ButtonResume"));
         Steer(1f);
         Assert.False(level.isPaused);
@@ -207,11 +236,9 @@ public class LevelPartsTests
         LevelScenes.Register("CANYON_Level_01", 1, () => LevelScenes.GravitySpot(6f));
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Rigidbody2D boat = level.boatController.GetComponent<Rigidbody2D>();
-        float gravity = boat.gravityScale;
         Steer(4f, () => GameObject.Find("GravityChangeSpot") == null);
         Assert.Null(GameObject.Find("GravityChangeSpot"));   // used once
-        Assert.True(gravity > 0f);
-        Assert.Equal(gravity * 0.5f, boat.gravityScale, 3);
+        Assert.Equal(3f * 0.5f, boat.gravityScale, 3);       // half the boat's default gravity
         AssertNoFaultsSince(log);
     });
 

@@ -96,7 +96,8 @@ public static partial class LevelScenes
             Add(hud, parent, typeof(UIWidget));
         Add(hud, "WeaponButtonParent/ButtonWeapon", typeof(BoxCollider), typeof(UISprite), typeof(ThrowDynamiteHandlingNGUI));
         Add(hud, "JoystickParent/Joystick", typeof(UISprite), typeof(VirtualJoystickNGUI));
-        Add(hud, "JumpButtonParent/ButtonJump", typeof(UIWidget));
+        Add(hud, "PauseButtonParent/ButtonPause", typeof(BoxCollider), typeof(UISprite), typeof(PauseHandlingNGUI));
+        Add(hud, "JumpButtonParent/ButtonJump", typeof(BoxCollider), typeof(UISprite), typeof(JumpHandlingNGUI));
         SuperPowerButton(hud);
         GameObject levelInfo = Add(hud, "LevelInfoParent/LevelInfo");
         Add(levelInfo, "WeightDisplay", typeof(UILabel));

@@ -7,7 +7,7 @@ using static LevelScenes;
 /// <summary>The obstacles that a level places besides the floating rocks, met by the boat as the player steers it.</summary>
 public class ObstacleTests
 {
-    /// <summary>The boat's highest speed over a quarter second of steering right, from a tenth of a second on (its speed dips as it bounces on the water).</summary>
+    /// <summary>The boat's highest speed over a quarter second of steering right, from a tenth of a second on.</summary>
     static float Fastest(Rigidbody2D boat)
     {
         float fastest = 0f;
@@ -160,10 +160,17 @@ public class ObstacleTests
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Rigidbody2D boat = level.boatController.GetComponent<Rigidbody2D>();
 
-        Steer(1f, () => boat.position.x > 6f);
-        float speed = boat.velocity.x, slowest = speed;
-        Steer(1f, () => { slowest = Mathf.Min(slowest, boat.velocity.x); return boat.position.x >= 8f; });   // through the spot between two bounces on the water
-        Assert.Equal(speed / 2f, slowest, 3);           // in the air its speed halves each physics step, to half at most
+        Steer(1f, () => boat.position.x > 5f);
+        float speed = boat.velocity.x;
+        Input.SetKey(KeyCode.W, true);                  // a jump, to meet the spot in the air
+        Steer(0.2f, () => !level.boatController.grounded);
+        Input.SetKey(KeyCode.W, false);
+        float slowest = boat.velocity.x;
+        Steer(1f, () => { slowest = Mathf.Min(slowest, boat.velocity.x); return level.boatController.grounded; });
+        Assert.True(boat.position.x > 8f);
+        // in the air (1.1 times as fast, drag 1) its speed halves each physics step, to half at most
+        Assert.Equal(speed * 1.1f / 2f / (1f + Time.fixedDeltaTime), slowest, 3);
+        Steer(0.1f);
         Assert.Equal(speed, boat.velocity.x, 3);        // the brake ends where the boat lands
         AssertNoFaultsSince(log);
     });

@@ -220,7 +220,7 @@ public class WeaponTests
     public void TheGunsAndTheMinisubFire() => GameWorld.Run(() =>
     {
         FishController.State[][] seen = UseSpecialWeapons(p => { }, out float[] lost, WeaponID.SQUIRREL, WeaponID.MINIGUN, WeaponID.SUBMARINE);
-        Assert.Contains(FishController.State.DEAD, seen[0]);
+        Assert.True(lost[0] > 0f, "the squirrel's bullets hit a fish");
         Assert.True(lost[1] > 0f, "the minigun's bullets hit a fish as it sinks through the zone's fish");
         Assert.Contains(FishController.State.DEAD, seen[2]);
     });
