@@ -75,6 +75,15 @@ public class MenuSceneTests
         Engine.Run(1f);
     }
 
+    /// <summary>A key held for a frame, then the carousel's move to the next item.</summary>
+    static void Press(KeyCode key)
+    {
+        Input.SetKey(key, true);
+        Engine.Frame();
+        Input.SetKey(key, false);
+        Engine.Run(2f);
+    }
+
     static MenuScreenBase CurrentScreen => Object.FindObjectOfType<DFLMenuManager>().currentMenuScreen;
 
     [Fact]
@@ -146,10 +155,7 @@ public class MenuSceneTests
         CarouselController carousel = CurrentScreen.GetComponentInChildren<CarouselController>();
         object first = carousel.GetSelectedItem().itemID;
 
-        Input.SetKey(KeyCode.RightArrow, true);
-        Engine.Frame();
-        Input.SetKey(KeyCode.RightArrow, false);
-        Engine.Run(2f);
+        Press(KeyCode.RightArrow);
         CarouselItemCharacter card = (CarouselItemCharacter)carousel.GetSelectedItem();
         Assert.NotEqual(first, card.itemID);
         AssertNoFaultsSince(logStart);
@@ -319,6 +325,95 @@ public class MenuSceneTests
         Click(reward.transform.Find("PopupBackground/ButtonAccept").gameObject);
         Engine.Run(1f);
         Assert.Equal(CupConfig.CupID._UNKOWN, Save.leagueSaveData.finishedCupID);
+        AssertNoFaultsSince(logStart);
+    });
+
+    [Fact]
+    public void OnTheCharacterCustomisationTheArrowKeysPutOnAndSaveWonGlassesAndOnlyShowLockedOnes() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        ItemManager.SharedInstance().SendMessageItemUnlockedByItemID(ItemConfigurations.CharacterCustomization.GLASSES_15);   // a quest's reward
+        RunUntil(() => !Shown("Disclaimer"));
+        ClickWhenIn("ButtonStart_Touch");
+        CloseTutorialPopup();
+        ClickWhenIn("ButtonForward");
+        int logStart = Engine.Log.Count;
+        MenuScreenSelectCharacter screen = (MenuScreenSelectCharacter)CurrentScreen;
+        GameObject character = ((CarouselItemCharacter)screen.GetComponentInChildren<CarouselController>().GetSelectedItem()).characterObject;
+        CharacterConfig.CharacterID id = character.GetComponent<CharacterConfig>().characterID;
+        Transform card = character.transform.parent;
+        Sprite pair = ItemManager.SharedInstance().GetItemConfig(ItemConfigurations.CharacterCustomization.GLASSES_15).iconSprite;
+        Sprite Worn() => CharCustomizationManager.SharedInstance().GetCustomizationPoint(character, CharCustomizationManager.CharCustomGroupID.GLASSES).GetComponent<SpriteRenderer>().sprite;
+        ItemConfigurations.CharacterCustomization Saved() => Save.characterSaveData.GetCustomizationItem(id, CharCustomizationManager.CharCustomGroupID.GLASSES);
+
+        // the character jumps off its card; the glasses' carousel starts on none, and the arrow keys put on the won pair
+        ClickWhenIn("ButtonEnterCharCustom");
+        Assert.Same(screen.transform, character.transform.parent);
+        ClickWhenIn("ButtonCustomGroupGlasses");
+        CarouselController glasses = screen.GetComponentInChildren<CarouselController>();
+        Assert.Equal("CarouselWidgetCharCustomGlasses", glasses.name);
+        Assert.Equal(ItemConfigurations.CharacterCustomization.UNKOWN, glasses.GetSelectedItem().itemID);
+        Press(KeyCode.RightArrow);
+        Assert.Equal(ItemConfigurations.CharacterCustomization.GLASSES_15, Saved());
+        Assert.Same(pair, Worn());
+
+        // the next pair is locked: shown in the carousel with its unlock button, neither put on nor saved
+        Press(KeyCode.RightArrow);
+        Assert.Equal((ItemConfigurations.CharacterCustomization.GLASSES_3, true), ((ItemConfigurations.CharacterCustomization)glasses.GetSelectedItem().itemID, glasses.GetSelectedItem().locked));
+        Assert.True(Shown("ButtonUnlockCharCustomItem_ControllerOnly"));
+        Assert.Equal(ItemConfigurations.CharacterCustomization.GLASSES_15, Saved());
+        Assert.Same(pair, Worn());
+
+        // back: the character is on its card again, wearing the saved pair
+        ClickWhenIn("ButtonBack");
+        Assert.False(screen.customScreenActive);
+        Assert.Same(card, character.transform.parent);
+        Assert.Same(pair, Worn());
+        AssertNoFaultsSince(logStart);
+    });
+
+    [Fact]
+    public void OnTheBoatCustomisationTheArrowKeysPutOnAndSaveAWonStarboardPartAndOnlyShowLockedOnes() => GameWorld.Run(() =>
+    {
+        BootReturningPlayer();
+        ItemManager.SharedInstance().SendMessageItemUnlockedByItemID(ItemConfigurations.BoatCustomization.STARBOARD_ANCHORMETAL);   // a quest's reward
+        RunUntil(() => !Shown("Disclaimer"));
+        ClickWhenIn("ButtonStart_Touch");
+        CloseTutorialPopup();
+        ClickWhenIn("ButtonForward");
+        ClickWhenIn("ButtonForward");
+        int logStart = Engine.Log.Count;
+        MenuScreenSelectBoat screen = (MenuScreenSelectBoat)CurrentScreen;
+        GameObject boat = ((CarouselItemBoat)screen.GetComponentInChildren<CarouselController>().GetSelectedItem()).boatObject;
+        BoatConfig.BoatID id = boat.GetComponent<BoatConfig>().boatID;
+        Transform card = boat.transform.parent;
+        Sprite Worn() => BoatCustomizationManager.SharedInstance().GetCustomizationPoint(boat, BoatCustomizationManager.BoatCustomGroupID.STARBOARD).GetComponent<SpriteRenderer>().sprite;
+        ItemConfigurations.BoatCustomization Saved() => Save.boatSaveData.GetCustomizationItem(id, BoatCustomizationManager.BoatCustomGroupID.STARBOARD);
+        Sprite anchor = ItemManager.SharedInstance().GetItemConfig(ItemConfigurations.BoatCustomization.STARBOARD_ANCHORMETAL).iconSprite;
+
+        // the boat jumps off its card; the starboard carousel starts on none, and the arrow keys put on the won anchor
+        ClickWhenIn("ButtonEnterBoatCustom");
+        Assert.Same(screen.transform, boat.transform.parent);
+        ClickWhenIn("ButtonCustomGroupStarB");
+        CarouselController starboard = screen.GetComponentInChildren<CarouselController>();
+        Assert.Equal("CarouselWidgetBoatCustomStarB", starboard.name);
+        Assert.Equal(ItemConfigurations.BoatCustomization.UNKOWN, starboard.GetSelectedItem().itemID);
+        Press(KeyCode.RightArrow);
+        Assert.Equal(ItemConfigurations.BoatCustomization.STARBOARD_ANCHORMETAL, Saved());
+        Assert.Same(anchor, Worn());
+
+        // the next part is locked: shown in the carousel with its unlock button, neither put on nor saved
+        Press(KeyCode.RightArrow);
+        Assert.Equal((ItemConfigurations.BoatCustomization.STARBOARD_WREATH, true), ((ItemConfigurations.BoatCustomization)starboard.GetSelectedItem().itemID, starboard.GetSelectedItem().locked));
+        Assert.True(Shown("ButtonUnlockBoatCustomItem_ControllerOnly"));
+        Assert.Equal(ItemConfigurations.BoatCustomization.STARBOARD_ANCHORMETAL, Saved());
+        Assert.Same(anchor, Worn());
+
+        // back: the boat is on its card again, with the saved part
+        ClickWhenIn("ButtonBack");
+        Assert.False(screen.customScreenActive);
+        Assert.Same(card, boat.transform.parent);
+        Assert.Same(anchor, Worn());
         AssertNoFaultsSince(logStart);
     });
 }

@@ -217,6 +217,8 @@ public static class MenuScenes
             Add(carousel, "ItemParent");
             carousel.AddComponent<CarouselController>();
         }
+        foreach (string name in groupButtons)
+            Add(objects, name, typeof(UIButtonColor));
         Buttons(objects, groupButtons.Append(enterCustom).Append("ButtonSkillInfo").Append("ButtonUpgradeSkill_ControllerOnly").Append(unlockButton).ToArray());
         GameObject display = Add(Add(objects, "SkillPanel"), skillDisplay);
         Add(display, "Box", typeof(UISprite)).GetComponent<UISprite>().width = 220;
