@@ -183,18 +183,31 @@ public class QuestTests
     });
 
     [Fact]
+    public void EveryLevelOfEveryCupHasAQuestManagerThatSelectsAQuest() => GameWorld.Run(() =>
+    {
+        GameWorld.Boot();
+        QuestSystem questSystem = Singleton<QuestSystem>.SharedInstance();
+        foreach (CupConfig cup in CupConfigurations.CreateCupConfigs())
+            foreach (LevelConfigurations.LevelID id in cup.cupLevels)
+            {
+                questSystem.SelectNewQuest(id);
+                Assert.True(questSystem.GetQuestManger(id)?.selectedQuest != null, id + " has no quest");
+            }
+    });
+
+    [Fact]
     public void ALevelWithoutAQuestManagerIsPlayedWithoutAQuest() => GameWorld.Run(() =>
     {
         GameWorld.Boot();
-        const LevelConfigurations.LevelID jungle = LevelConfigurations.LevelID.JUNGLE_LEVEL_01;
+        const LevelConfigurations.LevelID demo = LevelConfigurations.LevelID.DEMO_LEVEL_01;
         QuestSystem questSystem = Singleton<QuestSystem>.SharedInstance();
 
-        questSystem.SelectNewQuest(jungle);
-        questSystem.OnLevelStart(jungle);
-        questSystem.OnLevelEnd(jungle);
+        questSystem.SelectNewQuest(demo);
+        questSystem.OnLevelStart(demo);
+        questSystem.OnLevelEnd(demo);
 
-        Assert.Contains(Engine.Log, line => line.Contains("QuestSystem::GetQuestManger() QuestManager not available! id JUNGLE_LEVEL_01"));
-        Assert.Null(Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData.GetQuestData(jungle));
+        Assert.Contains(Engine.Log, line => line.Contains("QuestSystem::GetQuestManger() QuestManager not available! id DEMO_LEVEL_01"));
+        Assert.Null(Singleton<UserProfile>.SharedInstance().GetSaveData().playerSaveData.GetQuestData(demo));
     });
 
     [Fact]
