@@ -136,6 +136,7 @@ public class ExtraFishingTimeOfferPopup : PopupBase
     public override void OnBackEvent()
     {
         base.OnBackEvent();
+        declined = true;
         ClosePopup();
     }
 }

@@ -22,9 +22,10 @@ public static partial class LevelScenes
     /// <summary>
     /// A returning player's start (the menu's scenes and the level's builder registered), then the level loaded as the start popup
     /// loads it (the cup selected, LevelManager.LoadLevel through LevelloadingScene), run until its countdown is over; save sets the
-    /// player's save data (the fishing box's slots, the character) after the start and before the level loads.
+    /// player's save data (the fishing box's slots, the character) after the start and before the level loads; loading acts in
+    /// LevelloadingScene (it runs the frames it needs).
     /// </summary>
-    public static LevelController Play(LevelConfigurations.LevelID id, Action<PlayerSaveData> save = null)
+    public static LevelController Play(LevelConfigurations.LevelID id, Action<PlayerSaveData> save = null, Action loading = null)
     {
         MenuScenes.Register();
         LevelManager levels = Singleton<LevelManager>.SharedInstance();
@@ -35,6 +36,7 @@ public static partial class LevelScenes
         save?.Invoke(Player);
         Singleton<LeagueManager>.SharedInstance().SetSelectedCup(levels.GetCupID(id));
         levels.LoadLevel(id);
+        loading?.Invoke();
         for (int frame = 0; frame < 60 * 30 && !(LevelController.instance != null && LevelController.instance.levelstartDone); frame++)
             Engine.Frame();
         return LevelController.instance;

@@ -224,47 +224,89 @@ public class MonetizationTests
         });
     }
 
-    class OfferListener : IPopupEventListener
+    /// <summary>The player's back key (Escape) pressed for one frame.</summary>
+    static void Back()
     {
-        public PopupEventState? state;
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Frame();
+        Input.SetKey(KeyCode.Escape, false);
+    }
 
-        public void OnPopupEvent(PopupBase popup, PopupEventState state)
+    /// <summary>
+    /// The rewarded ad for extra time (reward 25) ready and the online settings' weight for it at 1; the level started as the start popup
+    /// starts it, the offer shown in LevelloadingScene given this answer (none: left to run out); then the player steers into the first
+    /// zone: its clock at the start, and the zone's own time.
+    /// </summary>
+    static (float clock, int time) FirstZoneClock(Action answer)
+    {
+        InterstitialManager.Instance.MakeAdAvailableForTest("mnRewardedInterstitialAdColonyTime0", 25);
+        LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01, _ => SaveData.monetarizationSaveData.rewardedInterstitialWeightAdColony = 1, () =>
         {
-            this.state = state;
-        }
+            LevelScenes.Wait(3f, () => GameObject.Find("ButtonOk") != null);
+            Assert.Equal("LevelloadingScene", Application.loadedLevelName);
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<ExtraFishingTimeOfferPopup>());
+            Engine.Run(1f);
+            answer?.Invoke();
+        });
+        Assert.True(level != null && level.levelstartDone);
+        FishingZoneManager zone = GameObject.Find("FishingZone1").GetComponent<FishingZoneManager>();
+        LevelScenes.Steer(20f, () => zone.isZoneActive);
+        return (level.GetZoneTimeController().GetCurrentTime(), zone.GetFishingTime());
     }
 
     [Fact]
-    public void InterstitialsWaitTheirDelayAndTheExtraTimeOfferEndsInARequestOrADecline() => GameWorld.Run(() =>
+    public void TheExtraTimeOfferAcceptedShowsTheRewardedAdAndTheFirstZonesClockRunsItsRewardLonger()
     {
-        GameWorld.Boot();
-        GameWorld.MenuScene();
-        GlobalInterstitialManager interstitials = Singleton<GlobalInterstitialManager>.SharedInstance();
-        Assert.True(interstitials.CheckInterstitialTimer());
-        interstitials.ResetInterstitialTimer();
-        Assert.False(interstitials.CheckInterstitialTimer());
-        SaveData.monetarizationSaveData.interstitialDelay = 0;
-        Assert.True(interstitials.CheckInterstitialTimer());
+        GameWorld.Run(() =>
+        {
+            (float clock, int time) = FirstZoneClock(() => GameWorld.Click(GameObject.Find("ButtonOk")));
+            Assert.Contains("Interstitial [mnRewardedInterstitialAdColonyTime0] shown", Engine.Log);
+            Assert.Equal(time * 1.25f, clock);
+        });
+        GameWorld.Run(() =>
+        {
+            (float clock, int time) = FirstZoneClock(null);
+            Assert.DoesNotContain(Engine.Log, l => l.StartsWith("Interstitial"));
+            Assert.Equal(time, clock);
+        });
+    }
 
-        // The offer left to run out is declined, and the level loading hears it once the popup is gone.
-        OfferListener ignored = new OfferListener();
-        Singleton<PopupManager>.SharedInstance().FadeInPopup(ExtraFishingTimeOfferPopup.Create(ignored), false);
-        Engine.Run(9f);
-        Assert.Null(ignored.state);
-        Engine.Run(2f);
-        Assert.Equal(PopupEventState.DECLINE_CLICKED, ignored.state);
-        Assert.False(Singleton<UserProfile>.SharedInstance().GetExtraTimeRequested());
+    [Fact]
+    public void TheExtraTimeOfferTurnedDownWithBackLoadsTheLevelWithThePlainTime() => GameWorld.Run(() =>
+    {
+        (float clock, int time) = FirstZoneClock(Back);
+        Assert.Equal(time, clock);
+    });
 
-        // Accepted: the rewarded ad is asked for (none comes) and the extra time is requested.
-        bool interstitialDone = false;
-        GlobalInterstitialManager.OnInterstitialDone += () => interstitialDone = true;
-        OfferListener accepted = new OfferListener();
-        Singleton<PopupManager>.SharedInstance().FadeInPopup(ExtraFishingTimeOfferPopup.Create(accepted), false);
+    /// <summary>The level quit from its pause popup, its results' button back to the menu through MenuloadingScene.</summary>
+    static void QuitToMenu()
+    {
+        Back();
         Engine.Run(1f);
-        GameObject.Find("ButtonOk").SendMessage("OnClick");
-        Engine.Run(1f);
-        Assert.True(interstitialDone);
-        Assert.True(Singleton<UserProfile>.SharedInstance().GetExtraTimeRequested());
-        Assert.Null(accepted.state);
+        GameWorld.Click(GameObject.Find("ButtonQuit"));
+        LevelScenes.Wait(30f, () => GameObject.Find("ButtonBackToMenu") != null);
+        GameWorld.Click(GameObject.Find("ButtonBackToMenu"));
+        LevelScenes.Wait(5f, () => Application.loadedLevelName == "MenuScene");
+        Engine.Run(3f); // the scene transition's overlay
+    }
+
+    [Fact]
+    public void BackFromALevelAnInterstitialShowsOnceItsDelayIsPastThenTheMenuLoads() => GameWorld.Run(() =>
+    {
+        InterstitialManager.Instance.MakeAdAvailableForTest("mnIntersitialMeta0", 0);
+        LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        int log = Engine.Log.Count;
+        QuitToMenu();
+        string[] shown = Engine.Log.Skip(log).Where(l => l == "Interstitial [mnIntersitialMeta0] shown" || l.StartsWith("LoadLevel: ")).ToArray();
+        Assert.Equal(new[] { "LoadLevel: MenuloadingScene", "Interstitial [mnIntersitialMeta0] shown", "LoadLevel: MenuScene" }, shown);
+        Assert.Equal("MenuScene", Application.loadedLevelName);
+
+        // the next level, back within the delay: the menu loads without it
+        Singleton<LevelManager>.SharedInstance().LoadLevel(LevelConfigurations.LevelID.CANYON_LEVEL_01);
+        LevelScenes.Wait(30f, () => LevelController.instance != null && LevelController.instance.levelstartDone);
+        log = Engine.Log.Count;
+        QuitToMenu();
+        Assert.DoesNotContain(Engine.Log.Skip(log), l => l.StartsWith("Interstitial"));
+        Assert.Equal("MenuScene", Application.loadedLevelName);
     });
 }
