@@ -178,7 +178,7 @@ public static partial class LevelScenes
         ground.transform.position = new Vector3(0f, -6f, 0f);
         ground.GetComponent<BoxCollider2D>().size = new Vector2(1000f, 2f);
 
-        VoiceGroups("LEVEL_MasterAudio");
+        VoiceGroups("LEVEL_MasterAudio").AddComponent<VolumeInitialization>();
         GameObject buoy = Template("BUOY_Template");
         Add(buoy, "FlagStart", typeof(SpriteRenderer));
         Add(buoy, "FlagEnd", typeof(SpriteRenderer));

@@ -35,8 +35,8 @@ public static class MenuScenes
         Add(captain, "SpeechBubble/LabelHint", typeof(UILabel));
         captain.AddComponent<CaptainHelperController>();
 
-        // The sound groups that the menu's characters play from (VocalAudioController.Start).
-        VoiceGroups("MasterAudio");
+        // The sound groups that the menu's characters play from (VocalAudioController.Start); the saved volumes applied in its Start.
+        VoiceGroups("MasterAudio").AddComponent<VolumeInitialization>();
 
         StartScreen(uiRoot);
         ScenarioScreen(uiRoot);

@@ -129,9 +129,9 @@ public class SettingsTests
 
         GameWorld.Run(() =>
         {
+            MenuScenes.Register();
             GameWorld.Boot();
             Assert.Equal(0.25f, Player.sfxVolume);
-            new GameObject("Audio").AddComponent<VolumeInitialization>();
             Engine.Frame();
             Assert.Equal(0.25f, MasterAudio.GetBusVolume("SFX"));
             Assert.Equal(0.25f, MasterAudio.GetBusVolume("NukeSpace"));
