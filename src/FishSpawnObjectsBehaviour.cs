@@ -324,16 +324,16 @@ public class FishSpawnObjectsBehaviour : FishBehaviourNormal
             {
                 if (desObjs != null && desObjs.Count > 0)
                 {
-                    if (!desObjs[currentSpawnPointIndex].gameObject.activeSelf)
+                    if (!desObjs[i].gameObject.activeSelf)
                     {
-                        desObjs[currentSpawnPointIndex].gameObject.SetActive(true);
+                        desObjs[i].gameObject.SetActive(true);
                     }
                 }
 
-                StartCoroutine("FadeSpawnObject", currentSpawnPointIndex);
+                StartCoroutine("FadeSpawnObject", i);
                 if (ltos != null && ltos.Count > 0)
                 {
-                    ltos[currentSpawnPointIndex].gameObject.SetActive(true);
+                    ltos[i].gameObject.SetActive(true);
                     // An object is revealed again only when its lifetime has run out and it or its
                     // container child is inactive. Live objects are left alone, so a second pass
                     // does not reset their health or lifetime.

@@ -335,6 +335,30 @@ public class FishTests
         AssertNoFaultsSince(log);
     });
 
+    /// <summary>A boss that spawns its items in place (not dropped on its way): all three items show at their spots; no error.</summary>
+    [Fact]
+    public void ABossSpawningInPlaceShowsAllItsItems() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay) = (1000f, 1f);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        MeetBoss();
+        LifetimeObject[] items = UnityEngine.Object.FindObjectOfType<BossZone>().GetComponentsInChildren<LifetimeObject>(true);
+        bool[] shown = new bool[3];
+        Steer(34f, 5f, frame =>
+        {
+            for (int i = 0; i < 3; i++)
+                shown[i] |= items[i].gameObject.activeInHierarchy;
+        });
+        Assert.Equal(new[] { true, true, true }, shown);
+        AssertNoFaultsSince(log);
+    });
+
     /// <summary>
     /// A boss that heals at its item: hurt by the player's dynamite, it shows its item on the far side of the screen, swims there slowly
     /// and, beside it, heals a quarter of its health back, as its health bar shows; no error.
