@@ -211,14 +211,15 @@ public class FishTests
         float health = level.boatController.health;
         Type last = null;
         // A hit lands as its ability ends, so it counts for the ability that acted last.
+        Action<int> watch = frame =>
+        {
+            last = boss.CurrentFishBehaviour?.GetType() ?? last;
+            if (last != null)
+                hurtBy[last] = hurtBy.GetValueOrDefault(last) + Mathf.Max(0f, health - level.boatController.health);
+            health = level.boatController.health;
+        };
         for (int i = 0; i < 80 && !level.boatController.GetIsGrabbed(); i++)
-            Steer(34f, 0.5f, frame =>
-            {
-                last = boss.CurrentFishBehaviour?.GetType() ?? last;
-                if (last != null)
-                    hurtBy[last] = hurtBy.GetValueOrDefault(last) + Mathf.Max(0f, health - level.boatController.health);
-                health = level.boatController.health;
-            });
+            Steer(34f, 0.5f, watch);
         Assert.True(hurtBy[typeof(FishBlowupAndHitBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishAvengerBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishBrawlBehaviour)] > 0f);
@@ -228,7 +229,8 @@ public class FishTests
 
         // The player's dynamite wears the armor down until it breaks: the boss lets go and the boat moves again.
         for (int i = 0; i < 40 && level.boatController.GetIsGrabbed(); i++)
-            Steer(34f, 0.5f, Throw);
+            Steer(34f, 0.5f, frame => { Throw(frame); watch(frame); });
+        Assert.True(hurtBy[typeof(FishArmorAndGrabBehaviour)] > 0f);
         Assert.True(boss.GetArmorHasBeenDestroyed());
         Assert.False(level.boatController.GetIsGrabbed());
         float x = level.boatController.transform.position.x;

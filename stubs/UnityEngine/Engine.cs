@@ -64,7 +64,7 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.realTime += Time.FrameSeconds;
-			Time.gameTime += Time.FrameSeconds * Time.timeScale;
+			Time.gameTime += Time.frameDelta = Time.FrameSeconds * Time.timeScale;
 			Input.NewFrame();
 			foreach (MonoBehaviour mb in behaviours.Where(b => !b.started).OrderBy(ScriptOrder.Of).ToArray())
 				if (mb.live && !mb.started && !mb.destroyed) { mb.started = true; Send(mb, "Start"); }
