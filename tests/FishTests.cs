@@ -215,14 +215,15 @@ public class FishTests
         float health = level.boatController.health;
         Type last = null;
         // A hit lands as its ability ends, so it counts for the ability that acted last.
+        Action<int> watch = frame =>
+        {
+            last = boss.CurrentFishBehaviour?.GetType() ?? last;
+            if (last != null)
+                hurtBy[last] = hurtBy.GetValueOrDefault(last) + Mathf.Max(0f, health - level.boatController.health);
+            health = level.boatController.health;
+        };
         for (int i = 0; i < 80 && !level.boatController.GetIsGrabbed(); i++)
-            Steer(34f, 0.5f, frame =>
-            {
-                last = boss.CurrentFishBehaviour?.GetType() ?? last;
-                if (last != null)
-                    hurtBy[last] = hurtBy.GetValueOrDefault(last) + Mathf.Max(0f, health - level.boatController.health);
-                health = level.boatController.health;
-            });
+            Steer(34f, 0.5f, watch);
         Assert.True(hurtBy[typeof(FishBlowupAndHitBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishAvengerBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishBrawlBehaviour)] > 0f);
@@ -232,7 +233,8 @@ public class FishTests
 
         // The player's dynamite wears the armor down until it breaks: the boss lets go and the boat moves again.
         for (int i = 0; i < 40 && level.boatController.GetIsGrabbed(); i++)
-            Steer(34f, 0.5f, Throw);
+            Steer(34f, 0.5f, frame => { Throw(frame); watch(frame); });
+        Assert.True(hurtBy[typeof(FishArmorAndGrabBehaviour)] > 0f);
         Assert.True(boss.GetArmorHasBeenDestroyed());
         Assert.False(level.boatController.GetIsGrabbed());
         float x = level.boatController.transform.position.x;
@@ -336,6 +338,30 @@ public class FishTests
         Assert.True(items.Count(item => item.gameObject.activeInHierarchy) >= 2);
         Steer(34f, 1.5f);
         Assert.All(items, item => Assert.False(item.gameObject.activeInHierarchy));
+        AssertNoFaultsSince(log);
+    });
+
+    /// <summary>A boss that spawns its items in place (not dropped on its way): all three items show at their spots; no error.</summary>
+    [Fact]
+    public void ABossSpawningInPlaceShowsAllItsItems() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay) = (1000f, 1f);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        MeetBoss();
+        LifetimeObject[] items = UnityEngine.Object.FindObjectOfType<BossZone>().GetComponentsInChildren<LifetimeObject>(true);
+        bool[] shown = new bool[3];
+        Steer(34f, 5f, frame =>
+        {
+            for (int i = 0; i < 3; i++)
+                shown[i] |= items[i].gameObject.activeInHierarchy;
+        });
+        Assert.Equal(new[] { true, true, true }, shown);
         AssertNoFaultsSince(log);
     });
 
