@@ -287,7 +287,7 @@ public class FishTests
         LevelScenes.Register("CANYON_Level_01", 1, () =>
         {
             BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
-            (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 1f, true, 29f);
+            (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 1f, true, 27f);
             (b.spawnerDroppedByFish, b.spawnItemHealth, b.spawnItemLifetime) = (true, 3f, 12f);
             b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
         });

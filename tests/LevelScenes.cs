@@ -198,6 +198,7 @@ public static partial class LevelScenes
             Set(spawner, "minFishOnScreen", 3);
             Set(spawner, "maxFishOnScreen", 6);
             Set(spawner, "defaultFishes", Array.ConvertAll(fish, id => new FishSpawnerBase.FishSpawnData { fishPrefab = FishCollection.GetFishObject(id) }));
+            spawner.scoreMax = 6 * fish.Sum(id => FishCollection.GetFishController(id).scoreValue) / fish.Length; // the score of the 6 fish that fill the screen
             zone.AddComponent<FishingZoneManager>().buoyObject = buoy;
         }
 

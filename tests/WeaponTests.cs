@@ -45,9 +45,11 @@ public class WeaponTests
         GameObject thrown = InUse().Single();
 
         Press("ButtonWeapon");
-        Engine.Run(6f);
+        bool killed = false; // seen dead, before the boat collects it
+        for (int frame = 0; frame < 6 * 60; frame++, Engine.Frame())
+            killed |= Fish().Any(f => f.GetFishState() == FishController.State.DEAD);
 
-        Assert.Contains(Fish(), f => f.GetFishState() == FishController.State.DEAD);
+        Assert.True(killed);
         Assert.Equal(dynamite - 1, Player.fishingBox.currentDynamite);
         Assert.DoesNotContain(thrown, InUse());
         Assert.Single(InUse());
