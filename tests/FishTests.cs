@@ -105,7 +105,7 @@ public class FishTests
         SpriteRenderer look = character.GetComponentInChildren<SpriteRenderer>();
         float health = boat.health, rammed = 0f;
         bool inked = false, clinging = false;
-        Steer(LevelScenes.FirstZoneX + 6f, 12f, frame =>
+        Steer(LevelScenes.FirstZoneX + 7f, 12f, frame =>
         {
             FishController[] fish = UnityEngine.Object.FindObjectsOfType<FishController>();
             bool ramming = fish.Any(f => f.CurrentFishBehaviour is FishAvengerBehaviour && Vector2.Distance(f.transform.position, boat.transform.position) < 2.5f);
@@ -441,7 +441,7 @@ public class FishTests
 
         // The player throws: a blast nearby scares the fish, the situations end and their items sink away.
         for (int i = 0; i < 20 && situations.Any(s => s.GetScenarioIsPlaying()); i++)
-            Steer(LevelScenes.FirstZoneX + 4f, 0.5f, Throw);
+            Steer(LevelScenes.FirstZoneX + 6f, 0.5f, Throw);
         Assert.All(situations, s => Assert.False(s.GetScenarioIsPlaying()));
         Assert.All(fish, f => Assert.Contains(f.GetFishState(), new[] { FishController.State.FEAR, FishController.State.DEAD }));
         Steer(LevelScenes.FirstZoneX + 4f, 3f);

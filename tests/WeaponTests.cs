@@ -17,7 +17,7 @@ public class WeaponTests
     /// <summary>Steers the boat into the next fishing zone whose start lies ahead, and lets its fish swim in.</summary>
     static void ToZone(LevelController level, int zone)
     {
-        LevelScenes.Steer(20f, () => level.boatController.transform.position.x >= LevelScenes.FirstZoneX + LevelScenes.ZoneStep * zone + 4f);
+        LevelScenes.Steer(20f, () => level.boatController.transform.position.x >= LevelScenes.FirstZoneX + LevelScenes.ZoneStep * zone + 2f);   // it slides on about 2
         Engine.Run(2f);
     }
 
