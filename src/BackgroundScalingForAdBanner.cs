@@ -13,6 +13,8 @@ public class BackgroundScalingForAdBanner : MonoBehaviour
 
 	private Vector3 defaultPos;
 
+	private Vector3 initialScale;
+
 	private float defaultRatio;
 
 	private float screenRatio;
@@ -22,6 +24,7 @@ public class BackgroundScalingForAdBanner : MonoBehaviour
 	private void Awake()
 	{
 		this.defaultScale = base.transform.localScale;
+		this.initialScale = base.transform.localScale;
 		// The scale read from the transform is overwritten; the default ratio is always 1440/800 =
 		// 1.8.
 		this.defaultScale = new Vector3(1440f, 800f, 0f);
@@ -66,12 +69,13 @@ public class BackgroundScalingForAdBanner : MonoBehaviour
 	private void UpdateBackgroundScaling()
 	{
 		this.sr = base.GetComponentInChildren<SpriteRenderer>();
+		base.transform.localScale = this.initialScale;
 		// Max makes the sprite cover the screen on both axes, cropping one axis rather than
 		// leaving bars.
 		float scale = Mathf.Max(ScreenInfo.screenWidth / this.sr.bounds.size.x, ScreenInfo.screenHeight / this.sr.bounds.size.y);
 		scale /= Camera.main.orthographicSize;
-		// The sprite bounds already include the current scale, so each call's result depends on
-		// the scale before it.
+		// The sprite bounds include the current scale, so the scale is reset to its initial value
+		// before measuring.
 		base.transform.localScale = Vector3.one * scale * 101f;
 	}
 }
