@@ -1054,9 +1054,11 @@ public class BoatController : MonoBehaviour, IPopupEventListener
         revive = true;
         godMode = true;
 
-        // Assumes the sunken effect exists; unlike Start and Grounded, there is no null check
-        // here.
-        effectSunken.SetActive(false);
+        // As in Start and Grounded, the sunken effect is optional.
+        if (effectSunken != null)
+        {
+            effectSunken.SetActive(false);
+        }
 
         healthRefillTimer = 0f;
         StartCoroutine(LiftBoatWaitForSeconds(2f));
