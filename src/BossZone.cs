@@ -540,7 +540,7 @@ public class BossZone : MonoBehaviour
                     }
                     for (int i = 0; i < fishControllers.Length; i++)
                     {
-                        if (fishControllers[i].GetFishState() != FishController.State.DEAD && !this.fsc.CheckBossFish())
+                        if (fishControllers[i].GetFishState() != FishController.State.DEAD && !fishControllers[i].CheckBossFish())
                         {
                             fishControllers[i].StopBehaviours();
                             fishControllers[i].OnRemoveFish(false);
