@@ -320,8 +320,8 @@ public class CaptainHelperController : MonoBehaviour
 
     public void OnFadeOut()
     {
-        // Only acts when the captain is visible and not already leaving.
-        if (captainObject.activeSelf && !fadeOutActive)
+        // Only acts when the captain is visible or about to enter, and not already leaving.
+        if ((captainObject.activeSelf || fadeInActive) && !fadeOutActive)
         {
             if (fadeInActive)
             {
@@ -334,7 +334,10 @@ public class CaptainHelperController : MonoBehaviour
                 TweenScale.Begin(speechBubble, 0f, Vector3.zero);
             }
 
-            StartCoroutine("HideCaptain"); 
+            if (captainObject.activeSelf)
+            {
+                StartCoroutine("HideCaptain");
+            }
         }
     }             
 
