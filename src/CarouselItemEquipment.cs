@@ -252,11 +252,15 @@ public class CarouselItemEquipment : CarouselItem {
             int dollarValue = 0;
             if(boxConfig.priceInCents >= 100) {
                 dollarValue = boxConfig.priceInCents / 100;
+                currencyType = CurrencyType.CURRENCY_DOLLARS;
             } else {
                 dollarValue = boxConfig.priceInCents;
+                currencyType = CurrencyType.CURRENCY_COINS;
             }
-            // Reuses the currency type chosen in InitBag, so the next box keeps the coin or dollar
-            // colour even if its price crosses 100 cents.
+            if(currencySprites != null) {
+                currencySpriteRenderer.sprite = currencySprites[(int)currencyType];
+            }
+            // The currency type follows the next box's price, so colour and icon match its value.
             UpdateDollarLabel(dollarValue, currencyType);
             
             labelInfo.SetLabel(boxConfig.name, false);
