@@ -52,14 +52,14 @@ public class CharacterCollection : MonoBehaviour
 			break;
 
 		default:
-			// An unknown ID leaves the folder path as it is. The load and the null result are
-			// still added to the cache.
+			// An unknown ID leaves the folder path as it is. The load still runs, but a null
+			// result is not added to the cache.
 			Debug.LogError("CharacterCollection::GetCharacterObject() : Missing " + charID);
 			break;
 		}
 		
 		GameObject gObj = Resources.Load<GameObject>(path);
-		characters.Add(gObj);
+		if(gObj != null) characters.Add(gObj);
 		
 		return gObj;
 	}
