@@ -230,8 +230,9 @@ public class DestroyableObject : DestroyableByPlayer
                 removalTimer = 0;
                 if (removalWithFadeOut)
                 {
-                    // The timer stays 0 while the fade runs, so this branch can start another
-                    // coroutine each frame until the object deactivates.
+                    // The timer is pushed out of reach while the fade runs, so this branch starts
+                    // only one coroutine before the object deactivates.
+                    removalTimer = float.MaxValue;
                     StartCoroutine(FadeOutObject());
                 }
                 else
@@ -411,7 +412,7 @@ public class DestroyableObject : DestroyableByPlayer
             // Knockback is capped at a damage of 10, so large hits do not launch the object.
             float clampedDamage = Mathf.Clamp(damage, 0f, 10);
             // Only living objects get the upward nudge; dead ones are handled by the destroy step.
-            if (currentHealth > 0)
+            if (currentHealth > 0 && myRigidbody2D != null)
             {
                 myRigidbody2D.AddForce(new Vector2(0, clampedDamage * myRigidbody2D.mass * 10));
             }
