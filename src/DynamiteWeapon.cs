@@ -111,13 +111,17 @@ public class DynamiteWeapon : Weapon
 		}
 
 		if (explosionSizeMod != 1) {
-			// GetComponentsInChildren includes the root system, so the root is added twice and its
-			// size multiplied twice.
+			// GetComponentsInChildren includes the root system, so the root is skipped when adding
+			// the children.
 			if (pSystem != null && pSystem.transform.childCount > 0) {
 				//get particle systems of the children as well and scale them
 				ParticleSystem[] childParticleSystems = expl.GetComponentsInChildren<ParticleSystem> ();
 				if (childParticleSystems != null && childParticleSystems.Length > 0) {
-					pSystems.AddRange (childParticleSystems);
+					for (int c = 0; c < childParticleSystems.Length; c++) {
+						if (childParticleSystems [c] != pSystem) {
+							pSystems.Add (childParticleSystems [c]);
+						}
+					}
 				}
 			}
 
