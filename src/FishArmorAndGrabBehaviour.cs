@@ -85,10 +85,9 @@ public class FishArmorAndGrabBehaviour : FishAttackBoatBehaviour
         float impactDelay, 
         bool animBased)
     {
-        // The damage is scaled by the frame time of the frame this setter runs in, and that one
-        // frame's delta is then applied on every trigger-stay tick. Example: damage 2 at a 0.02s
-        // frame stores 0.04 per tick.
-        damagePerSecond = damage * Time.deltaTime;
+        // The damage is stored per second and scaled by the physics step on every trigger-stay
+        // tick. Example: damage 2 at a 0.02s step deals 0.04 per tick.
+        damagePerSecond = damage;
         armorMaxValue = armor;
         soundGroup = soundGrp;
 
@@ -303,7 +302,7 @@ public class FishArmorAndGrabBehaviour : FishAttackBoatBehaviour
                 if (other.CompareTag("Boat"))
                 {
                     //Boat takes damage.  
-                    boatController.TakeDamage(damagePerSecond * bossDamageMod);
+                    boatController.TakeDamage(damagePerSecond * Time.fixedDeltaTime * bossDamageMod);
                 }
             }
             else

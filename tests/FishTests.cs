@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static GameWorld;
@@ -192,9 +193,8 @@ public class FishTests
 
     /// <summary>
     /// The boss's other abilities, taken in their order: it blows up and hits the boat, charges with its special charge, brawls with the
-    /// boat, each hurting it, then puts on its armor and grabs the boat until the player's dynamite breaks the armor, no error. (A grab's
-    /// damage per tick is its damage times the frame time when the zone wakes; the level start's Awake has set the time scale to 0 by
-    /// then, so it is 0.)
+    /// boat, each hurting it, then puts on its armor and grabs the boat, hurting it by its damage a second held (times the boss's damage
+    /// modifier, less the boat's health skill), until the player's dynamite breaks the armor, no error.
     /// </summary>
     [Fact]
     public void TheBossBlowsUpChargesBrawlsAndGrabsTheBoat() => Run(() =>
@@ -228,13 +228,19 @@ public class FishTests
         Assert.True(hurtBy[typeof(FishAvengerBehaviour)] > 0f);
         Assert.True(hurtBy[typeof(FishBrawlBehaviour)] > 0f);
         Assert.True(level.boatController.GetIsGrabbed());
-        Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
+        FishArmorAndGrabBehaviour grab = Assert.IsType<FishArmorAndGrabBehaviour>(boss.CurrentFishBehaviour);
         Assert.True(boss.GetArmorIsActive());
 
         // The player's dynamite wears the armor down until it breaks: the boss lets go and the boat moves again.
+        var ticks = new List<float>();
         for (int i = 0; i < 40 && level.boatController.GetIsGrabbed(); i++)
-            Steer(34f, 0.5f, frame => { Throw(frame); watch(frame); });
-        Assert.True(hurtBy[typeof(FishArmorAndGrabBehaviour)] > 0f);
+            Steer(34f, 0.5f, frame => { Throw(frame); float last = health; watch(frame); if (health < last) ticks.Add(last - health); });
+        // Each physics step in the grab takes its damage for that step (at most one step a frame).
+        float modifier = (float)typeof(FishAttackBoatBehaviour).GetField("bossDamageMod", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grab);
+        float perSecond = UnityEngine.Object.FindObjectOfType<BossZone>().bossSkills[3].abilityDamage * modifier
+            * (1f - level.boatController.GetComponent<BoatConfig>().GetCurrentSkillValue(BoatSkill.SkillID.BOAT_HEALTH));
+        Assert.NotEmpty(ticks);
+        Assert.All(ticks, tick => Assert.Equal(perSecond * Time.fixedDeltaTime, tick, 3));
         Assert.True(boss.GetArmorHasBeenDestroyed());
         Assert.False(level.boatController.GetIsGrabbed());
         float x = level.boatController.transform.position.x;
