@@ -128,6 +128,13 @@ public class FishAttractor : MonoBehaviour {
 		if (fish != null && fish.GetIsEscaping ()) {
 			return;
 		}
+		for (int i = fishList.Count - 1; i >= 0; i--) {
+			FishController fc = fishList [i] != null ? fishList [i].GetComponent<FishController> () : null;
+			if (fishList [i] == null || (fc != null && fc.GetFishState () == FishController.State.DEAD)) {
+				fishList.RemoveAt (i);
+				positionList.RemoveAt (i);
+			}
+		}
         if (fishList.Count < numberOfMaxAttractedFish && fish.GetFishState() != FishController.State.DEAD && fish.GetFishState() != FishController.State.FROZEN && fish.CurrentFishBehaviour == null) {
             // Offset from the lure, e.g. min 1.5, max 5 and the fish 3 away gives a range of 1.5
             // to 3. If the fish is nearer than min, the upper bound is below the lower bound.
