@@ -33,8 +33,7 @@ public class FishCollection : MonoBehaviour
         {
             GameObject go = fishes[i];
 
-            // Every cached entry must carry a FishController; a null left by a failed load throws
-            // here.
+            // Every cached entry must carry a FishController; failed loads are never cached.
             if (go.GetComponent<FishController>().fishID == fishID)
             {
                 return go;
@@ -128,8 +127,9 @@ public class FishCollection : MonoBehaviour
         if (path != string.Empty)
         {
             fish = Resources.Load<GameObject>(path);
-            // The result is cached even when Resources.Load returns null.
-            fishes.Add(fish);
+            // The result is cached only when Resources.Load returns a prefab.
+            if (fish != null)
+                fishes.Add(fish);
         }
 
         return fish;
@@ -159,7 +159,8 @@ public class FishCollection : MonoBehaviour
         }
 
         GameObject fish = Resources.Load<GameObject>(BASE_QUEST_PATH + "/" + prefabName);
-        specialFishes.Add(fish);
+        if (fish != null)
+            specialFishes.Add(fish);
 
         return fish;
     }
