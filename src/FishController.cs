@@ -195,6 +195,7 @@ public class FishController : MonoBehaviour
 
     private bool invokeInstantKill;
     private float instantKillTimer;
+    private float baseMaxHealth;
 
     public bool isQuestFish
     {
@@ -232,6 +233,7 @@ public class FishController : MonoBehaviour
 
         fishCustomization = GetComponent<FishCustomization>();
 
+        baseMaxHealth = maxHealth;
         health = maxHealth;
         lastHitTime = 0.0f;
 
@@ -322,7 +324,8 @@ public class FishController : MonoBehaviour
         }
 
         // Max health varies by plus or minus 10 % per fish, after the modifier.
-        maxHealth = maxHealth * healthModifier * Random.Range(0.9f, 1.1f);
+        baseMaxHealth = maxHealth * Random.Range(0.9f, 1.1f);
+        maxHealth = baseMaxHealth * healthModifier;
         health = maxHealth;
 
         UpdateHealthbar(false);
@@ -540,12 +543,13 @@ public class FishController : MonoBehaviour
                 // running (armorInitialized true) no tick damage is applied at all.
                 if (dotEffectTime > 0f && health > 0f && armorCurrentValue > 0f && !armorInitialized)
                 {
-                    // With armor active the whole dotDamage is spread over the remaining
+                    // With armor active the remaining dotDamage is spread over the remaining
                     // dotEffectTime, e.g. 10 damage over 2 s at 0.02 s per frame takes 0.1 per
-                    // frame, rising as the time shrinks.
+                    // frame.
                     float tickDamage = (Time.deltaTime / dotEffectTime) * dotDamage;
                     float damageAfterArmor = 0f;
-                    tickDamage = Mathf.Max(0f, tickDamage);
+                    tickDamage = Mathf.Clamp(tickDamage, 0f, dotDamage);
+                    dotDamage -= tickDamage;
                     // Computed before the armor is reduced, so it is what overflows into health in
                     // the tick that breaks the armor: with 0.1 armor left and a 0.3 tick, 0.2
                     // reaches health.
@@ -1357,6 +1361,7 @@ public class FishController : MonoBehaviour
 
             freezeValue = 0f;
             confusionTimer = 0f;
+            invokeInstantKill = false;
 
             damageType = DamageType.NORMAL;
             lastDamageType = DamageType.NORMAL;
@@ -1375,9 +1380,9 @@ public class FishController : MonoBehaviour
                 armorInitialized = false;
             }
 
-            // The modifier is applied to the already-modified max health on each respawn, so any
-            // healthModifier other than 1 compounds with every reuse from the pool.
-            maxHealth = maxHealth * healthModifier;
+            // The modifier is applied to the unmodified max health on each respawn, so it does
+            // not compound with reuse from the pool.
+            maxHealth = baseMaxHealth * healthModifier;
             health = maxHealth;
 
             if (spriteRenderers != null)
@@ -1643,11 +1648,10 @@ public class FishController : MonoBehaviour
             //Scale it to fit exactly around the fish
             SpriteRenderer iceSR = iceblock.GetComponent<SpriteRenderer>();
 
-                // The block is the collider size plus a margin, shrunk for fish scaled above 1
-                // because it is parented inside the scaled body: a default scale of 1.5 halves it,
-                // and 2 or more collapses it to zero.
-                Vector3 iceblockScale = new Vector3((Mathf.Abs(bodyCollider.bounds.size.x) + iceScaleAddX) * Mathf.Max(0f, (1f - (defaultScale.x - 1f))),
-                    (Mathf.Abs(bodyCollider.bounds.size.y) + iceScaleAddY) * Mathf.Max(0f, (1f - (defaultScale.y - 1f))),
+                // The block is the collider size plus a margin, divided by the default scale
+                // because it is parented inside the scaled body: a default scale of 2 halves it.
+                Vector3 iceblockScale = new Vector3((Mathf.Abs(bodyCollider.bounds.size.x) + iceScaleAddX) / defaultScale.x,
+                    (Mathf.Abs(bodyCollider.bounds.size.y) + iceScaleAddY) / defaultScale.y,
                     1f);
 
                 iceblockTransform.localScale = iceblockScale;
@@ -1743,8 +1747,8 @@ public class FishController : MonoBehaviour
 
             if (instantKillTimer <= 0f)
             {
-                // invokeInstantKill is never reset, so once the timer expires InstantKill runs on
-                // every later frame; its DEAD check keeps OnDying from repeating.
+                // invokeInstantKill is reset only by OnSpawn, so once the timer expires InstantKill
+                // runs on every later frame; its DEAD check keeps OnDying from repeating.
                 InstantKill();
             }
         }
@@ -1797,6 +1801,7 @@ public class FishController : MonoBehaviour
         isBossFish = true;
         usesArmor = useArmor;
         maxHealth = healthValue;
+        baseMaxHealth = healthValue;
         health = maxHealth;
 
         // Bosses scaled past 2 get a smaller health bar to offset their size: a mod of 2.5 gives
@@ -2054,11 +2059,13 @@ public class FishController : MonoBehaviour
         while (armorInitialized && armorCurrentValue < armorMaxValue)
         {
             // Fills the bar in one second whatever armorMaxValue is; the loop ends early if the
-            // armor is destroyed meanwhile, yet the armor is still set full and active afterwards.
+            // armor is destroyed meanwhile, and then the armor is left as it is.
             armorCurrentValue += Time.deltaTime * armorMaxValue;
             yield return null;
             UpdateArmorbar(false);
         }
+        if (!armorInitialized)
+            yield break;
         armorCurrentValue = armorMaxValue;
         armorActive = true;
         armorInitialized = false;
