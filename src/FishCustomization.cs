@@ -43,9 +43,9 @@ public class FishCustomization : MonoBehaviour
 
     public Sprite[] GetAttachmentSprites()
     {
-        // Allocated only when null; an older array keeps its length, so it has to match the point
-        // count or indexing fails.
-        if (sprites == null)
+        // Reallocated when null or when its length differs from the point count, so indexing
+        // stays in range.
+        if (sprites == null || sprites.Length != attachmentPoints.Length)
         {
             sprites = new Sprite[attachmentPoints.Length];
         }
@@ -60,7 +60,7 @@ public class FishCustomization : MonoBehaviour
 	
 	public GameObject[] GetAttachmentObjects()
 	{
-		if (objects == null)
+		if (objects == null || objects.Length != attachmentPoints.Length)
         {
             objects = new GameObject[attachmentPoints.Length];
         }
@@ -120,9 +120,7 @@ public class FishCustomization : MonoBehaviour
             if (attachmentPoints[i].attachmentType == attachmentType)
             {
                 attachmentPoints[i].ResetAttachement();
-                // Only the first point of this type is cleared, unlike SetAttachment which touches
-                // all of them.
-                break;
+                // Every point of this type is cleared, as SetAttachment touches all of them.
             }
         }
     }
