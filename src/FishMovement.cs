@@ -314,7 +314,7 @@ public class FishMovement : MonoBehaviour {
 		}
 
 		if(!InScenario) {
-			StartCoroutine(WaitForNextDestination(true));
+			StartWaitForNextDestination(true);
 		}
 	}
 	
@@ -704,9 +704,8 @@ public class FishMovement : MonoBehaviour {
 	{
 		if (movementCycleRunning)
 		{
-			// Stopping by name only affects coroutines started by name; those started here with an
-			// IEnumerator are not stopped by this call.
-			StopCoroutine ("WaitForNextDestination");
+			// The wait was started with an IEnumerator, so it is stopped by its handle.
+			StopCoroutine (waitForNextDestinationRoutine);
 			movementCycleRunning = false;
 		}
 		
@@ -1031,7 +1030,7 @@ public class FishMovement : MonoBehaviour {
 			//resume fish behaviour
 			if (!pauseMovementCycle && !stopMovement && !movementCycleRunning)
 			{
-				StartCoroutine(WaitForNextDestination());
+				StartWaitForNextDestination();
 			}
 		}
 		else
@@ -1260,6 +1259,7 @@ public class FishMovement : MonoBehaviour {
 		
 	private bool pauseMovementCycle;
 	private bool movementCycleRunning;
+	private Coroutine waitForNextDestinationRoutine;
 	private bool reachedDestination;
 	public bool isDestinationReachable;
 	private float speedDistanceReduction;
@@ -1441,7 +1441,7 @@ public class FishMovement : MonoBehaviour {
 			}
 			else
 			{
-				StartCoroutine (WaitForNextDestination ());
+				StartWaitForNextDestination();
 				speed = 0;
 			}
 		}
@@ -1464,7 +1464,7 @@ public class FishMovement : MonoBehaviour {
 		
 		if(reachedDestination && !movementCycleRunning)
 		{
-			StartCoroutine(WaitForNextDestination());
+			StartWaitForNextDestination();
 		}
 	}
 
@@ -1787,7 +1787,7 @@ public class FishMovement : MonoBehaviour {
 		
 		if(!inScenario)
 		{
-			StartCoroutine(WaitForNextDestination(true));
+			StartWaitForNextDestination(true);
 		}
 		
 		tempMaxSpeed = maxSpeed;
@@ -1846,9 +1846,22 @@ public class FishMovement : MonoBehaviour {
 		pauseMovementCycle = false;
 		
 		StopCoroutine("WaitForNextDestination");
+		if(waitForNextDestinationRoutine != null)
+		{
+			StopCoroutine(waitForNextDestinationRoutine);
+			waitForNextDestinationRoutine = null;
+		}
+		movementCycleRunning = false;
 		
 		// After this the fish no longer takes new destinations from SkipCurrentDestinationPosition
 		// or OnFinishFishBehaviour.
 		neverSetNewDestination = true;
+	}
+
+	private void StartWaitForNextDestination(bool isFirst = false)
+	{
+		if(movementCycleRunning) {
+			return; }
+		waitForNextDestinationRoutine = StartCoroutine(WaitForNextDestination(isFirst));
 	}
 }
