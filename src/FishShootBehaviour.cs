@@ -140,7 +140,7 @@ public class FishShootBehaviour : FishAttackBoatBehaviour
 
         if (shotObject != null)
         {
-            for(int i = 0; i < shotAmount; i++)
+            for(int i = 0; i < shotInstances.Length; i++)
             {
                 shotInstances[i] = Instantiate(shotObject, transform.position, Quaternion.identity) as GameObject;
                 shotInstances[i].transform.parent = fishBody;
@@ -292,6 +292,8 @@ public class FishShootBehaviour : FishAttackBoatBehaviour
     /// </summary>
     public override void CancelBehaviour()
     {
+        bool wasShooting = shooterState == ShooterState.SHOOT;
+
         base.CancelBehaviour();
 
         fishMovement.CanDelecerate = true;
@@ -302,6 +304,27 @@ public class FishShootBehaviour : FishAttackBoatBehaviour
         FinishBehaviour();
 
         behaviourHasBeenCancelled = true;
+
+        if (wasShooting == true)
+        {
+            fishMovement.SetMaxSpeed(startMaxSpeed);
+
+            if (weaponChildObj != null)
+            {
+                weaponChildObj.transform.localRotation = Quaternion.Euler(weaponChildInitialRotation);
+                weaponChildObj.transform.localPosition = weaponChildInitialPosition;
+            }
+
+            if (muzzleFXObj != null)
+            {
+                muzzleFXObj.SetActive(false);
+            }
+
+            if (shotIsPermanent == true)
+            {
+                anim.SetBool(animHash.fishShootBool, false);
+            }
+        }
 
         if (shotInstances != null && shotInstances.Length > 0)
         {
@@ -427,7 +450,7 @@ public class FishShootBehaviour : FishAttackBoatBehaviour
             yield break;
         }
 
-        for (int i = 0; i < shotAmount; i++)
+        for (int i = 0; i < shotAmount && i < shotInstances.Length; i++)
         {
             if(shotIsPermanent == false)
             {
