@@ -349,6 +349,7 @@ public class FishShot : MonoBehaviour
     public void ShootBullet(float damage, Vector3 targetPos, float shotSpeed, float shotLifetime, bool permanentShot, FishMovement.FishDirection fishDirection, Vector3 shotOffset, string impactSound, string soundGroup)
     {
         damageValue = damage;
+        this.permanentShot = permanentShot;
 
         shotSound = impactSound;
         shotSoundGroup = soundGroup;
