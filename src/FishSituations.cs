@@ -218,11 +218,11 @@ public class FishSituations : MonoBehaviour
 
     public void InstantiateAssignedFish()
     {
-        // Fewer fish than spots aborts setup: no fish data is built, yet Awake continues, so later
-        // loops over the fish data would meet a null array.
-        if (instantiateFish.Length < scenarioObjects.Length)
+        // A fish count that differs from the spot count aborts setup: no fish data is built, yet
+        // Awake continues, so later loops over the fish data would meet a null array.
+        if (instantiateFish.Length != scenarioObjects.Length)
         {
-            Debug.LogError("Not enough fish assigned!");
+            Debug.LogError("Fish count does not match the scenario spots!");
             return;
         }
 
@@ -315,9 +315,9 @@ public class FishSituations : MonoBehaviour
             }
         }
 
-        // Set even when instantiateObjects is off, so Update and LateUpdate still index the fish
-        // data array in that case.
-        scenarioIsPlaying = true;
+        // Set only when fish data was built, so Update and LateUpdate never index a missing fish
+        // data array.
+        scenarioIsPlaying = scenarioFishDataArray != null;
     }
 
     public void StartScenario()
@@ -364,8 +364,8 @@ public class FishSituations : MonoBehaviour
                 if (scenarioSpots[i].GetFishRotation())
                     scenarioFishDataArray[i].scenarioFishMovement.ResetUpdateAngle = true;
 
-                // Unlike spawning, this loop does not check for a missing FishCustomization.
-                for (int attIndex = 0; attIndex < fishCustomization.attachmentPoints.Length; attIndex++)
+                // As in spawning, a missing FishCustomization skips this loop.
+                for (int attIndex = 0; fishCustomization != null && attIndex < fishCustomization.attachmentPoints.Length; attIndex++)
                 {
                     for (int attIndexSP = 0; attIndexSP < scenarioSpots[i].attachments.Length; attIndexSP++)
                     {
