@@ -61,8 +61,10 @@ public class FishSpawnManager : MonoBehaviour
                 else if (ScreenInfo.cameraLeft > rightSpawnBorder)
                 {
                     fishSpawners[i].FinishSpawning(); // Off screen fish - destroy/deactivate
-                    // minIndex counts finished spawners rather than pointing at one; this relies
-                    // on zones being passed in left-to-right order.
+                    // Finished spawners are moved below minIndex, so zones may be passed in any order.
+                    FishLevelSpawner finishedSpawner = fishSpawners[i];
+                    fishSpawners[i] = fishSpawners[minIndex];
+                    fishSpawners[minIndex] = finishedSpawner;
                     ++minIndex;
                 }
             }
