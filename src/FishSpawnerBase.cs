@@ -145,7 +145,6 @@ public abstract class FishSpawnerBase : MonoBehaviour {
             // Random round-ups can overshoot or undershoot the free slot count; one slot is taken
             // from or given to each fish in array order until the totals match.
             if (totalFreeAndFix > totalFreePlaceOnScreen) {
-                // With an empty defaultFishes array and a nonzero target this loop never ends.
                 while (totalFreeAndFix != totalFreePlaceOnScreen) {
                     for (int x = 0; x < defaultFishes.Length; x++) {
                         defaultFishes[x].fishSpawnValue--;
@@ -156,7 +155,7 @@ public abstract class FishSpawnerBase : MonoBehaviour {
                     }                
                 }
             
-            } else if (totalFreeAndFix < totalFreePlaceOnScreen) { 
+            } else if (totalFreeAndFix < totalFreePlaceOnScreen && defaultFishes.Length > 0) { 
                 while (totalFreeAndFix != totalFreePlaceOnScreen) {
                     for (int x = 0; x < defaultFishes.Length; x++) {
                         defaultFishes[x].fishSpawnValue++;
@@ -222,9 +221,9 @@ public abstract class FishSpawnerBase : MonoBehaviour {
             levelPoolManager.CheckAndAddFishPoolSize(defaultFishes[i].fishPrefab, freePlace);
         }
         
-        // After distribution, the total counts only fish with spawn values left, because
-        // CreateFish draws against this total.
-        UpdateTotalSpawnChance(false);
+        // After distribution, the total counts only fish with spawn values left (all fish for
+        // infinite spawners), because CreateFish draws against this total.
+        UpdateTotalSpawnChance(infiniteSpawner);
         
         // If the spawner already reaches the camera's right edge, it fills the screen at once,
         // skipping the off-screen relocation in SpawnFish.
@@ -352,9 +351,9 @@ public abstract class FishSpawnerBase : MonoBehaviour {
                         tempFish = LevelPoolManager.SharedInstance().GetFishFromPool (defaultFishes[i].fishPrefab);
                         defaultFishes[i].fishSpawnValue -= 1;
                         
-                        if (defaultFishes[i].fishSpawnValue == 0) {
-                            // Removing a used-up fish's weight keeps later draws matching the
-                            // entries still available.
+                        if (defaultFishes[i].fishSpawnValue == 0 && !infiniteSpawner) {
+                            // For finite spawners, removing a used-up fish's weight keeps later
+                            // draws matching the entries still available.
                             totalSpawnChance -= defaultFishes[i].fishSpawnChance;
                         }
                         

@@ -457,8 +457,7 @@ public class FishTests
 
     /// <summary>
     /// The other kinds that FishCollection names, each in its own zone of a level: each swims, dies by the player's dynamite, floats
-    /// up and is collected by the boat for its own kind's score, no error. (A zone of several kinds draws the kinds that come first in
-    /// its list once one kind has used up its share: its exhausted kinds still count in the draw but no longer in its total.)
+    /// up and is collected by the boat for its own kind's score, no error.
     /// </summary>
     [Fact]
     public void EveryOtherKindInItsZoneSwimsDiesAndIsCollectedForItsScore() => Run(() =>
