@@ -90,6 +90,7 @@ public class FishSpawnerZone : FishSpawnerBase {
             
             yield return new WaitForSeconds(disableCheckInterval);
         }
+        offScreenCheckActive = false;
     }
     
     private void CheckFishOffScreen(ref System.Collections.Generic.List<FishController> list) {
