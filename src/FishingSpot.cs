@@ -45,14 +45,20 @@ public class FishingSpot : MonoBehaviour
 				}
 				else
 				{
-					// zoneManager is null on this branch, so zoneManager.OnZoneStart below would
-					// throw.
+					// zoneManager is null on this branch, so zoneManager.OnZoneStart below is
+					// skipped.
 					LevelController.instance.SetFishingZone(this.zoneManager, true, 10);
 				}
-				this.zoneManager.OnZoneStart();
+				if (this.zoneManager)
+				{
+					this.zoneManager.OnZoneStart();
+				}
 				this.fishingStartSpot = false;
 			}
-			this.zoneManager.PlayerEntersZone();
+			if (this.zoneManager)
+			{
+				this.zoneManager.PlayerEntersZone();
+			}
 		}
 	}
 
@@ -71,11 +77,14 @@ public class FishingSpot : MonoBehaviour
 				{
 					LevelController.instance.SetFishingZone(this.zoneManager, true, 10);
 				}
-				this.zoneManager.OnZoneStart();
+				if (this.zoneManager)
+				{
+					this.zoneManager.OnZoneStart();
+				}
 				this.fishingStartSpot = false;
 			}
 			// Leaving is only reported while the zone is not active.
-			if (!this.zoneManager.isZoneActive)
+			if (this.zoneManager && !this.zoneManager.isZoneActive)
 			{
 				this.zoneManager.PlayerLeavesZone();
 			}
