@@ -34,7 +34,7 @@ public class FrameAnimator : MonoBehaviour
 	{
 		myTransform = base.transform;
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		// Despite the name this holds frames per second: frame = time × FPS. In random mode it is
+		// Despite the name this holds seconds per frame: frame = time ÷ this value. In random mode it is
 		// used as the interval instead. Changing AnimationFPS after Awake has no effect.
 		framesPerSecond = 1f / AnimationFPS;
 		currentScaleX = myTransform.localScale.x;
@@ -70,12 +70,12 @@ public class FrameAnimator : MonoBehaviour
 			{
 				// Cycle length is 2n−2. For example, with 4 frames: 0,1,2,3,2,1. With one frame
 				// the modulus is zero.
-				index = (int)(Time.timeSinceLevelLoad * framesPerSecond) % (AnimatedSprites.Length * 2 - 2);
+				index = (int)(Time.timeSinceLevelLoad / framesPerSecond) % (AnimatedSprites.Length * 2 - 2);
 			}
 			else
 			{
 				// Driven by time since level load, so every instance plays the same frame in sync.
-				index = (int)(Time.timeSinceLevelLoad * framesPerSecond) % AnimatedSprites.Length;
+				index = (int)(Time.timeSinceLevelLoad / framesPerSecond) % AnimatedSprites.Length;
 			}
 			if (index >= AnimatedSprites.Length && ReverseLoop)
 			{
