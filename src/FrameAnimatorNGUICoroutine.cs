@@ -117,7 +117,7 @@ public class FrameAnimatorNGUICoroutine : MonoBehaviour
 
 		if (this.randomFlipX && this.index != oldIndex && Random.Range(0, 2) == 0)
 		{
-			this.myTransform.localScale.Set(this.currentScaleX * -1.0f, this.currentScaleY, this.currentScaleZ);
+			this.myTransform.localScale = new Vector3(this.currentScaleX * -1.0f, this.currentScaleY, this.currentScaleZ);
 		}
 
 		if (this.randomRotation && this.index != oldIndex && Random.Range(0, 2) == 0)
