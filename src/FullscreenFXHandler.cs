@@ -103,7 +103,7 @@ public class FullscreenFXHandler : MonoBehaviour {
 		rtTimer += deltaTime;
 
 		//counter continues for some reason, even when game paused, so this is a quick fix 
-		if (!LevelController.instance.isPaused) {
+		if (LevelController.instance == null || !LevelController.instance.isPaused) {
 			duration -= deltaTime;
 		}
 
@@ -127,7 +127,7 @@ public class FullscreenFXHandler : MonoBehaviour {
 	protected virtual void OnDestroy(){
 		
 		// Time scale is not restored while paused, so the pause keeps its own time scale.
-		if (!LevelController.instance.isPaused) {
+		if (LevelController.instance == null || !LevelController.instance.isPaused) {
 			if (gameSpeed != 1f) {
 				//fixing timescale - might be problematic on multiple script...
 				Time.timeScale = 1f;	
