@@ -663,10 +663,11 @@ public class HGNumberfont : MonoBehaviour
 				int start = labelString.Length;
 
 				// The loop runs backwards so that RemoveAt does not shift indices that have yet to
-				// be visited. Surplus glyphs are blanked and dropped from the lists, but their
-				// GameObjects stay under NumberFont.
+				// be visited. Surplus glyphs are blanked, dropped from the lists and their
+				// GameObjects destroyed.
 				for(int i=nguiRendererList.Count - 1; i >= start; i--)
 				{
+					GameObject surplus = nguiRendererList[i].gameObject;
 					nguiRendererList[i].sprite2D = null;
 					nguiRendererList.RemoveAt(i);
 					if(i < nguiRendererOutlineList.Count)
@@ -674,14 +675,16 @@ public class HGNumberfont : MonoBehaviour
 						nguiRendererOutlineList[i].sprite2D = null;
 						nguiRendererOutlineList.RemoveAt(i);
 					}
+					if(editor) DestroyImmediate(surplus);
+					else Destroy(surplus);
 				}
 			}
 		}
 		else
 		{
 			// When the label is empty, every NumberChar found is blanked, along with all renderers
-			// below it. Both renderer lists are emptied, so the next call rebuilds its glyphs from
-			// scratch.
+			// below it, and destroyed. Both renderer lists are emptied, so the next call rebuilds
+			// its glyphs from scratch.
 			if(labelString.Length == 0 || label == string.Empty)
 			{
 				GameObject[] charList = CalriVel.GetChildrenByName(this.gameObject, "NumberChar");
@@ -704,6 +707,8 @@ public class HGNumberfont : MonoBehaviour
 								childrenRends[j].sprite = null;
 							}
 						}
+						if(editor) DestroyImmediate(charList[i]);
+						else Destroy(charList[i]);
 					}
 				}
 			}
@@ -715,6 +720,7 @@ public class HGNumberfont : MonoBehaviour
 				
 				for(int i=rendererList.Count - 1; i>=start; i--)
 				{
+					GameObject surplus = rendererList[i].gameObject;
 					rendererList[i].sprite = null;
 					rendererList.RemoveAt(i);
 					if(i < rendererOutlineList.Count)
@@ -722,6 +728,8 @@ public class HGNumberfont : MonoBehaviour
 						rendererOutlineList[i].sprite = null;
 						rendererOutlineList.RemoveAt(i);
 					}
+					if(editor) DestroyImmediate(surplus);
+					else Destroy(surplus);
 				}
 			}
 		}
