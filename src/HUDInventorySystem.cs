@@ -1230,8 +1230,8 @@ public class HUDInventorySystem: MonoBehaviour, IPopupEventListener
                 selectedSellButton--;
                 if (selectedSellButton < 0)
                 {
-                    // Wraps around to the last filled slot. With no loot this gives -1.
-                    selectedSellButton = lootList.Count - 1;
+                    // Wraps around to the last filled slot, and never goes below 0.
+                    selectedSellButton = Mathf.Max(lootList.Count - 1, 0);
                 }
                 SetSelectedSellButton(selectedSellButton, true);
             }
