@@ -56,7 +56,7 @@ public class HUDLevelAbortCounter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stopping makes the count finish without ending the level.
+	/// Stopping ends the count without ending the level, so a later StartCountdown starts anew.
 	/// </summary>
 	public void StopCountDown()
 	{
@@ -65,6 +65,7 @@ public class HUDLevelAbortCounter : MonoBehaviour
 			countdownStopped = true;
 			StopCoroutine("CountTime");
 			ScaleCountdown(0, 0.2f);
+			countActive = false;
 
 		}
 	}
@@ -118,7 +119,7 @@ public class HUDLevelAbortCounter : MonoBehaviour
 				LevelController.instance.OnLevelFinished(false,false);
 			}
 		}
-		// Runs even when stopped, so a finished count reports over.
+		// A finished count reports over.
 		countActive = false;
 		isCountOver = true;
 	}

@@ -719,7 +719,7 @@ public class LevelController : MonoBehaviour
 	/// </summary>
 	private IEnumerator UpdateCountdownConditionCeck()
 	{
-		while( !levelAbortCounter.IsCountdownOver() )
+		while( !levelAbortCounter.IsCountdownOver() && !gameIsOver )
 		{
 			CheckCountdownConditions();
 			yield return new WaitForSeconds(0.5f);

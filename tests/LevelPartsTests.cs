@@ -152,9 +152,22 @@ public class LevelPartsTests
         Steer(2f);
         UILabel counter = GameObject.Find("HUDLevelAbortCounter").GetComponent<UILabel>();
         Assert.Equal("8", counter.text);
+        // Dynamite found stops the count at 6; run out again, and a new count starts from 10 and ends the level (the boat waits
+        // short of the goal).
+        Wait(2f);
+        Assert.Equal("6", counter.text);
+        Player.fishingBox.currentDynamite = 1;
+        Wait(1f);
+        Player.fishingBox.currentDynamite = 0;
+        Throw();
+        Wait(0.5f);
+        Assert.True(level.isPaused);
+        Click(GameObject.Find("ButtonDecline"));
+        Wait(2f);
+        Assert.Equal("8", counter.text);
         Assert.False(level.levelresultsStarted);
-        Steer(12f, () => level.levelresultsStarted);
-        Steer(1f);
+        Wait(12f, () => level.levelresultsStarted);
+        Wait(1f);
         Assert.Equal("0", counter.text);
         Assert.True(level.levelresultsStarted);
         Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
