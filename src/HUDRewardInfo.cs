@@ -80,8 +80,8 @@ public class HUDRewardInfo : MonoBehaviour
 		
 		rewardPositionDefault = iconSprite.transform.position;
 		
-		// Reads rewardItemConfig without a null check, unlike the branch above.
-		if(questManager.rewardItemConfig.itemID is ItemConfigurations.CharacterCustomization)
+		// Reads rewardItemConfig with a null check, like the branch above.
+		if(questManager.rewardItemConfig != null && questManager.rewardItemConfig.itemID is ItemConfigurations.CharacterCustomization)
 		{
 			customHead.SetActive(true);
 			iconSprite.transform.localScale = new Vector3(0.6f,0.6f,1);
