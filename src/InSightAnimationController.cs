@@ -32,7 +32,8 @@ public class InSightAnimationController : MonoBehaviour {
 	}
 
 	void UpdateObjectList() {
-		animationObjects.Clear();
+		// Objects this controller turned off stay listed; the active ones are found anew.
+		animationObjects.RemoveAll(go => go == null || go.activeSelf);
 		FrameAnimator[] frameAnimatorObjects = GetComponentsInChildren<FrameAnimator>();
 		foreach(FrameAnimator go in frameAnimatorObjects){
 			animationObjects.Add(go.gameObject);
