@@ -58,7 +58,7 @@ public class LeagueRewardItemSmall : MonoBehaviour {
             scale = Mathf.Min(scale, h / spriteH);
         }
 
-        spriteRenderer.transform.localPosition = new Vector3(spriteW / 2 - (spriteRenderer.sprite.bounds.center.x * 100.0f) , spriteH / 2 - (spriteRenderer.sprite.bounds.center.y * 100.0f) , spriteRenderer.transform.localPosition.z);
+        spriteRenderer.transform.localPosition = new Vector3((spriteW / 2 - (spriteRenderer.sprite.bounds.center.x * 100.0f)) * scale , (spriteH / 2 - (spriteRenderer.sprite.bounds.center.y * 100.0f)) * scale , spriteRenderer.transform.localPosition.z);
         spriteRenderer.transform.localScale *= scale;
 
     }
