@@ -97,8 +97,8 @@ public class LensFlareHandler : MonoBehaviour
 
         if(isSun)
         {
-            // If "luminary" is not found, sun stays null and Update throws when a sun flare
-            // starts.
+            // If "luminary" is not found, sun stays null and Update uses the start position
+            // instead.
             GameObject sunObj = GameObject.Find("luminary");
             if (sunObj != null)
             {
@@ -127,7 +127,7 @@ public class LensFlareHandler : MonoBehaviour
                     // stays on the sun.
                     float diffX = (cameraMain.position.x - parallaxCloundsBack.position.x);
                     float diffY = (cameraMain.position.y - parallaxCloundsBack.position.y);
-                    myTranform.position = new Vector3(startPos.x + diffX, sun.position.y + diffY, myTranform.position.z);
+                    myTranform.position = new Vector3(startPos.x + diffX, (sun != null ? sun.position.y : startPos.y) + diffY, myTranform.position.z);
                 }
                 // The blend factor grows with the timer, e.g. at 0.75 of 1.5 s it is 0.5 times
                 // deltaTime, so brightness only moves a small step toward the target each frame.
