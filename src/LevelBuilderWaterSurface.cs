@@ -941,7 +941,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 			{
 				UnityEngine.Object obj = this.prefabBases[this.prefabBases.Length - 1];
 				this.randomizeArraySorting(this.prefabBases);
-				if (this.prefabBases[0] == obj)
+				if (this.prefabBases[0] == obj && this.prefabBases.Length > 1)
 				{
 					num5 = 1;
 				}
@@ -1094,7 +1094,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 			{
 				UnityEngine.Object obj = this.prefabFrontBases[this.prefabFrontBases.Length - 1];
 				this.randomizeArraySorting(this.prefabFrontBases);
-				if (this.prefabFrontBases[0] == obj)
+				if (this.prefabFrontBases[0] == obj && this.prefabFrontBases.Length > 1)
 				{
 					num5 = 1;
 				}
@@ -1207,9 +1207,8 @@ public class LevelBuilderWatersurface : MonoBehaviour
 			GameObject[] childrenByName = CalriVel.GetChildrenByName(childByName, "WaterBackground");
 			if (childrenByName == null || childrenByName.Length == 0)
 			{
-				// An area with no water backgrounds ends the whole pass, so later areas are not
-				// tuned either.
-				return;
+				// An area with no water backgrounds is skipped, and later areas are still tuned.
+				continue;
 			}
 			for (int j = 0; j < childrenByName.Length; j++)
 			{
