@@ -551,6 +551,8 @@ public class LevelColorTest : MonoBehaviour
 
         this.landscapeBG= landscapeBGOriginal;
 
+        this.landscapeMiddleFoam = landscapeMiddleFoamOriginal;
+
         if(setLandscapeMiddleColors)
         {
             this.landscapeMiddle = landscapeMiddleOriginal;
