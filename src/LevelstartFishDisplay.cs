@@ -160,7 +160,7 @@ public class LevelstartFishDisplay : MonoBehaviour {
 					// inside the UI.
 					if(bossDetail.GetComponent<ParticleSystem>() != null) { DestroyImmediate(bossDetail.GetComponent<ParticleSystem>()); }
 					if(bossDetail.GetComponentsInChildren<ParticleSystem>() != null && bossDetail.GetComponentsInChildren<ParticleSystem>().Length > 0) {
-						for(int i=0; i<bossDetail.GetComponentsInChildren<ParticleSystem>().Length; i++) {
+						for(int i=bossDetail.GetComponentsInChildren<ParticleSystem>().Length - 1; i>=0; i--) {
 							DestroyImmediate(bossDetail.GetComponentsInChildren<ParticleSystem>()[i]);
 						}
 					}
