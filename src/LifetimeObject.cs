@@ -131,7 +131,7 @@ public class LifetimeObject : MonoBehaviour {
 							lifeEndFXSystems[i].Clear();
 							lifeEndFXSystems[i].Play();
 							if (lifeEndFXSystems[i].duration + lifeEndFXSystems[i].startLifetime > longestLifeTime) {
-								longestLifeTime = lifeEndFXSystems[i].duration;
+								longestLifeTime = lifeEndFXSystems[i].duration + lifeEndFXSystems[i].startLifetime;
 							}
 						}
 						StartCoroutine("DespawnItemAfterTime", longestLifeTime);
