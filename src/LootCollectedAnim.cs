@@ -71,8 +71,8 @@ public class LootCollectedAnim : MonoBehaviour {
     }
 
     private IEnumerator CoroutineAnimation() {
-        // The root is set to zero scale while only objectParent is tweened below.
-        this.transform.localScale = Vector3.zero;
+        // objectParent starts at zero scale and is tweened below.
+        objectParent.transform.localScale = Vector3.zero;
 
         TweenScale.Begin(objectParent, 0.2f/*duration*/, Vector3.one * 1.15f/*scale*/);        
         yield return new WaitForSeconds(0.2f);

@@ -207,6 +207,7 @@ public class LevelPartsTests
         ItemSaveData.CatchesOfFameData fame = Assert.Single(items.catchesOfFameDataList);
         Assert.True(items.GetIsItemNew(fame.wallOfFameItemID));
         LootCollectedAnim popup = Assert.Single(UnityEngine.Object.FindObjectsOfType<LootCollectedAnim>(), a => Child(a, "Shine").activeSelf);
+        Assert.Equal(Vector3.one, popup.transform.localScale);   // shown: only its ObjectParent scales in and out
         Assert.Equal(galrerel.Language.Get(ItemManager.SharedInstance().GetItemConfig(fame.wallOfFameItemID).itemNameMacro), Child(popup, "LabelName").GetComponent<UILabel>().text);
         Steer(1f, () => GameObject.Find("Coin") == null);
         Assert.Equal(2501, Player.money.GetAllInCents());
