@@ -170,6 +170,8 @@ public class ObstacleGroundController : DestroyableByPlayer
                 if (isShooting || isShotPreparing)
                 {
                     StopCoroutine("ShootAtTarget");
+                    isShotPreparing = false;
+                    isShooting      = false;
                 }
                 isOffscreen = true;
             }
