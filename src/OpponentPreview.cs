@@ -245,7 +245,7 @@ public class OpponentPreview : MonoBehaviour {
                 {
                     // Range with ints excludes the upper bound, so the next target is 1 left to 1
                     // right of the current x.
-                    SetTarget(new Vector2(myPosition.x + UnityEngine.Random.Range(-1, 3), 0.0f));
+                    SetTarget(new Vector2(myPosition.x + UnityEngine.Random.Range(-1, 2), 0.0f));
                 }
             }
             else
