@@ -121,6 +121,7 @@ public class PopupManager : Singleton<PopupManager>
         {
             // A kept popup moves to the bottom of the stack, so it stays counted and the darkening
             // layer remains.
+            popups.Remove(popupToFadeOut);
             popups.Insert(0, popupToFadeOut);
         }
 
