@@ -6,8 +6,8 @@ public static class Rigidbody2DExtension
     {
         Vector3 dir = (body.transform.position - explosionPosition);
         // Falls off linearly: half the radius gives half the force. Past the radius the factor
-        // turns negative.
-        float wearoff = 1.0f - ( dir.magnitude / explosionRadius);
+        // stays at zero.
+        float wearoff = Mathf.Max(0.0f, 1.0f - ( dir.magnitude / explosionRadius));
         body.AddForce(dir.normalized * explosionForce * wearoff);
     }
 }
