@@ -200,9 +200,17 @@ public class DFLControllerManager : Singleton<DFLControllerManager>
 
 		for (int i = 0; i < mpControllers.Length; i++)
 		{
-			// Reuses the slot of a device with the same Meta, otherwise takes the first empty
-			// slot; a free slot before an existing match gets a duplicate.
-			if (mpControllers[i] == null || (mpControllers[i] != null && mpControllers[i].Meta.Equals(controller.Meta)))
+			if (mpControllers[i] != null && mpControllers[i].Meta.Equals(controller.Meta))
+			{
+				SetController(i, controller);
+				return;
+			}
+		}
+
+		for (int i = 0; i < mpControllers.Length; i++)
+		{
+			// Otherwise takes the first empty slot.
+			if (mpControllers[i] == null)
 			{
 				SetController(i, controller);
 				return;
