@@ -37,16 +37,23 @@ public class SaveDataContainer
 	{                
 		try
 		{
-            if (File.Exists(PATH))
-			{
-				File.Delete(PATH);
-			}
+            string tmpPath = PATH + ".tmp";
 			
-			using (FileStream fileStreamFC = File.Create(PATH))
+			using (FileStream fileStreamFC = File.Create(tmpPath))
 			{
 				BinaryFormatter bf = new BinaryFormatter();
 				bf.Serialize(fileStreamFC, this);    			
+				fileStreamFC.Flush(true);
             }
+
+            if (File.Exists(PATH))
+			{
+				File.Replace(tmpPath, PATH, null);
+			}
+			else
+			{
+				File.Move(tmpPath, PATH);
+			}
 		}
 		catch (Exception e)
 		{
