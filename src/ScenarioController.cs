@@ -176,6 +176,7 @@ public class ScenarioController : MonoBehaviour
 		if(checkForFish)
 		{
 			playScenario = true;
+			previousPlayScenario = true;
 			scenarioMoment = 0;
 			fishMovementScripts = new FishMovement[fish.Length];
 			for (int i = 0; i < fish.Length; i++)
