@@ -198,7 +198,7 @@ public class ScrollBox : PopupBase
 		Vector3 tempPos = itemParentTransform.localPosition;
 		if(scrollDirection == ScrollDirection.SCROLL_DIRECTION_VERTICAL)
 		{
-			return tempPos.y <= itemParentScrollPosMax;
+			return tempPos.y >= itemParentScrollPosMax;
         }
 		return tempPos.x >= itemParentScrollPosMax;
     }
