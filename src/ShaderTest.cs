@@ -22,7 +22,7 @@ public class ShaderTest : MonoBehaviour
 
 	private float cg;
 	private float cc;
-	private float cb;
+	private float cb = 1.0f;
 	private float shaderChangeSpeed = 2.0f;
 
 
