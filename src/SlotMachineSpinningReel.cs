@@ -31,6 +31,7 @@ public class SlotMachineSpinningReel : MonoBehaviour
     public float turnSpeed;
 
     private float counter;
+    private float spinTurnSpeed;
     private int displayedIcon;
     private int targetIcon;
     private bool spinReel;
@@ -51,6 +52,7 @@ public class SlotMachineSpinningReel : MonoBehaviour
     {
         slotMachineController = this.GetComponentInParent<SlotMachineController>();
         startPosition = this.transform.position;
+        spinTurnSpeed = targetTurnSpeed;
         // Random start position so each reel idles on a different icon before spinning; int
         // Random.Range excludes the upper bound, so with 8 icons this gives 1 to 6.
         counter = Random.Range(1, numberOfIcons - 1);
@@ -123,6 +125,7 @@ public class SlotMachineSpinningReel : MonoBehaviour
     {
         preview = false;
         defaultText = false;
+        targetTurnSpeed = spinTurnSpeed;
         spinReel = true;
     }
 
@@ -137,8 +140,7 @@ public class SlotMachineSpinningReel : MonoBehaviour
         {
             counter = target;
         }
-        // Only takes effect if spinning resumes; Update reads targetTurnSpeed only while spinReel
-        // is true.
+        // Update reads targetTurnSpeed only while spinReel is true, and StartReel restores it.
         targetTurnSpeed = 0;
 
         particlesStopReel1.Emit(15);
