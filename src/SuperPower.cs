@@ -88,7 +88,8 @@ public abstract class SuperPower : BaseWeapon
 	protected override void Awake()
 	{
 		charController = GetComponent<CharController>();
-		superPowerFx = base.transform.Find("SuperPowerFX").gameObject;
+		Transform superPowerFxTransform = base.transform.Find("SuperPowerFX");
+		superPowerFx = (superPowerFxTransform != null) ? superPowerFxTransform.gameObject : null;
 		if ((bool)superPowerFx)
 		{
 			if ((bool)superPowerFx)
@@ -219,18 +220,21 @@ public abstract class SuperPower : BaseWeapon
 
 	private IEnumerator StopColoring()
 	{
-		while (skyboxCamera.backgroundColor != originalColor)
+		while (skyboxCamera.backgroundColor != originalColor || currentColorTime < colorFadeTime)
 		{
 			currentColorTime += 0.02f;
 			skyboxCamera.backgroundColor = Color.Lerp(activeColor, originalColor, currentColorTime / colorFadeTime);
 			yield return new WaitForSeconds(0.02f);
-			if (superPowerParticles != null)
+		}
+		if (superPowerParticles != null)
+		{
+			for (int i = 0; i < superPowerParticles.Length; i++)
 			{
-				for (int i = 0; i < superPowerParticles.Length; i++)
-				{
-					superPowerParticles[i].Stop();
-				}
+				superPowerParticles[i].Stop();
 			}
+		}
+		if ((bool)superPowerFx)
+		{
 			superPowerFx.SetActive(false);
 		}
 	}
