@@ -45,7 +45,7 @@ public class SuperPowerDarkRain : SuperPower
 
         List<GameObject> rainAnchor = LevelController.instance.GetAnchorController().GetCurrentRainAnchors();
 
-        // Replaced on every start; rain objects from an earlier start are no longer tracked here.
+        // Replaced on every start; each CheckRainDuration run keeps the list it was started with.
         darkRainObjects = new List<GameObject>();
         for (int i = 0; i < rainAnchor.Count; i++)
         {
@@ -116,19 +116,20 @@ public class SuperPowerDarkRain : SuperPower
 
     IEnumerator CheckRainDuration()
     {
+        List<GameObject> rainObjects = darkRainObjects;
         while (superPowerIsActive)
         {
             yield return new WaitForSeconds(1f);
         }
 
-        for (int i = 0; i < darkRainObjects.Count; i++)
+        for (int i = 0; i < rainObjects.Count; i++)
         {
-            ParticleSystem darkRainPs = darkRainObjects[i].GetComponent<ParticleSystem>();
+            ParticleSystem darkRainPs = rainObjects[i].GetComponent<ParticleSystem>();
             // Emission stops first and the object is destroyed only after its last particles
             // expire, plus one second.
             darkRainPs.emissionRate = 0;
 
-            Destroy(darkRainObjects[i], darkRainPs.startLifetime + 1);
+            Destroy(rainObjects[i], darkRainPs.startLifetime + 1);
         }
     }
 
