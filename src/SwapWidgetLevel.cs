@@ -95,10 +95,10 @@ public class SwapWidgetLevel : SwapWidget
 				{
 					int nextIndex = CalriVel.GetNextIndex(i + vertical, 0, this.scenarioItems.Count - 1, base.cycle);
 					mpScenarioID = this.scenarioItems[nextIndex].mpScenarioID;
-					// The horizontal bound uses the level count of the current scenario, not the
-					// target one. Example: moving from a scenario with 3 levels at index 2 to one
-					// with 2 levels reads index 2 of a list of length 2.
-					int nextIndex2 = CalriVel.GetNextIndex(j + horizontal, 0, scenarioItem.levelList.Count - 1, base.cycle);
+					// The horizontal bound uses the level count of the target scenario, not the
+					// current one. Example: moving from a scenario with 3 levels at index 2 to one
+					// with 2 levels stays within the list of length 2.
+					int nextIndex2 = CalriVel.GetNextIndex(j + horizontal, 0, this.scenarioItems[nextIndex].levelList.Count - 1, base.cycle);
 					levelID = this.scenarioItems[nextIndex].levelList[nextIndex2].levelID;
 					break;
 				}
