@@ -127,9 +127,12 @@ public class TorpedoSubWeapon : MonoBehaviour {
 		
 		isTorpedoActive = true;
 		isExplosionActive = false;
+		speed = 0f;
 		
-		explosionParticleSystem.Stop();
-		explosionParticleSystem.Clear();
+		if(explosionParticleSystem != null) {
+			explosionParticleSystem.Stop();
+			explosionParticleSystem.Clear();
+		}
 		jetStream.Play();
 		
 		StartWeaponMovement();
@@ -154,8 +157,8 @@ public class TorpedoSubWeapon : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Can run twice, once from a trigger and once from the detonation timer, since neither
-	/// coroutine is stopped.
+	/// Called from a trigger or from the detonation timer; the timer skips it once the torpedo
+	/// has already exploded.
 	/// </summary>
 	private void Explode() {
 		if(jetStream != null) {
@@ -288,8 +291,7 @@ public class TorpedoSubWeapon : MonoBehaviour {
 					}
 				}
 				
-				// The speed field is not reset between launches, so a reused torpedo starts at the
-				// speed it had before.
+				// The speed field is reset at each launch, so a reused torpedo starts from zero.
 				speed += Time.fixedDeltaTime * acceleration;
 				speed = Mathf.Min(speed, maxSpeed);
 				
@@ -304,7 +306,9 @@ public class TorpedoSubWeapon : MonoBehaviour {
 	
 	private IEnumerator WaitForDetonation() {
 		yield return new WaitForSeconds(detonationDelay);
-		Explode();
+		if(!isExplosionActive) {
+			Explode();
+		}
 	}
 	#endregion
 }
