@@ -30,6 +30,7 @@ public class TutorialHintArrow : TutorialHint {
         // sessions.
         if (GetIsFinished())
         {
+            enabled = false;
             Destroy(gameObject);
             return;
         }
