@@ -144,6 +144,17 @@ public class UIComboManagerNGUI : MonoBehaviour
 				else
 				{
 					comboValue = 0f;
+					percent = 0f;
+					barfillAmount = 0f;
+					activeBarIndex = 0;
+					for (int i = 0; i < bar.Length; i++)
+					{
+						bar[i].fillAmount = 0f;
+						if (i != 0)
+						{
+							bar[i].gameObject.SetActive(false);
+						}
+					}
 				}
 			}
 			HandleBars();
