@@ -52,9 +52,9 @@ public class UpdateParallaxPositions : MonoBehaviour
 
 				if(i > 0)
 				{
-					// offsetX holds the sum of the widths of areas 1 to i; area 0's width is not
-					// added.
-					offsetX += lbw.GetAreaWidth(i);
+					// offsetX holds the sum of the widths of areas 0 to i-1, the areas left of
+					// area i.
+					offsetX += lbw.GetAreaWidth(i-1);
 					// Example: summed width 100 with speed 0.4 gives a left shift of 60.
 					area_Offset = offsetX-offsetX*parallaxSpeedX;
 					offsetY = lbw.GetAreaBottom(i)-lbw.GetAreaBottom(i)*parallaxSpeedY;
@@ -76,7 +76,7 @@ public class UpdateParallaxPositions : MonoBehaviour
 
 				if(i > 0)
 				{
-					offsetX += lbw.GetAreaWidth(i);
+					offsetX += lbw.GetAreaWidth(i-1);
 					area_Offset = offsetX-offsetX*parallaxSpeedX;
 					offsetY = lbw.GetAreaBottom(i)-lbw.GetAreaBottom(i)*parallaxSpeedY;
 					
