@@ -277,14 +277,20 @@ public class VocalAudioController : MonoBehaviour
                 delayTime, vocalData.vocalNames[vocalData.vocalID]);
 
             // Blocks further vocals until SoundFinished clears the flag below.
-            isPriorizedActive = true;
+            isPriorizedActive = priorizedSound != null && priorizedSound.ActingVariation != null;
 
+            if (isPriorizedActive)
             priorizedSound.ActingVariation.SoundFinished += () =>
             {
                 pauseOtherSounds = false;
                 priorizedSound = null;
                 isPriorizedActive = false;
             };
+            else
+            {
+                pauseOtherSounds = false;
+                priorizedSound = null;
+            }
         }
         else if (soundGroup != string.Empty && vocalData.vocalNames[vocalData.vocalID] != string.Empty)
         {
