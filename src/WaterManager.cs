@@ -82,6 +82,8 @@ public class WaterManager : MonoBehaviour
 
 	private GameObject[] colliders;
 
+	private Collider2D waterAreaCollider;
+
 	private const float UPDATE_DELAY = 0.02f;
 
 	private int firstIndex;
@@ -259,16 +261,22 @@ public class WaterManager : MonoBehaviour
 	{
 		base.gameObject.tag = "WaterAreaCollider";
 		base.gameObject.layer = LayerMask.NameToLayer("Water");
+		if (waterAreaCollider != null)
+		{
+			return;
+		}
 		SlopeData[] slopeDataArray = areaData.slopeDataArray;
 		if (slopeDataArray.Length > 0)
 		{
 			PolygonCollider2D polygonCollider2D = base.gameObject.AddComponent<PolygonCollider2D>();
+			waterAreaCollider = polygonCollider2D;
 			polygonCollider2D.SetPath(0, CreateWaterAreaColliderVertices(areaData, waRect));
 			polygonCollider2D.isTrigger = true;
 		}
 		else
 		{
 			BoxCollider2D boxCollider2D = base.gameObject.AddComponent<BoxCollider2D>();
+			waterAreaCollider = boxCollider2D;
 			boxCollider2D.offset = new Vector2(waRect.x + waRect.width / 2f, waRect.y - 6f);
 			boxCollider2D.size = new Vector2(waRect.width, 12f);
 			boxCollider2D.isTrigger = true;
