@@ -179,6 +179,14 @@ public class ZoneTimeController : MonoBehaviour
     {
         StopCoroutine("CountTime");
 
+        if (psrClockTicking != null) psrClockTicking.ActingVariation.Stop();
+
+        // Restores normal speed for the next zone.
+        timeInterval = 1;
+        elapseTime = 1;
+
+        lastSecondsStarted = false;
+
         if (timeLimitRotation)
         {
             timeLimitRotation.enabled = false;
