@@ -57,7 +57,7 @@ public class BoatCollection : MonoBehaviour
             case BoatConfig.BoatID.ZEPPELIN_STEAMPUNK: boatFullName += "BOAT_Steampunk"; break;
             case BoatConfig.BoatID.UDSSR_SUBMARINE: boatFullName += "BOAT_Submarine"; break;
             case BoatConfig.BoatID.JUNKSHIP: boatFullName += "BOAT_Junk"; break;
-            // An unknown ID loads the folder path itself, so the result is null and null is also
+            // An unknown ID loads the folder path itself, so the result is null, which is not
             // added to the cache.
             default: Debug.LogError("BoatCollection::GetBoatObject() : Missing " + boatID); break;
         }
@@ -65,8 +65,8 @@ public class BoatCollection : MonoBehaviour
         GameObject boatObject = Resources.Load<GameObject>(boatFullName);
 
 
-        // A null entry added here makes the next cache search throw on GetComponent.
-        boats.Add(boatObject);
+        if (boatObject != null)
+            boats.Add(boatObject);
 
         return boatObject;
     }
