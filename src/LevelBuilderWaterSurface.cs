@@ -2127,7 +2127,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 			float num7 = 0f;
 			if (i > 0)
 			{
-				num5 += this.GetAreaWidth(i);
+				num5 += this.GetAreaWidth(i - 1);
 				num7 = num5 - num5 * x;
 				// From area 1 on, y uses bottom times (1 - y speed), the same as the other layers.
 				num6 = this.GetAreaBottom(i) - this.GetAreaBottom(i) * y;
@@ -2173,7 +2173,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 					float num7 = 0f;
 					if (i > 0)
 					{
-						num5 += this.GetAreaWidth(i);
+						num5 += this.GetAreaWidth(i - 1);
 						num7 = num5 - num5 * x;
 						num6 = this.GetAreaBottom(i) - this.GetAreaBottom(i) * y;
 					}
@@ -2211,7 +2211,7 @@ public class LevelBuilderWatersurface : MonoBehaviour
 				float num7 = 0f;
 				if (i > 0)
 				{
-					num5 += this.GetAreaWidth(i);
+					num5 += this.GetAreaWidth(i - 1);
 					num7 = num5 - num5 * x;
 					num6 = this.GetAreaBottom(i) - this.GetAreaBottom(i) * y;
 				}
