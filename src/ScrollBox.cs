@@ -179,8 +179,7 @@ public class ScrollBox : PopupBase
 	}
 	
 	/// <summary>
-	/// For a vertical list the min border is the lower bound; horizontally the comparison is
-	/// mirrored because items run towards negative x.
+	/// The min border is the lower bound in both directions.
 	/// </summary>
 	public bool ReachedMinBorder()
 	{
@@ -190,7 +189,7 @@ public class ScrollBox : PopupBase
         {
 			return tempPos.y <= itemParentScrollPosMin;
         }
-		return tempPos.x >= itemParentScrollPosMin;
+		return tempPos.x <= itemParentScrollPosMin;
     }
 	
 	public bool ReachedMaxBorder()
