@@ -126,9 +126,7 @@ public class ScenarioController : MonoBehaviour
 
 				for(int j = 0; j < fish.Length; j++)
 				{
-					// The int overload of Random.Range excludes its upper bound, so the last fish
-					// in aFish is never picked here.
-					int rant = Random.Range(0, aFish.Count - 1); //random alive fish index
+					int rant = Random.Range(0, aFish.Count); //random alive fish index
 
 					foreach (GameObject iFish in aFish)
 					{
