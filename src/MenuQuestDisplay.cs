@@ -106,7 +106,7 @@ public class MenuQuestDisplay : MonoBehaviour
 
     public void UpdateQuestReward()
     {
-        if (this.questManager != null)
+        if (this.questManager != null && this.questManager.rewardItemConfig != null)
         {
             this.itemConfig = this.questManager.rewardItemConfig;
             this.rewardIcon.sprite2D = this.itemConfig.iconSprite;
