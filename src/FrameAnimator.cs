@@ -14,7 +14,7 @@ public class FrameAnimator : MonoBehaviour
 
 	public bool RandomRotation;
 
-	private float framesPerSecond;
+	private float secondsPerFrame;
 
 	private SpriteRenderer spriteRenderer;
 
@@ -34,9 +34,9 @@ public class FrameAnimator : MonoBehaviour
 	{
 		myTransform = base.transform;
 		spriteRenderer = GetComponent<SpriteRenderer>();
-		// Despite the name this holds seconds per frame: frame = time ÷ this value. In random mode it is
-		// used as the interval instead. Changing AnimationFPS after Awake has no effect.
-		framesPerSecond = 1f / AnimationFPS;
+		// Frame = time ÷ seconds per frame. In random mode it is used as the interval instead.
+		// Changing AnimationFPS after Awake has no effect.
+		secondsPerFrame = 1f / AnimationFPS;
 		currentScaleX = myTransform.localScale.x;
 		currentScaleY = myTransform.localScale.y;
 		currentScaleZ = myTransform.localScale.z;
@@ -70,12 +70,12 @@ public class FrameAnimator : MonoBehaviour
 			{
 				// Cycle length is 2n−2. For example, with 4 frames: 0,1,2,3,2,1. With one frame
 				// the modulus is zero.
-				index = (int)(Time.timeSinceLevelLoad / framesPerSecond) % (AnimatedSprites.Length * 2 - 2);
+				index = (int)(Time.timeSinceLevelLoad / secondsPerFrame) % (AnimatedSprites.Length * 2 - 2);
 			}
 			else
 			{
 				// Driven by time since level load, so every instance plays the same frame in sync.
-				index = (int)(Time.timeSinceLevelLoad / framesPerSecond) % AnimatedSprites.Length;
+				index = (int)(Time.timeSinceLevelLoad / secondsPerFrame) % AnimatedSprites.Length;
 			}
 			if (index >= AnimatedSprites.Length && ReverseLoop)
 			{
@@ -85,9 +85,9 @@ public class FrameAnimator : MonoBehaviour
 		else
 		{
 			currentTimer += Time.deltaTime;
-			if (currentTimer >= framesPerSecond)
+			if (currentTimer >= secondsPerFrame)
 			{
-				currentTimer -= framesPerSecond;
+				currentTimer -= secondsPerFrame;
 				// Random.Range with ints excludes the upper bound; a repeat is bumped to the next
 				// frame so the frame always changes.
 				index = UnityEngine.Random.Range(0, AnimatedSprites.Length);
