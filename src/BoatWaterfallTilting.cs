@@ -105,7 +105,7 @@ public class BoatWaterfallTilting : MonoBehaviour {
 
 		if (isTilting) {
 
-			Vector3 bla = myTransform.rotation.eulerAngles;
+			Vector3 rotationAngles = myTransform.rotation.eulerAngles;
 
  	
 				float xPos = myTransform.position.x - nextXPos;
@@ -121,7 +121,7 @@ public class BoatWaterfallTilting : MonoBehaviour {
 			// Drifting back before the marker ends the tilt, but only once rotation is exactly
 			// level.
 			if (myTransform.position.x  < nextXPos ) {
-				if (bla.z == 0) {
+				if (rotationAngles.z == 0) {
 					isTilting = false;
 					waterFloatingObject.rockingEnabled = true;
 				waterFloatingObject.UpdateWaterManager ();
@@ -134,8 +134,8 @@ public class BoatWaterfallTilting : MonoBehaviour {
 			// On ground the boat turns at most 1 degree per step toward the tilt; in the air while
 			// rising it eases back to level.
 			if(boatController.grounded){
-				bla.z = -angle;
-			myTransform.rotation = Quaternion.RotateTowards (myTransform.rotation, Quaternion.Euler (bla), 1);
+				rotationAngles.z = -angle;
+			myTransform.rotation = Quaternion.RotateTowards (myTransform.rotation, Quaternion.Euler (rotationAngles), 1);
 			}
 				else if (myRigidbody2D.velocity.y > 0) {
 				targetRotation = Quaternion.identity;

@@ -181,8 +181,8 @@ public class LevelColorTest : MonoBehaviour
             sr.color = this.wavesBack;
         }
 
-        GameObject wato = CalriVel.GetChildByName(this.gameObject,"WaterSurface");
-        SpriteRenderer[] waterSurfaceObjects = wato.GetComponentsInChildren<SpriteRenderer>();
+        GameObject waterSurfaceObject = CalriVel.GetChildByName(this.gameObject,"WaterSurface");
+        SpriteRenderer[] waterSurfaceObjects = waterSurfaceObject.GetComponentsInChildren<SpriteRenderer>();
 
         foreach(SpriteRenderer sr in waterSurfaceObjects)
         {

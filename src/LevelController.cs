@@ -509,12 +509,12 @@ public class LevelController : MonoBehaviour
 		goInventory.transform.localScale = Vector3.one;
 		goInventory.transform.localPosition = Vector3.zero;
 		
-		HUDInventorySystem breif = goInventory.GetComponent<HUDInventorySystem>();
-		breif.Init();
-		breif.inventoryState = HUDInventorySystem.State.INGAME;
-		cc.InventorySystem = breif;
+		HUDInventorySystem inventorySystem = goInventory.GetComponent<HUDInventorySystem>();
+		inventorySystem.Init();
+		inventorySystem.inventoryState = HUDInventorySystem.State.INGAME;
+		cc.InventorySystem = inventorySystem;
 
-		hudInventorySystem = breif;
+		hudInventorySystem = inventorySystem;
 	}
 	
     public bool GetIsInFishingZone()

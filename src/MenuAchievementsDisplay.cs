@@ -49,8 +49,8 @@ public class MenuAchievementsDisplay : PopupBase {
 			// template scale.
 			go.transform.localScale = scale;
 			
-			MenuAchievementItem mani = go.GetComponent<MenuAchievementItem>();
-			mani.Init(achievementTypeList[i]);	
+			MenuAchievementItem achievementItem = go.GetComponent<MenuAchievementItem>();
+			achievementItem.Init(achievementTypeList[i]);	
 			
 			float pos = this.scrollBox.GetItemPos(i);			
 			go.transform.localPosition = new Vector3(0f, pos, 0f);

@@ -174,8 +174,8 @@ public class MenuScreenSelectScenario : MenuScreenBase
 
         // The start-game popup on the equip screen must know the cup before that screen opens.
         // That is why this runs on exit.
-        MenuScreenEquipWeapons mewc = (MenuScreenEquipWeapons)menuManager.GetMenuScreen(DFLMenuManager.MenuScreenID.EQUIP_WEAPONS);
-        mewc.popupStartGame.SetCup(cil.cupID);
+        MenuScreenEquipWeapons equipWeaponsScreen = (MenuScreenEquipWeapons)menuManager.GetMenuScreen(DFLMenuManager.MenuScreenID.EQUIP_WEAPONS);
+        equipWeaponsScreen.popupStartGame.SetCup(cil.cupID);
     }
 
     System.Collections.IEnumerator CoroutineShowNewLevelAnim()

@@ -126,7 +126,7 @@ public class ScenarioController : MonoBehaviour
 
 				for(int j = 0; j < fish.Length; j++)
 				{
-					int rant = Random.Range(0, aFish.Count); //random alive fish index
+					int randomIndex = Random.Range(0, aFish.Count); //random alive fish index
 
 					foreach (GameObject iFish in aFish)
 					{
@@ -135,7 +135,7 @@ public class ScenarioController : MonoBehaviour
 
 						// A pick that fails the useable or alive check leaves fish[j] unfilled,
 						// and the later null check cancels the start.
-						if(rant == aFish.IndexOf(iFish))
+						if(randomIndex == aFish.IndexOf(iFish))
 						{
 							if(iController.IsUseableForSituation)
 							{
