@@ -109,7 +109,7 @@ public class HUDInventorySystem: MonoBehaviour, IPopupEventListener
 	private int lastIndex = 0;
 	private SuperPowerAttackButtonGUI superPowerButton = null;
 
-	private int layerMaskUI;
+	private int layerUI;
 	private int maxSlots = 3;
 
 	public bool isPreview = false;
@@ -199,7 +199,7 @@ public class HUDInventorySystem: MonoBehaviour, IPopupEventListener
 		boxConfig = boxManager.GetBoxConfig(boxSaveData.currentBoxID);
 		maxSlots = boxConfig.slotsMax;
 
-		layerMaskUI = LayerMask.NameToLayer("UI");
+		layerUI = LayerMask.NameToLayer("UI");
 
 
 		// !!! dirty hack see property comments !!!
@@ -656,7 +656,7 @@ public class HUDInventorySystem: MonoBehaviour, IPopupEventListener
 			// Divided by the main camera's orthographic size, presumably to bring the world-space
 			// object to the UI scale. A different camera size changes the result.
 			loot.transform.localScale = loot.transform.localScale / Camera.main.orthographicSize;
-			loot.gameObject.layer = layerMaskUI;
+			loot.gameObject.layer = layerUI;
 			loot.gameObject.transform.localPosition = new Vector3(0f, 0f, 1f);
 			
 			UISprite lootSprite = slotItemSprites[lootList.Count];

@@ -27,7 +27,7 @@ public class MenuCloudAnimtor : MonoBehaviour
 
 	private SpriteRenderer parentSpriteRenderer;
 	private List<CloudAnimationData> animationDataList;
-	private int layerMaskUI;
+	private int layerUI;
 	private float fadeOutDist = 0;
 
 	private int prespawnCount = 5;
@@ -38,7 +38,7 @@ public class MenuCloudAnimtor : MonoBehaviour
 	{
 		animationDataList = new List<CloudAnimationData>();
 		parentSpriteRenderer = GetComponentInParent<SpriteRenderer>();
-		layerMaskUI = LayerMask.NameToLayer("UI");
+		layerUI = LayerMask.NameToLayer("UI");
 	}
 	
 	void OnEnable()
@@ -80,7 +80,7 @@ public class MenuCloudAnimtor : MonoBehaviour
 			lGo.transform.parent = this.transform;
 			lGo.transform.localScale = Vector3.one;
 			lGo.name = "Cloud";
-			lGo.gameObject.layer = layerMaskUI;
+			lGo.gameObject.layer = layerUI;
 			SpriteRenderer lSr = lGo.AddComponent<SpriteRenderer>();
 			lSr.sprite = sprite;
 			// Sorting two above the parent keeps clouds drawn in front of the parent sprite.

@@ -15,7 +15,7 @@ public class TorpedoSubWeapon : MonoBehaviour {
 	[SerializeField] float maxSpeed = 6.0f;
 	[SerializeField] float acceleration = 5.0f;
 	
-	private int layerMaskDamagableOject;
+	private int layerDamagableObjects;
 	
 	private ParticleSystem explosionParticleSystem;
 	private ParticleSystem jetStream;
@@ -55,7 +55,7 @@ public class TorpedoSubWeapon : MonoBehaviour {
 		myTransform = this.transform;
 		
 		// Holds a layer index, not a mask, because it is compared directly with gameObject.layer.
-		layerMaskDamagableOject = LayerMask.NameToLayer("DamagableObjects");
+		layerDamagableObjects = LayerMask.NameToLayer("DamagableObjects");
 		
 		// Disabled until launched, so trigger contacts before StartTorpedo are ignored.
 		this.enabled = false;
@@ -67,7 +67,7 @@ public class TorpedoSubWeapon : MonoBehaviour {
 	
 	private void OnTriggerEnter2D(Collider2D other){
 		if (this.enabled){
-			if (other.CompareTag("Fish") || other.gameObject.layer == layerMaskDamagableOject || other.CompareTag("Waterfall")){
+			if (other.CompareTag("Fish") || other.gameObject.layer == layerDamagableObjects || other.CompareTag("Waterfall")){
 				Explode();
 			}
 		}
