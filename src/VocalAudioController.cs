@@ -280,12 +280,14 @@ public class VocalAudioController : MonoBehaviour
             isPriorizedActive = priorizedSound != null && priorizedSound.ActingVariation != null;
 
             if (isPriorizedActive)
-            priorizedSound.ActingVariation.SoundFinished += () =>
             {
-                pauseOtherSounds = false;
-                priorizedSound = null;
-                isPriorizedActive = false;
-            };
+                priorizedSound.ActingVariation.SoundFinished += () =>
+                {
+                    pauseOtherSounds = false;
+                    priorizedSound = null;
+                    isPriorizedActive = false;
+                };
+            }
             else
             {
                 pauseOtherSounds = false;
