@@ -388,11 +388,11 @@ public class CharController : MonoBehaviour
 
 		animEventHandler.SetAnimState(CharAnimationEventHandler.MecanimAnimationState.STUMBLE);
 
-		// CheckWeaponReset below reads this flag after it is cleared, so a stumble always resets a
-		// pending heavy weapon.
-		isReadyToThrow = false;
-
+		// CheckWeaponReset reads this flag before it is cleared, so a stumble resets only a heavy
+		// throw still under way.
 		CheckWeaponReset ();
+
+		isReadyToThrow = false;
 
 		// The bool guard keeps repeated stumbles from stacking reset coroutines. StartCoroutine
 		// needs an active object.
