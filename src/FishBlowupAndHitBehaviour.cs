@@ -200,13 +200,13 @@ public class FishBlowupAndHitBehaviour : FishAttackBoatBehaviour
 
 	public override void CancelBehaviour()
 	{
+		behaviourHasBeenCancelled=true;
+		// Set before the base cancel runs FinishBehaviour, to keep FinishAttack from sending the
+		// fish to a new position after a cancel; this flag is never reset here.
+		finishForever=true;
+
 		base.CancelBehaviour();
 		fishMovement.CanDelecerate=true;
-
-		behaviourHasBeenCancelled=true;
-		// Keeps FinishAttack from sending the fish to a new position after a cancel; this flag is
-		// never reset here.
-		finishForever=true;
 
 		FinishBehaviour();
 	}

@@ -267,7 +267,7 @@ public class FishBrawlBehaviour : FishAttackBoatBehaviour
 	{
 		base.FinishBehaviour();
 		fishMovement.CanDelecerate=true;
-		FinishBrawl();
+		FinishBrawl(isCanceled);
 	}
 
 	// Finished brawl and set to new position

@@ -530,10 +530,10 @@ public class FishSpawnObjectsBehaviour : FishBehaviourNormal
 
     public override void CancelBehaviour()
     {
+        behaviourHasBeenCancelled = true;
         base.CancelBehaviour();
         fishMovement.CanDelecerate = true;
         FinishSpawning();
-        behaviourHasBeenCancelled = true;
     }
 
     protected override void FinishBehaviour()
