@@ -85,7 +85,7 @@ public class FishSpawnObjectsBehaviour : FishBehaviourNormal
         }
         else
         {
-            spawnPoints = null;
+            spawnPoints = new SpawnPointObject[0];
         }
 
         for(int i = 0; i < spawnPoints.Length; i++)

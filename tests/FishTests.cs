@@ -371,6 +371,24 @@ public class FishTests
         AssertNoFaultsSince(log);
     });
 
+    /// <summary>A boss whose spawn skill is set to no items shows none; no error.</summary>
+    [Fact]
+    public void ABossSpawningNoItemsShowsNone() => Run(() =>
+    {
+        LevelScenes.Register("CANYON_Level_01", 1, () =>
+        {
+            BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.SPAWNER);
+            (b.bossHealth, b.firstAttackDelay, b.spawnItemAmount) = (1000f, 1f, 0);
+            b.spawnItemObject = Resources.Load<GameObject>("Prefabs/Fish/SpawnItems/SPAWNITEM_Default");
+        });
+        LevelScenes.Play(Canyon01);
+        int log = Engine.Log.Count;
+        MeetBoss();
+        Steer(34f, 5f);
+        Assert.Empty(UnityEngine.Object.FindObjectOfType<BossZone>().GetComponentsInChildren<LifetimeObject>(true));
+        AssertNoFaultsSince(log);
+    });
+
     /// <summary>
     /// A boss that heals at its item: hurt by the player's dynamite, it shows its item on the far side of the screen, swims there slowly
     /// and, beside it, heals a quarter of its health back, as its health bar shows; no error.
