@@ -192,9 +192,10 @@ public class BossZone : MonoBehaviour
 			UnityEngine.Object.Destroy(spawnContainer.gameObject);
 			UnityEngine.Object.Destroy(zoneStart.gameObject);
 			UnityEngine.Object.Destroy(zoneEnd.gameObject);
-			// Clears the level's boss reference so no other code treats this zone as the active
-			// boss.
-			LevelController.instance.SetBossZone(null);
+			// Clears the level's boss reference, unless another zone holds it, so no other code
+			// treats this zone as the active boss.
+			if (LevelController.instance.GetBossZone() == null)
+				LevelController.instance.SetBossZone(null);
 			UnityEngine.Object.Destroy(this);
 			return;
 		}

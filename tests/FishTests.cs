@@ -251,7 +251,8 @@ public class FishTests
 
     /// <summary>
     /// A boss whose clock runs out while it lives: it stops acting, escapes off the screen's left edge and is gone, no loot and no
-    /// achievement; the camera lets go and the boat reaches the goal.
+    /// achievement; the camera lets go and the boat reaches the goal. A second boss zone, rejected by its spawn roll as it wakes after
+    /// the first, leaves the first the level's boss zone.
     /// </summary>
     [Fact]
     public void ABossWhoseTimeRunsOutEscapesAndTheLevelGoesOn() => Run(() =>
@@ -261,10 +262,12 @@ public class FishTests
             BossZone b = LevelScenes.Boss(32f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.CHARGER);
             (b.bossHealth, b.firstAttackDelay, b.hasTimer, b.maxTime) = (1000f, 30f, true, 2f);
             GameObject.Find("GAME_GoalMarker").transform.position = new Vector3(52f, 8f, 0f);
+            LevelScenes.Boss(100f, "FISH_SharkFish", "T_BOSS_NAME_DEFAULT_SHARK", "LOOT_RepairKit", BossZone.BossAbility.CHARGER).spawnChance = 0f;
         });
         LevelController level = LevelScenes.Play(Canyon01);
         int log = Engine.Log.Count;
         FishController boss = UnityEngine.Object.FindObjectOfType<BossZone>().GetFishController();
+        Assert.Same(UnityEngine.Object.FindObjectOfType<BossZone>(), level.GetBossZone());
         Transform camera = Camera.main.transform;
         for (int i = 0; i < 60 && !boss.gameObject.activeInHierarchy; i++)
             Steer(34f, 0.5f, frame =>
