@@ -347,7 +347,7 @@ public class LevelController : MonoBehaviour
 		if (!gameIsOver)
 		{
 			gameIsOver = true;
-			playerReachedGoal = true;
+			playerReachedGoal = reachedGoal;
 			handleFishingSpots = false;
 			
 			this.enabled = false;

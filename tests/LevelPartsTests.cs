@@ -76,9 +76,10 @@ public class LevelPartsTests
         int log = Engine.Log.Count;
         LevelScenes.Register("CANYON_Level_01", 1, () => GameObject.Find("LevelController").GetComponent<LevelController>().levelTimeMinutes = 0f);
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
-        Steer(120f, () => level.levelresultsStarted);
+        Wait(120f, () => level.levelresultsStarted);   // the boat stays short of the goal while the clock runs out
         Steer(1f);
         Assert.True(level.levelresultsStarted);
+        Assert.False(level.playerReachedGoal);
         Assert.Equal(galrerel.Language.Get("T_RESULT_LEVELFINISHED"), Header);
         AssertNoFaultsSince(log);
     });
