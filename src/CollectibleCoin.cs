@@ -71,9 +71,8 @@ public class CollectibleCoin : MonoBehaviour
                 // Keeps the effect alive until its last particle has died.
                 float waitTime = psChild.duration + psChild.startLifetime;
 
-                if (coinSounds != null)
+                if (coinSounds != null && coinSounds.Length > 0)
                 {
-                    // Throws if the array is empty but not null.
                     coinSoundName = coinSounds[Random.Range(0, coinSounds.Length)];
                 }
 

@@ -224,7 +224,7 @@ public class LevelPartsTests
         {
             LevelScenes.FillChestsWith("LOOT_LuckyLoot");
             LevelScenes.Chest(4f, 2f);
-            LevelScenes.Coin(8f);
+            LevelScenes.Coin(8f, "SFX_Coin");
         });
         LevelController level = LevelScenes.Play(LevelConfigurations.LevelID.CANYON_LEVEL_01);
         Set(level, "doubleCoinChance", 1f);   // the boat's cash collector skill at its full chance

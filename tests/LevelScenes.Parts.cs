@@ -54,8 +54,8 @@ public static partial class LevelScenes
         return destroyable;
     }
 
-    /// <summary>A coin over the water at x, as the level places them.</summary>
-    public static void Coin(float x)
+    /// <summary>A coin over the water at x, as the level places them, with its sounds (none: the array left empty).</summary>
+    public static void Coin(float x, params string[] sounds)
     {
         GameObject coin = Add(null, "Coin", typeof(SpriteRenderer));
         coin.transform.position = new Vector3(x, 6f, 0f);
@@ -63,7 +63,7 @@ public static partial class LevelScenes
         CollectibleCoin collectible = coin.AddComponent<CollectibleCoin>();
         collectible.coinCollectFx = Template("FX_CoinCollect", typeof(ParticleSystem));
         Add(collectible.coinCollectFx, "InfoText", typeof(ExplosionInfoText));
-        collectible.coinSounds = new[] { "SFX_Coin" };
+        collectible.coinSounds = sounds;
     }
 
     /// <summary>A gravity change spot at x: a tall trigger over the water that the boat passes.</summary>
